@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+
+namespace QuadaRa
+{
+  [System.Serializable]
+  public class MLogFormatter
+  {
+    public MLogFormatter() {
+
+    }
+  }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class InvokeMoveScene : MonoBehaviour {
+	void Start()
+	{
+		MenuLogic.Instance.MoveScene();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DestroyWhenDisable : MonoBehaviour
+{
+	private void OnDisable()
+	{
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PvpMyRankingThumbObject : MonoBehaviour
+{
+	private void Start ()
+	{
+	}
+
+	private void Update ()
+	{
+	}
+}

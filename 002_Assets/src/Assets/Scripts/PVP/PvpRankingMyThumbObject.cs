@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PvpRankingMyThumbObject : PvpRankingThumbObject
+{
+	private void Start ()
+	{
+	}
+
+	private void Update ()
+	{
+	}
+}

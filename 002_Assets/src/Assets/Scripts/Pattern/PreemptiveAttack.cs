@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PreemptiveAttack : BasePattern
+{
+    public override bool CheckPattern()
+    {
+        return false;
+    }
+}

@@ -1,0 +1,143 @@
+using System.Collections.Generic;
+using System.Collections;
+using UniLinq;
+using System;
+using UnityEngine;
+
+//{0}% 확률로 {1}를 입는 피해가 {2}% {3}줄어든다.
+public class ReduceDamage : BaseSkill
+{
+	private int _endAfterThisTurn;
+	public int EndAfterThisTurn
+	{
+		get { return _endAfterThisTurn; }
+		set { _endAfterThisTurn = value; }
+	}
+
+	private AttackType _targetAttribute;
+	public AttackType TargetAttribute{
+		get { return _targetAttribute; }
+		set { _targetAttribute = value; }
+	}
+
+	private int _effectIndex;
+	public int EffectIndex{
+		get { return _effectIndex; }
+		set { _effectIndex = value; }
+	}
+
+	private int _hpCondition;
+	public int HpCondition
+	{
+		get { return _hpCondition; }
+		set { _hpCondition = value; }
+	}
+
+	public override bool CanDoSkillNow ()
+	{
+		switch (Caster.ActorType){
+		case ActorType.Player:
+			return BattleLogic.Instance._playerActors.Count(l => l.MonsterInfo != null && l.CurrentHp > 0) > 0;
+		case ActorType.Enemy:
+			return BattleLogic.Instance._enemyActors.Count(l => l.MonsterInfo != null && l.CurrentHp > 0) > 0;
+		}
+
+		return false;
+	}
+
+	public override void InitSkill (SkillInfo skillInfo, int level, BaseActorObject caster)
+	{
+		EndAfterThisTurn = skillInfo.Index.Slice(3);
+		TargetAttribute = (AttackType)(skillInfo.Index.Slice(4) - 1);
+		EffectIndex = skillInfo.Index.Slice(8);
+		HpCondition = skillInfo.Index.Slice(6, 7);
+
+
+		base.InitSkill (skillInfo, level, caster);
+	}
+
+	public override List<BaseActorObject> FilterTarget (List<BaseActorObject> targets)
+	{
+		var retVal = new List<BaseActorObject>();
+
+		foreach (var target in targets){
+			if (target.CurrentHp <= 0) continue;
+			if (target.Buffs.Count(l => l.SkillInfo.IsLeaderSkill == false && l.SkillInfo.SkillType == SkillType.ReduceDamage) > 0) continue;
+
+			retVal.Add(target);
+		}
+
+		return retVal;
+	}
+
+	public override IEnumerator DoSkill (List<BaseActorObject> targets)
+	{
+		BattleLogic.Instance.MakeBubbleEffect (Caster.gameObject, 9, Caster.ActorUI.uiRoot.transform);
+		var filteredTargets = FilterTarget (targets);
+
+		filteredTargets.ForEach(obj => { 
+			BattleLogic.Instance.MakeSkillActivateEffect (obj.gameObject, 1, obj.ActorUI.monsterTextures.transform);
+
+			var buff = obj.gameObject.AddComponent<BaseBuff>();
+			buff.InitBuff(Caster, SkillInfo, Level, EndAfterThisTurn > 0 ? EndAfterThisTurn + 1 : 0, EndAfterThisTurn > 0 ? EndAfterThisTurn + 1 : 0, obj);
+			buff.CheckCondition2 += new BaseBuff.CheckConditionDelegate2(this.CheckCondition);
+			buff.OnBuffBegin += new Action<BaseBuff>(this.OnBuffBegin);
+
+		});
+
+		yield return null;
+	}
+
+
+	public override IEnumerator DoSkill ()
+	{
+		//준비
+		var targets = new List<BaseActorObject>();
+
+		switch (Caster.ActorType){
+		case ActorType.Player:
+			for (int i = 0; i < BattleLogic.Instance._playerActors.Count; ++i) {
+				if (BattleLogic.Instance._playerActors [i].CurrentHp <= 0) continue;
+				if (BattleLogic.Instance._playerActors [i].Buffs.Count (l => l.SkillInfo.IsLeaderSkill == false && l.SkillInfo.SkillType == SkillType.ReduceDamage) > 0) continue;
+
+				targets.Add (BattleLogic.Instance._playerActors [i]);
+			}
+			break;
+		case ActorType.Enemy:
+			for (int i = 0; i < BattleLogic.Instance._enemyActors.Count; ++i) {
+				if (BattleLogic.Instance._enemyActors [i].CurrentHp <= 0) continue;
+				if (BattleLogic.Instance._enemyActors [i].Buffs.Count (l => l.SkillInfo.IsLeaderSkill == false && l.SkillInfo.SkillType == SkillType.ReduceDamage) > 0) continue;
+
+				targets.Add (BattleLogic.Instance._enemyActors [i]);
+			}
+			break;
+		}
+
+		//스킬 사용
+		yield return StartCoroutine(DoSkill(targets));
+	}
+
+	public void OnBuffBegin(BaseBuff buff){
+		if (SkillInfo.TargetBubbleEffectIndex > 0) BattleLogic.Instance.MakeBubbleEffect (buff.Target.gameObject, 0, buff.Target.ActorUI.uiRoot.transform);
+	}
+
+	public int CheckCondition(BaseBuff buff, BaseAttackInfo attackInfo){
+        if (SkillInfo.IsLeaderSkill && Caster.CurrentHp <= 0) return 100;
+		if ((float)buff.Target.CurrentHp / (float)buff.Target.MaxHp < HpCondition / 100.0f) return 100;
+		if(TargetAttribute == AttackType.Attribute){
+			switch (attackInfo.AttackType) {
+            case AttackType.Red:
+			case AttackType.Blue:
+			case AttackType.Green:
+			case AttackType.Light:
+			case AttackType.Dark:
+				return 100 - Value;
+			default:
+				return 100;
+			}
+		}
+		else{
+            return attackInfo.AttackType == TargetAttribute ? 100 - Value : 100;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BaseInventoryBottomUI : MonoBehaviour
+{
+	public virtual void UpdateUI()
+	{
+		
+	}
+}

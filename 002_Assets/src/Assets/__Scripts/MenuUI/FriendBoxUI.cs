@@ -1,0 +1,11 @@
+using UnityEngine;
+using UniLinq;
+
+public class FriendBoxUI : BaseMenuUI
+{
+    public InfiniteListPopulator friendBoxRoot;
+
+    public override void SetUI()
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using FB;
+using FB.MiniJSON;
+using UnityEngine;
+
+namespace Facebook
+{
+	public class IOSFacebookLoader : CompiledFacebookLoader
+	{
+		protected override IFacebook fb {
+			get {
+				return FBComponentFactory.GetComponent<IOSFacebook>(IfNotExist.AddNew);
+			}
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MonsterDetailWeaponType : MonoBehaviour {
+
+    void Start ()
+    {
+	
+	}
+
+    void Update ()
+    {
+	
+	}
+}
