@@ -1,9 +1,8 @@
-using DataAccess.Global.Util.Network;
 using LitJson;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
-public enum GuildInfoEditMode { CreateGuild, EditGuildIntroduction }
+public enum GuildInfoEditMode { CreateGuild, EditGuildIntroduction, Explanation, Common }
 
 public class EditGuildInfoPopUpUI : BasePopUpUI
 {
@@ -198,7 +197,7 @@ public class EditGuildInfoPopUpUI : BasePopUpUI
 
     public void CallbackSetGuildInfo()
     {
-        PopUpLogic.Instance.OpenPopUp(PopUpType.BasePopUp, "EditSuccess", "EditSuccess", new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
+        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, "EditSuccess", "EditSuccess", new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
         {
             PopUpLogic.Instance.ClosePopUp();
 

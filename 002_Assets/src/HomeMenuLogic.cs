@@ -76,7 +76,7 @@ public class HomeMenuLogic : BaseMenuLogic
             questId,
             () =>
             {
-                PopUpLogic.Instance.OpenPopUp(PopUpType.ReceiveQuestSuccessPopUp);
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.DailyQuestReward);
                 MenuLogic.Instance.homeMenuBadge.SetBadge((DataController.Instance.DailyQuests.Values.Count(l => l.IsClear && l.HaveReward) > 0) || (DataController.Instance.Player.Mails.Values.Count(l => !l.IsRead) > 0));
                 (subMenus[(int)HomeMenu.HomeMain].GetComponent<HomeMainUI>()).UpdateUI();
             });
@@ -96,7 +96,7 @@ public class HomeMenuLogic : BaseMenuLogic
             GachaLogic.Instance.callAfterGachaAnimation = () =>
                 {
                     PopUpLogic.Instance.OpenPopUp(
-                        PopUpType.DefaultAlertPopUp,
+                        PopUpMenu.Mail,
                         mailId,
                         string.Empty,
                         new ButtonInfo(
@@ -108,7 +108,7 @@ public class HomeMenuLogic : BaseMenuLogic
                                     mailId,
                                     () =>
                                     {
-                                        PopUpLogic.Instance.OpenPopUp(PopUpType.MailListPopUp);
+                                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.MailList);
                                     });
                             }),
                         new ButtonInfo(
@@ -117,14 +117,14 @@ public class HomeMenuLogic : BaseMenuLogic
                             () =>
                             {
                                 PopUpLogic.Instance.ClosePopUp();
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.MailListPopUp);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.MailList);
                             }));
                 };
         }
         else
         {
             PopUpLogic.Instance.OpenPopUp(
-                    PopUpType.DefaultAlertPopUp,
+                    PopUpMenu.Mail,
                     mailId,
                     string.Empty,
                     new ButtonInfo(
@@ -133,7 +133,7 @@ public class HomeMenuLogic : BaseMenuLogic
                         () =>
                         {
                             PopUpLogic.Instance.ClosePopUp();
-                            PopUpLogic.Instance.OpenPopUp(PopUpType.MailListPopUp);
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.MailList);
                         }),
                     new ButtonInfo(
                         "Close",
@@ -154,7 +154,7 @@ public class HomeMenuLogic : BaseMenuLogic
                             if (!isGacha)
                             {
                                 PopUpLogic.Instance.OpenPopUp(
-                                    PopUpType.DefaultPopUp,
+                                    PopUpMenu.NormalMessage,
                                     LangaugeController.Instance.GetText("Confirm"),
                                     LangaugeController.Instance.GetText("ReceiveMailInfo"),
                                     new ButtonInfo(
@@ -162,7 +162,7 @@ public class HomeMenuLogic : BaseMenuLogic
                                         ButtonType.PositiveButton,
                                         () =>
                                         {
-                                            PopUpLogic.Instance.OpenPopUp(PopUpType.MailListPopUp);
+                                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.MailList);
                                         }));
                             }
                             else
@@ -180,7 +180,7 @@ public class HomeMenuLogic : BaseMenuLogic
             mailId,
             () =>
             {
-                PopUpLogic.Instance.OpenPopUp(PopUpType.MailListPopUp);
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.MailList);
             });
     }
 
@@ -208,7 +208,7 @@ public class HomeMenuLogic : BaseMenuLogic
         {
             case TrainingStatus.Training:
                 PopUpLogic.Instance.OpenPopUp(
-                        PopUpType.DefaultPopUp,
+                        PopUpMenu.NormalMessage,
                         LangaugeController.Instance.GetText("TitleEndTraning"),
                         LangaugeController.Instance.GetText("ContentEndTraning"),
                         new ButtonInfo(
@@ -251,13 +251,13 @@ public class HomeMenuLogic : BaseMenuLogic
                 break;
             case BannerType.SetMessagePopUp:
                 PopUpLogic.Instance.OpenPopUp(
-                    PopUpType.DefaultPopUp,
+                    PopUpMenu.NormalMessage,
                     DataController.Instance.Banners[bIndex].Link,
                     DataController.Instance.Banners[bIndex].Link);
                 break;
             case BannerType.SetCouponPopUp:
                 PopUpLogic.Instance.OpenPopUp(
-                PopUpType.BuyCoupon);
+                PopUpMenu.Coupon);
                 break;
             case BannerType.Ncucu:
                 PlugInManager.Instance.CallTypePage(YD_SDK_PageType.EVENT);

@@ -92,7 +92,7 @@ public class MClipingVerticalScrollView
 			
 			GUILayout.EndScrollView ();
 			_viewRect = GUILayoutUtility.GetLastRect();
-			Debug.Log("_viewRect : " + _viewRect);
+			Debug.Log("[QuadaRa] _viewRect : " + _viewRect);
 			
 			checkDrag();
 		}

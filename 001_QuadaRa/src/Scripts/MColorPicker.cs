@@ -120,7 +120,7 @@ namespace M
             }
 
             saturationSlider = GUI.VerticalSlider(new Rect(rect.x + textureWidth + 3, rect.y, 10, textureHeight), saturationSlider, 1.0f, -1.0f);
-            setColor = setColor + new Color(saturationSlider, saturationSlider, saturationSlider);
+            setColor = setColor + new Color(saturationSlider, saturationSlider, saturationSlider, 0);
             GUI.Box(new Rect(rect.x + textureWidth + 20, rect.y, 20, textureHeight), saturationTexture);
 
             GUIStyle styleSetColor = new GUIStyle();

@@ -5,7 +5,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using BattleEnums;
 
 public class EnhanceCriticalSystem : BaseSkill
 {

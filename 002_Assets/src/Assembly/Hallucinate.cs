@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using BattleEnums;
 
 public class Hallucinate : BaseSkill
 {
@@ -111,7 +110,7 @@ public class Hallucinate : BaseSkill
         if (targetActor == null)
             return;
 
-        if ((ActorType)targetActor.ActorType == BattleEnums.ActorType.Player)
+        if ((ActorType)targetActor.ActorType == ActorType.Player)
         {
             BattleLogic.Instance._playerActors.Remove(targetActor);
         }
@@ -150,12 +149,12 @@ public class Hallucinate : BaseSkill
 
             target.hallucinatedMonster.Add(monster);
 
-            if ((ActorType)target.ActorType == BattleEnums.ActorType.Player)
+            if ((ActorType)target.ActorType == ActorType.Player)
             {
                 BattleLogic.Instance._playerActors.Add(monster);
                 monster.gameObject.name = "PlayerActor_" + (BattleLogic.Instance._playerActors.Count - 1);
                 monster.transform.localPosition = target.ActorUI.cachedPosition + Positions[i];
-                monster.ActorType = BattleEnums.ActorType.Player;
+                monster.ActorType = ActorType.Player;
                 monster.Position = BattleLogic.Instance.PlayerStackCount++;
                 monster.ActorUI.monsterTextures.transform.localScale = Vector3.one;
                 monster.ActorUI.cachedPosition = monster.transform.localPosition;
@@ -165,7 +164,7 @@ public class Hallucinate : BaseSkill
                 BattleLogic.Instance._enemyActors.Add(monster);
                 monster.gameObject.name = "EnemyActor_" + (BattleLogic.Instance._enemyActors.Count - 1);
                 monster.transform.localPosition = target.ActorUI.cachedPosition + Positions[i];
-                monster.ActorType = BattleEnums.ActorType.Enemy;
+                monster.ActorType = ActorType.Enemy;
                 monster.Position = BattleLogic.Instance.EnemyStackCount++;
                 monster.ActorUI.monsterTextures.transform.localScale = new Vector3(-1, 1, 1);
                 monster.ActorUI.cachedPosition = monster.transform.localPosition;

@@ -218,7 +218,7 @@ public class OptionLogic : BasePopUpUI {
 	
 		isSoundOn = false;
 		onOkButtonClick();
-		PopUpLogic.Instance.SetMenu(MenuName.HelpUI);
+		PopUpLogic.Instance.SetMenu((int)PopUpMenu.GameHelp);
         
 	}
 

@@ -1,4 +1,3 @@
-using DataAccess.Global.Util.Network;
 using LitJson;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -159,12 +158,12 @@ public class CreateGuildPopUpUI : BasePopUpUI
         string titleMsg = CommonValue.GetErrorMessageTitle(contentType);
         string contentMsg = CommonValue.GetErrorMessageContents(contentType, errorCode);
 
-        PopUpLogic.Instance.OpenPopUp(PopUpType.BasePopUp, titleMsg, contentMsg, new ButtonInfo("Confirm", ButtonType.PositiveButton,
+        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, titleMsg, contentMsg, new ButtonInfo("Confirm", ButtonType.PositiveButton,
             () =>
             {
                 guildName.value = string.Empty;
 
-                PopUpLogic.Instance.OpenPopUp(PopUpType.SelectInventoryItem);
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.GuildFound);
             }), null, null, null, null);
     }
 }

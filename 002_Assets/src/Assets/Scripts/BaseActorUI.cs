@@ -28,7 +28,11 @@ public enum AnimationType {
     Special,
     Victory,
     Augury,
-    Intro2
+    Intro2,
+    MoveForward,
+    MoveBackWard,
+    Attacked,
+    Dodge
 
 
 }

@@ -1334,6 +1334,7 @@ public class DataController : MonoBehaviour
 				S2PlayerPrefs.SetInt(entry.Key.ToString(), entry.Value);
 			}));
 		}
+		StartCoroutine(LoadGameData());
 	}
 
 	//read GameData mutithread

@@ -459,12 +459,35 @@ public class IntroLogic : MonoBehaviour
 
 		yield return StartCoroutine(NetworkController.Instance.RequestTo(url, null, false,
 
-			(result) =>
+			(JsonData result) =>
 			{
 				StartCoroutine("DownloadStart", result);
 			}
 		));
 
+	}
+
+	IEnumerator DownloadStart(JsonData assetBundleList)
+	{
+		CheckAssetBundleVersion(ResourceMainCategory.XmlDialog, assetBundleList[ResourceMainCategory.XmlDialog.ToString()]);
+		CheckEffectBundleVersion(assetBundleList[ResourceMainCategory.Effect.ToString()]);
+
+		yield return StartCoroutine(DlownloadZips(assetBundleList["Texture"][0]));
+
+		int step = ResourceController.Instance.AssetBundleTotalCount;
+		int currentCount = 0;
+
+		foreach (KeyValuePair<int, int> file in ResourceController.Instance.AssetBundlesVersions[ResourceMainCategory.XmlDialog])
+		{
+			yield return StartCoroutine(DownloadAssetBundle(string.Format("{0}{1}.unity3d", ResourceController.Instance.AssetBundleUrlPath[ResourceMainCategory.XmlDialog], file.Key.ToString("000")), file.Value, ++currentCount, step));
+		}
+
+		foreach (KeyValuePair<string, int> file in ResourceController.Instance.EffectBundleVersions)
+		{
+			yield return StartCoroutine(DownloadAssetBundle(string.Format("{0}{1}.unity3d", ResourceController.Instance.AssetBundleUrlPath[ResourceMainCategory.Effect], file.Key), file.Value, ++currentCount, step));
+		}
+
+		StartCoroutine("DownloadGameData");
 	}
 
 	#endregion

@@ -110,6 +110,11 @@ public class NetworkController : MonoBehaviour
 		}));
     }
 
+    public void GetTexture(string url, Action<byte[]> callback)
+    {
+        StartCoroutine(RequestTo(url, null, false, (WWW www) => callback(www.bytes)));
+    }
+
     public void RequestToGameServer(Process process, WWWForm sendData, bool isSetNetworkLoading, Action<JsonData> callback)
     {        
         sendData.AddField("proc", (int)process);
@@ -655,6 +660,11 @@ public class NetworkController : MonoBehaviour
     {
         get { return _gamerServerURL; }
         set { _gamerServerURL = value; }
+    }
+
+    public string RootAddress
+    {
+        get { return _assetBundleDownloadServersURL; }
     }
 
     public string AssetBundleDownloadServersURL

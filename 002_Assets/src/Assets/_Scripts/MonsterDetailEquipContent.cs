@@ -77,7 +77,7 @@ public class MonsterDetailEquipContent : BaseMenuUI
     {
         InventoryLogic.IsEquipChange = true;
         MonsterDetailLogic.Instance.CloseMonsterDetail();
-        MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Equip);
+        MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetEquip);
     }
 
     void OnEquipEmptyClick()

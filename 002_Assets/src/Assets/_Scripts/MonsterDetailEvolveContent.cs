@@ -101,7 +101,7 @@ public class MonsterDetailEvolveContent : BaseMenuUI
 
         MonsterDetailLogic.Instance.CloseMonsterDetail();
         MonsterMenuLogic.BaseMonsterId = monsterInfo.Id;
-        MenuLogic.Instance.SetMenu(MainMenu.Monster, (int)MonsterMenu.Evolve);
+        MenuLogic.Instance.SetMenu(MainMenu.Monster, (int)MonsterMenu.Evolution);
     }
 
     void OnEnable()

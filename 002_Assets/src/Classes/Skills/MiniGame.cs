@@ -83,7 +83,7 @@ public abstract class MiniGame : BaseSkill
 		SceneController.Instance.screenBlock.enabled = true;
 	}
 
-	public virtual void StartMiniGame(UIEventTrigger.Trigger trigger, EventDelegate eventDelegate)
+	public virtual void StartMiniGame(UIEventTrigger.Trigger trigger, EventDelegate eventDelegate = null)
 	{
 		OnMiniGame = true;
 		ElapsedTime = 0f;

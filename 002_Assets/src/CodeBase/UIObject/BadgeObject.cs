@@ -6,7 +6,7 @@ public class BadgeObject : MonoBehaviour
     public CustomUISpriteAnimation cover;
 	
 
-    public void SetBadge(bool isSet)
+    public void SetBadge(bool isSet = true)
     {
         gameObject.SetActive(isSet);
     }

@@ -216,7 +216,7 @@ public class SceneController : MonoBehaviour
     {
         if (DataController.Instance.Player.CurrentDeck.SumTeamCost > DataController.Instance.Player.MaxTeamCost)
         {
-			PopUpLogic.Instance.OpenPopUp(PopUpType.None,
+			PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage,
 					LangaugeController.Instance.GetText("FailEnterBattle"),
 					LangaugeController.Instance.GetText("FailNeedTeamCostDontPlayBattle"),
                     new ButtonInfo("Extend", ButtonType.PositiveButton, () =>
@@ -238,7 +238,7 @@ public class SceneController : MonoBehaviour
 
         if (DataController.Instance.Player.PvpDeck.SumTeamCost > DataController.Instance.Player.MaxTeamCost)
         {
-            PopUpLogic.Instance.OpenPopUp(PopUpType.None,
+            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage,
                     LangaugeController.Instance.GetText("FailEnterBattle"),
 					LangaugeController.Instance.GetText("FailNeedTeamCostDontPlayBattle"),
                     new ButtonInfo("Extend", ButtonType.PositiveButton, () =>
@@ -260,7 +260,7 @@ public class SceneController : MonoBehaviour
 
         if (DataController.Instance.Player.Monsters.Count >= DataController.Instance.Player.MaxMonsterBox)
         {
-            PopUpLogic.Instance.OpenPopUp(PopUpType.None,
+            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage,
 				LangaugeController.Instance.GetText("FailEnterBattle"),
 				LangaugeController.Instance.GetText("FailFullInvenDontPlayBattle"),
                     new ButtonInfo("Extend", ButtonType.PositiveButton, () =>

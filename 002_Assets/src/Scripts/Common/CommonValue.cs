@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Text;
-using CustomDataType;
 using LitJson;
 
 public class CommonValue
@@ -121,6 +120,18 @@ public class CommonValue
     public static int PvpLoseBattlePointReward = 25;
     public static float AdditionalLevelUpBonus = 0.3f;
     public static string SecurityErrorCode = "SEC000X";
+    public static string JsonKey_Contents = "contents";
+    public static string JsonKey_ResultCode = "result_code";
+    public static string JsonKey_ErrorCode = "error_code";
+    public static string ErrorCode_Normal = "0";
+    public static string ActiveMethodName_LoadScene = "LoadScene";
+
+    public const int MonsterStatInformationBaseStat = 1;
+    public const int MonsterStatInformationReinforce = 2;
+    public const int MonsterStatInformationTranscdence = 4;
+    public const int MonsterStatInformationEquip = 8;
+    public const int MonsterStatInformationFormation = 16;
+    public const int MonsterStatInformationRelation = 32;
 
     public static bool CheckVipRefreshCheck = false;
     public static bool GetVipHonorItem = false;
@@ -587,6 +598,7 @@ public class CommonValue
     public enum TutorialType
     {
         None = -1,
+        NONE = -1,
         HowToEnterBattle = 0,
         HowToSetDeck = 1,
         HowToLevelUp = 2,

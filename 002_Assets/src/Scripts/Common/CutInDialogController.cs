@@ -57,7 +57,7 @@ public class CutInDialogController : MonoBehaviour
         OnDialogEnd = () => { return; };
     }
 
-    public void StartDialog(DialogDataType dialogDataType, int id, int bgmId, System.Action callBack)
+    public void StartDialog(DialogDataType dialogDataType, int id, int bgmId = 0, System.Action callBack = null)
     {
         CurrentDialogType = dialogDataType;
         CurrentDialogId = id;

@@ -3,7 +3,7 @@ public class MoveScene
     public MainMenu mainMenu;
     public int subMenu;
 
-    public MoveScene(MainMenu _menu, int _subMenu)
+    public MoveScene(MainMenu _menu, int _subMenu = 0)
     {
         mainMenu = _menu;
         subMenu = _subMenu;

@@ -1,5 +1,5 @@
-using FB;
-using FB.MiniJSON;
+using Facebook;
+using Facebook.MiniJSON;
 using UnityEngine;
 
 namespace Facebook

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Braralio.Domain;
 using UnityEngine;
 
 public class GuildMemberManagePopUpUI : BasePopUpUI

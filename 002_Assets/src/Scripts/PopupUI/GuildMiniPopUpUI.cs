@@ -1,4 +1,3 @@
-using Braralio.Domain;
 using UnityEngine;
 
 public class GuildMemberPopUpUI : BasePopUpUI

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Braralio.Domain;
-using UniRx;
 using UnityEngine;
 
 public class MailListPopUpUI : BasePopUpUI

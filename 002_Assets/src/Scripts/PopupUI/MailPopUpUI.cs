@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Braralio.Domain;
-using UniRx;
 using UnityEngine;
 
 public class MailPopUpUI : BasePopUpUI

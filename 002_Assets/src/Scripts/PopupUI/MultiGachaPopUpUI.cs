@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Braralio.Domain;
 using UnityEngine;
 
 public class MultiGachaPopUpUI : BasePopUpUI

@@ -1,3 +1,662 @@
+public enum AccountSource
+{
+	Google = 2,
+}
+
+public enum AchiveType
+{
+	CollectFiveRateChar = 0,
+	CollectEveryChar = 1,
+	ChallangeGoSop = 2,
+	ClearGoSop = 3,
+	ClearStage = 4,
+	Reinforce = 5,
+	Evolve = 6,
+}
+
+public enum ActorType
+{
+	Player = 0,
+	Enemy = 1,
+	System = 2,
+	Monster = 3,
+}
+
+public enum ActType
+{
+	Normal = 0,
+	Advent = 1,
+	Technical = 2,
+	Guerrilla = 3,
+	GoAndStop = 4,
+	Pvp = 5,
+	Hidden = 6,
+	STAGE_BISCUIT = 7,
+	STAGE_BOSS = 8,
+	STAGE_TOTEM_POLE = 9,
+	STAGE_AMULET = 10,
+	STAGE_WOODEN_DOLL = 11,
+	STAGE_SOUL_STONE = 12,
+	STAGE_SEED = 13,
+}
+
+public enum AttackCategory
+{
+	Common = 0,
+	Breath = 1,
+}
+
+public enum AttackMoveType
+{
+	InFrontOfEnemy = 0,
+	AtCenter = 1,
+	InPlace = 2,
+	HorrizontalWithEnemy = 3,
+	Forward = 4,
+}
+
+public enum AttackType
+{
+	Red = 0,
+	Blue = 1,
+	Green = 2,
+	Light = 3,
+	Dark = 4,
+	Poison = 5,
+	ReturnDamage = 6,
+	Gravity = 7,
+	TrueDamage = 8,
+	Attribute = 9,
+}
+
+public enum AudioClipType
+{
+	Button = 0,
+	PopupClose = 1,
+	PopupOpen = 2,
+	ChooseEnemy = 3,
+	BottomButton = 4,
+	ShopOpen = 5,
+	CharacterEnchant = 6,
+	CharacterEnchantSuccess = 7,
+	CharacterEnchantFail = 8,
+	GachaDoorKnock = 9,
+	GachaDoorOpen = 10,
+	GachaDoorReady = 11,
+	GachaDoorShow = 12,
+	GachaShowCharacter = 13,
+	BattleAttackButton = 14,
+	BattleSkill = 15,
+	BattleSkillCutIn = 16,
+	BattleWin = 17,
+	BattleLose = 18,
+	BattleResultCharacterLevelUp = 19,
+	BattleResultTeamLevelUp = 20,
+	GachaEpik = 21,
+	GachaRare = 22,
+	GachaLegend = 23,
+	EvolveEnd = 24,
+	EvolveBubble = 25,
+	EvolveDDong = 26,
+	EvolveDDongLight = 27,
+	EvolveCombine = 28,
+	DimeShow = 29,
+	DimeFly = 30,
+	DimeDrop = 31,
+	Xml = 32,
+	EquipComposeDDock = 33,
+	UiSub = 34,
+	ItemGetSound = 35,
+}
+
+public enum AudioType
+{
+	Bgm = 0,
+	Effect = 1,
+	GameEffect = 2,
+	Voice = 3,
+}
+
+public enum BannerType
+{
+	GoToLink = 0,
+	GoToMenu = 1,
+	SetMessagePopUp = 2,
+	SetCouponPopUp = 3,
+	Ncucu = 4,
+}
+
+public enum BattleMenu
+{
+	BattleMain = 0,
+	Act = 1,
+	Helper = 2,
+	LastCheck = 3,
+}
+
+public static class BinaryUnit
+{
+	public const int Unit1 = 1;
+	public const int Unit2 = 2;
+	public const int Unit3 = 4;
+	public const int Unit4 = 8;
+	public const int Unit5 = 16;
+}
+
+public enum ButtonType
+{
+	PositiveButton = 0,
+	NegativeButton = 1,
+	NeutralButton = 2,
+	PurpleButton = 3,
+}
+
+public enum CalculationType
+{
+	Fixed = 0,
+	DamageProp = 1,
+	HpProp = 2,
+}
+
+public enum ChangeAccountType
+{
+	None = 0,
+	Past = 1,
+	New = 2,
+	Last = 3,
+}
+
+public enum ChangeAccountType1
+{
+	One = 1,
+	Two = 2,
+}
+
+public enum CharacterMenu
+{
+	Detail_Info = 0,
+	Detail_Equip = 4,
+}
+
+public enum ContentsCategory
+{
+	Normal = 0,
+	Advent = 1,
+	Technical = 2,
+	DailyDungeon = 3,
+	GoAndStop = 4,
+	Pvp = 5,
+	Equipment = 6,
+	Guild = 7,
+	Vip = 8,
+	AutoPlay = 9,
+}
+
+public enum CurrencyType
+{
+	Gold = 0,
+	SoulStone = 2,
+	SoulPoint = 3,
+	PvpPoint = 21,
+}
+
+public enum DailyQuestType
+{
+	QD_SOUL_POINT_GACHA = 0,
+	QD_MAIN_STORY = 1,
+	QD_TAKE_FRIEND = 2,
+	QD_REINFORCE_TRY = 3,
+	QD_CHARACTER_LEVEL_UP = 4,
+	QD_SKILL_LEVEL_UP = 5,
+	QD_EQUIPMENT_PRACTICE = 6,
+	QD_FORMATION_PRACTICE = 7,
+	QD_BUY_GOLD = 8,
+	QD_Day_Dungeon = 9,
+	QD_PVP = 10,
+	QD_ADVENT = 11,
+	QD_GO_STOP = 12,
+	QD_TECHNICAL = 13,
+	QD_PRACTICE = 14,
+}
+
+public enum DeckSelectType
+{
+	SetDeck = 0,
+	SetDeckForPvp = 1,
+	SetLeader = 2,
+	SetAttackOrder = 3,
+}
+
+public enum DialogDataType
+{
+	Xml = 0,
+	Json = 1,
+}
+
+public enum DragAggroAdditionalEffect
+{
+	ReduceDamage = 0,
+	ReduceDefence = 1,
+	AbsorbAttack = 2,
+}
+
+public enum EffetvtIndex
+{
+	Snow = 0,
+	Star = 1,
+	SakuraPetal = 2,
+	RedLeaf = 3,
+	Firefly = 4,
+	Bird = 5,
+	Bat = 6,
+	Sun = 7,
+	TreeShade = 8,
+	Balloon = 9,
+}
+
+public enum EnhanceCategory
+{
+	Attribute = 0,
+	MonsterType = 1,
+	MonsterRace = 2,
+	Self = 3,
+}
+
+public enum EquipBoxType
+{
+	FormationBox = 0,
+	SetEquip = 1,
+	SetEquipPiece = 2,
+}
+
+public enum EquipInfoPopupType
+{
+	Equip = 0,
+	EquipPiece = 1,
+	Mining = 2,
+	Compose = 3,
+	EquipBuy = 4,
+}
+
+public enum EquipmentMenu
+{
+	StatusTab = 0,
+	Reinforce = 1,
+}
+
+public enum EquipmentType
+{
+	Armour = 0,
+	Weapon = 1,
+	Shoe = 2,
+}
+
+public enum EventCategory
+{
+	BattleGoldIncrease = 0,
+	BattleStaminaReduce = 1,
+	BattleDropChanceIncrease = 2,
+	LevelUpGoldReduce = 3,
+	LevelUpExpChanceIncrease = 4,
+	SkillUpChanceIncrease = 5,
+	ReinforceChanceIncrease = 6,
+}
+
+public enum EventStatus
+{
+	Open = 0,
+	Wait = 1,
+	Done = 2,
+}
+
+public enum FindGuildPopUpType
+{
+	RecommendGuild = 0,
+	GuildRanking = 1,
+	FindGuild = 2,
+}
+
+public enum FontType
+{
+	NanumBarunGothic = 0,
+	ErasB = 1,
+}
+
+public enum GachaMenu
+{
+	EventGacha = 0,
+	PremiumGacha = 1,
+	SoulPointGacha = 2,
+	GoldGacha = 3,
+}
+
+public enum GachaType
+{
+	COUPON = 0,
+	COUPON_2_4 = 1,
+	COUPON_3 = 2,
+	COUPON_3_5 = 3,
+	COUPON_4 = 4,
+	COUPON_4_5 = 5,
+	COUPON_5 = 6,
+	EVENT_TS = 7,
+	COUPON_SPECIAL = 8,
+	COUPON_JIN = 9,
+	COUPON_3_5_2 = 10,
+	COUPON_4_5_2 = 11,
+	EVENT_KEY = 12,
+}
+
+public enum GameDataType
+{
+	Character = 0,
+	Quest = 1,
+	Monster = 2,
+	Etc = 3,
+	Stage = 4,
+	Renewal = 5,
+}
+
+public enum GameHelpUiType
+{
+	None = 0,
+	Main = 1,
+}
+
+public enum GuildGrade
+{
+	Normal = 0,
+	Manager = 1,
+	Master = 2,
+	None = 3,
+}
+
+public enum GuildMemberManagePopUpType
+{
+	GuildMember = 0,
+	JoinRequest = 1,
+	Invite = 2,
+}
+
+public enum GuildMemberState
+{
+	Member = 0,
+}
+
+public enum GuildMenu
+{
+	GuildManagement = 0,
+	GuildList = 1,
+}
+
+public enum HomeMenu
+{
+	HomeMain = 0,
+}
+
+public enum ImmuneAttackType
+{
+	AllAttribute = 0,
+	Red = 1,
+	Blue = 2,
+	Green = 3,
+	Light = 4,
+	Dark = 5,
+	AllMonsterType = 6,
+	Dealer = 7,
+	Healer = 8,
+	Tanker = 9,
+	Magician = 10,
+	Materials = 11,
+	Breath = 12,
+	Poion = 13,
+	ReturnDamage = 14,
+}
+
+public enum InstantiateType
+{
+	Root = 0,
+	ChildOfTarget = 1,
+}
+
+public enum InventoryMenu
+{
+	MonsterBox = 0,
+	FormationBox = 1,
+	MonsterBook = 2,
+	SellFormation = 3,
+	SetMonsterOnDeck = 4,
+	SetFormationOnDeck = 5,
+	SetLevelUpBase = 6,
+	SetLevelUpIngredients = 7,
+	SetEvolutionBase = 8,
+	SetEvolutionIngredients = 9,
+	SetReinforceBase = 10,
+	SetReinforceIngredients = 11,
+	SetTrainingRoomBase = 12,
+	SellMonster = 13,
+	SellEquip = 14,
+	SetEquipOnDeck = 15,
+	SetEquip = 16,
+	SetEquipPiece = 17,
+	MonsterPuzzleBox = 18,
+	SetMonsterOnDeckForPvp = 19,
+	SetFormationOnDeckForPvp = 20,
+	SetEquipCompose = 21,
+}
+
+public enum InventorySubMenu
+{
+	EquipList = 3,
+}
+
+public enum LangaugeType
+{
+	Kor = 0,
+	Eng = 1,
+	None = 2,
+	NotSet = 3,
+}
+
+public enum MailTitleType
+{
+}
+
+public enum MainMenu
+{
+	Home = 0,
+	Monster = 1,
+	Gacha = 2,
+	Shop = 3,
+	Quest = 4,
+	Battle = 5,
+	Equipment = 6,
+	Guild = 7,
+	Pvp = 8,
+	Vip = 9,
+	None = 10,
+	Friend = 11,
+	Inventory = 12,
+	Mail = 13,
+	Rank = 14,
+	Setting = 15,
+	Ncucu = 16,
+	Notice = 17,
+	CSCenter = 18,
+	OfficialCafe = 19,
+	DailyQuest = 20,
+	Event = 21,
+}
+
+public enum MonsterAttribute
+{
+	Red = 0,
+	Blue = 1,
+	Green = 2,
+	Light = 3,
+	Dark = 4,
+}
+
+public enum MonsterBoxState
+{
+	None = 0,
+	Select = 1,
+	Train = 2,
+	Use = 3,
+	Max = 4,
+	Base = 5,
+}
+
+public enum MonsterBoxViewType
+{
+	Monster = 0,
+	Puzzle = 1,
+}
+
+public enum MonsterEvolutionUIType
+{
+	Evolution = 0,
+	Renewal = 1,
+}
+
+public enum MonsterMenu
+{
+	Main = 0,
+	Deck = 1,
+	LevelUp = 2,
+	Evolution = 3,
+	Reinforce = 4,
+	ZeroDeck = 5,
+	SetEquip = 6,
+	Relation = 7,
+	MonsterBox = 8,
+	Book = 9,
+	DeckForPvp = 10,
+	MonsterPuzzleBox = 11,
+}
+
+public enum MonsterRace
+{
+	ForLevelUp = 1,
+	ForEvolution = 2,
+}
+
+public enum MonsterRenewalType
+{
+	Inherit = 0,
+	NewSkill = 1,
+}
+
+public enum MonsterType
+{
+	Dealer = 0,
+	Healer = 1,
+	Tanker = 2,
+	Magician = 3,
+	Materials = 4,
+	ReinforceMaterials = 5,
+	TranscendenceMaterials = 6,
+	All = 7,
+}
+
+public enum NetworkExceptionType
+{
+	None = 0,
+	Timeout = 1,
+	NetworkError = 2,
+}
+
+public enum Owner
+{
+	Player = 0,
+	Friend = 1,
+	Stranger = 2,
+	Soldier = 3,
+	GuildMember = 4,
+	Enemy = 5,
+	Pvp = 6,
+}
+
+public enum PlayType
+{
+	Manual = 0,
+	AutoForCommon = 1,
+	AutoForPvp = 2,
+	Tutorial = 3,
+	Battle = 4,
+}
+
+public enum PopUpMenu
+{
+	None = -1,
+	NormalMessage = 0,
+	SetMonsterCheck = 1,
+	SoulStoneShop = 3,
+	GoldShop = 4,
+	Quest = 7,
+	Join = 9,
+	CheckStranger = 16,
+	TutorialTalk = 18,
+	GameHelp = 21,
+	Attendance = 22,
+	ChangeAcount = 23,
+	DailyQuest = 25,
+	AuthSign = 28,
+	Option = 29,
+	StageList = 31,
+	PvpStoreShop = 33,
+	EquipItemInfo = 34,
+	EquipChangeItem = 35,
+	MailList = 38,
+	Follow = 40,
+	ContentsOpen = 41,
+	InGame_MysteryShop = 44,
+	PayComplete = 46,
+	EquipmentStore = 49,
+	EquipmentHonorStore = 50,
+	VipGuide = 51,
+	Login = 52,
+	EquipmentCraftCompose = 56,
+	EquipMentExchange = 57,
+	GuildFound = 59,
+	GuildSearch = 60,
+	MonsterDetailRenewal = 62,
+	GuildIntro = 63,
+	RenewalTip = 67,
+	PackageShop = 68,
+	CandyShop = 69,
+	Gacha = 70,
+	SetFormationCheck = 71,
+	SetItemCheck = 72,
+	EquipmentCraftHome = 73,
+	StageGrade = 74,
+	PvPReward = 75,
+	PVPRecord = 76,
+	Help = 77,
+	GoldGacha = 78,
+	CommonPause = 79,
+	TutorialBattle = 80,
+	PvpLose = 81,
+	StageContinue = 82,
+	PvpResult = 83,
+	GoOrStop = 84,
+	StageClear = 85,
+	PvpEnemyDeck = 86,
+	AdventPolicy = 87,
+	GuildInfoEdit = 88,
+	GuildMemberManage = 89,
+	GuildInfo = 90,
+	Mail = 91,
+	FormationInfo = 92,
+	ChangeItem = 93,
+	DailyQuestReward = 94,
+	ChangeAttackOrder = 95,
+	FormationCompleteTip = 96,
+	VipLevelUp = 97,
+	Coupon = 98,
+	MultiGachaResult = 99,
+}
+
 public enum Process
 {
 	LOGIN = 1,
@@ -135,6 +794,8 @@ public enum PvpMenu
 {
 	PvpMain = 0,
 	PvpRanking = 1,
+	Home = 0,
+	Pvp = 0,
 }
 
 public enum PvpResultType
@@ -184,6 +845,11 @@ public enum ReinforceSelectType
 	Transcendence = 2,
 }
 
+public static class ReinforceType
+{
+	public const int None = 0;
+}
+
 public enum RelationSkillPointType
 {
 	None = 0,
@@ -207,6 +873,7 @@ public enum RenderType
 {
 	FRONT = 0,
 	BACK = 1,
+	Front = 0,
 }
 
 public enum ResourceMainCategory
@@ -222,6 +889,41 @@ public enum ResourceMainCategory
 	XmlDialog = 8,
 	Effect = 9,
 	VoiceSound = 10,
+}
+
+public enum Result
+{
+	SUCCESS = 0,
+}
+
+public static class ResultCode
+{
+	public const int SUCCESS = 0;
+	public const int NOT_ENOUGH_GOLD = 1;
+	public const int CANT_SELL_MONSTER_ON_DECK = 1;
+	public const int CANT_SELL_FAVORITE_MONSTER = 2;
+	public const int CANT_SELL_TRANING = 3;
+	public const int CANT_SELL_NOT_SELET = 4;
+	public const int CANT_ENHANCE_FAVORITE_MONSTER = 2;
+	public const int CANT_ENHANCE_MONSTER_ON_DECK = 3;
+	public const int CANT_USE_TRAINING = 4;
+	public const int CANT_TRANSCENDENCE_NOT_MAX = 2;
+	public const int CANT_TRANSCENDENCE_ANOTHER_BASECHAR = 3;
+	public const int NOT_ENOUGH_GOLD_2 = 4;
+	public const int CANT_TRANSCENDENCE_WRONG_BASECHAR = 5;
+	public const int CANT_SELECTED_BASE_CHARACTER = 2;
+	public const int CANT_FEED_TRAINING = 3;
+	public const int CANT_FEED_NOT_SELECTED_2 = 4;
+	public const int CANT_USE_REINFORCE_NOT_MAX = 5;
+	public const int CANT_REINFORCE_NOT_EVOLUTION = 6;
+	public const int CANT_EVOLUTION_NOT_MAX = 2;
+	public const int CANT_MATERIAL_MONSTER_ON_DECK = 3;
+	public const int CANT_UID = 4;
+	public const int CANT_USED_IN_TRAINING = 5;
+	public const int CANT_NOT_MATERIAL = 6;
+	public const int CANT_MUST_MATERIAL_COUNT_10 = 7;
+	public const int CANT_ADDITION_MATERIAL_SELECT = 8;
+	public const int CANT_BEFORE_EVOLUTION = 9;
 }
 
 public enum RewardType
@@ -261,6 +963,9 @@ public enum Scene
 	Menu = 3,
 	Battle = 4,
 	MenuBase = 5,
+	Title = 6,
+	Home = 7,
+	None = -1,
 }
 
 public enum ScheduleType
@@ -377,6 +1082,9 @@ public enum Status
 	New = 0,
 	Visited = 1,
 	Clear = 2,
+	LOCK = -1,
+	Open = 0,
+	Progressing = 1,
 }
 
 public enum StoreRefreshType
@@ -391,6 +1099,7 @@ public enum StoreRefreshType
 public enum StoreType
 {
 	SoulShop = 0,
+	CashAndSoulStone = 1,
 	PakageShop = 2,
 	Pvp = 3,
 	Random = 4,
@@ -447,6 +1156,11 @@ public enum TapjoyEventSubCategoryType
 	DAILYDUNGEON_TRAIN = 35,
 	DAILYDUNGEON_NEEDSOULSTONE = 36,
 	DAILYDUNGEON_RAINBOW = 37,
+}
+
+public enum ToggleGourp
+{
+	MonsterBoxViewType = 1,
 }
 
 public enum TrainingRoomSpeechBubbleType

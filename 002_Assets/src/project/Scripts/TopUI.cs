@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Hangs.GoogleServices.PlayGamesService;
 public class TopUI : MonoBehaviour
 {
     public TopChat topChat;

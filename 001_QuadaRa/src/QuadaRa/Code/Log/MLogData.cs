@@ -57,7 +57,7 @@ namespace QuadaRa
                 // debug log.. 
                 if (context != null)
                 {
-                    this.context = message as UnityEngine.Object;
+                    this.context = context as UnityEngine.Object;
                     this.instance = context;
                 }
 

@@ -21,7 +21,7 @@ namespace QuadaRa
 
         public MLogStackData(StackFrame frame)
         {
-            filePath = frame.GetFileName();
+            filePath = frame.GetFileName() ?? string.Empty;
             shortMethodName = frame.GetMethod().Name;
             fullMethodName = shortMethodName + "()";
             line = frame.GetFileLineNumber();
@@ -50,7 +50,7 @@ namespace QuadaRa
 
             this.line = line;
 
-            UnityEngine.Debug.Log(filePath);
+            UnityEngine.Debug.Log("[QuadaRa] " + filePath);
             sourceCode = GetSourceCode(filePath, line, 2);
             if (string.IsNullOrEmpty(sourceCode) == false)
             {

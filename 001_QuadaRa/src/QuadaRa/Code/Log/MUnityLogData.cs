@@ -19,8 +19,9 @@ namespace QuadaRa
                 {
                     case LogType.Error:
                     case LogType.Warning:
-                        GetUnityComplieResultData(condition);
+                        if (System.Text.RegularExpressions.Regex.IsMatch(condition, @"^[^:]+\.cs\(\d+,\d+\): ")) GetUnityComplieResultData(condition); else GetUnityExceptionData(condition, stackTrace);
                         break;
+                    case LogType.Log:
                     case LogType.Exception:
                         GetUnityExceptionData(condition, stackTrace);
                         break;

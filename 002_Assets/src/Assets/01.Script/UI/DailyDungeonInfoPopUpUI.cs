@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataAccess.Global.Util.Network;
 using LitJson;
 
 public class DailyDungeonInfoPopUpUI : BasePopUpUI

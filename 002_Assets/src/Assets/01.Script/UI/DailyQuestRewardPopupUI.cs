@@ -1,9 +1,7 @@
-using Network;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using DataAccess.Global.Util.Network;
 using LitJson;
 
 public class DailyQuestRewardPopupUI : BasePopUpUI
@@ -57,7 +55,7 @@ public class DailyQuestRewardPopupUI : BasePopUpUI
             Destroy(_levelUpEffect);
         }
 
-        PopUpLogic.Instance.OpenPopUp(PopUpType.DailyMissionPopup);
+        PopUpLogic.Instance.OpenPopUp(PopUpMenu.DailyQuest);
 
     }
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CommonValue;
+using static CommonValue;
 using System.Linq;
 
 public class QuestMainUI : BaseMenuUI

@@ -408,7 +408,7 @@ public class TutorialController : MonoBehaviour
                         ClickTarget.Add(((PopUpLogic.Instance.GetSubMenu(PopUpMenu.EquipItemInfo)).GetComponent<EquipInfoPopupUI>()._equipChangeButton).gameObject);
                         break;
                     case 5:
-                        ClickTarget.Add(((PopUpLogic.Instance.GetSubMenu(PopUpMenu.Common)).transform.FindChild("Buttons/FirstButton")).gameObject);
+                        ClickTarget.Add(((PopUpLogic.Instance.GetSubMenu(PopUpMenu.NormalMessage)).transform.FindChild("Buttons/FirstButton")).gameObject);
                         break;
                     case 6:
                         ClickTarget.Add(((InventoryLogic.Instance.subMenus[3].GetComponent<FormationBoxUI>()).transform.FindChild("Tabs/SetEquip")).gameObject);
@@ -423,7 +423,7 @@ public class TutorialController : MonoBehaviour
                         ClickTarget.Add((((InventoryLogic.Instance.subMenus[0].GetComponent<MonsterBoxUI>()).contents[0].transform.FindChild("Root")).GetComponentsInChildren<MonsterBoxThumbObject>(true).Where(I => I.Index == CommonValue._baseEquipTutorialCharIndex)).First().gameObject);
                         break;
                     case 10:
-                        ClickTarget.Add(((PopUpLogic.Instance.GetSubMenu(PopUpMenu.Common)).transform.FindChild("Buttons/FirstButton")).gameObject);
+                        ClickTarget.Add(((PopUpLogic.Instance.GetSubMenu(PopUpMenu.NormalMessage)).transform.FindChild("Buttons/FirstButton")).gameObject);
                         break;
                     case 11:
                         ClickTarget.Add((((MonsterDetailLogic.Instance.subMenus[0].transform.FindChild("FirstButton")))).gameObject);
@@ -588,7 +588,7 @@ public class TutorialController : MonoBehaviour
                         ClickTarget.Add(((GachaMenuLogic.Instance.transform.FindChild("GachaMain/SoulPointGacha"))).gameObject);
                         break;
                     case 2:
-                        ClickTarget.Add((((PopUpLogic.Instance.GetSubMenu(PopUpMenu.Common)).transform.FindChild("Buttons/FirstButton"))).gameObject);
+                        ClickTarget.Add((((PopUpLogic.Instance.GetSubMenu(PopUpMenu.NormalMessage)).transform.FindChild("Buttons/FirstButton"))).gameObject);
                         break;
                     case 3:
                         break;
@@ -679,7 +679,7 @@ public class TutorialController : MonoBehaviour
                         ClickTarget.Add(((InventoryLogic.Instance.subMenus[0].transform.FindChild("Box/MonsterPuzzleBox/ThumbsRoot/Root/Item_0"))).gameObject);
                         break;
                     case 4:
-                        ClickTarget.Add(((PopUpLogic.Instance.GetSubMenu(PopUpMenu.Common)).transform.FindChild("Buttons/FirstButton")).gameObject);
+                        ClickTarget.Add(((PopUpLogic.Instance.GetSubMenu(PopUpMenu.NormalMessage)).transform.FindChild("Buttons/FirstButton")).gameObject);
                         break;
                     default:
                         yield break;

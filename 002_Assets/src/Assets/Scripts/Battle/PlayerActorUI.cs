@@ -122,7 +122,7 @@ public class PlayerActorUI : BattleActorUI
 			BattleLogic.Instance.DetailTarget.Remove(_actor);
 		}
 
-		if (BattleLogic.Instance.WhoHasTurn != WhoHasTurnType.Player)
+		if (BattleLogic.Instance.WhoHasTurn != ActorType.Player)
 			return;
 		
 		if (_actor.EnableAction == false)
@@ -158,7 +158,7 @@ public class PlayerActorUI : BattleActorUI
 			BattleLogic.Instance.DetailTarget.Insert(0, _actor);
 		}
 
-		if (BattleLogic.Instance.WhoHasTurn != WhoHasTurnType.Player)
+		if (BattleLogic.Instance.WhoHasTurn != ActorType.Player)
 			return;
 
 		if (_actor.EnableAction == false)
@@ -184,7 +184,7 @@ public class PlayerActorUI : BattleActorUI
 			BattleLogic.Instance.DetailTarget.Remove(_actor);
 		}
 
-		if (BattleLogic.Instance.WhoHasTurn != WhoHasTurnType.Player)
+		if (BattleLogic.Instance.WhoHasTurn != ActorType.Player)
 			return;
 		
 		if (_actor.MonsterInfo == null)
@@ -222,7 +222,7 @@ public class PlayerActorUI : BattleActorUI
 
 	private void OnSwipeUpButton()
 	{
-		if (BattleLogic.Instance.WhoHasTurn != WhoHasTurnType.Player)
+		if (BattleLogic.Instance.WhoHasTurn != ActorType.Player)
 			return;
 
 		if (_actor.MonsterInfo == null)
@@ -273,7 +273,7 @@ public class PlayerActorUI : BattleActorUI
 	
 	private void OnSwipeDownButton()
 	{
-		if (BattleLogic.Instance.WhoHasTurn != WhoHasTurnType.Player)
+		if (BattleLogic.Instance.WhoHasTurn != ActorType.Player)
 			return;
 		if (_actor.MonsterInfo == null)
 			return;

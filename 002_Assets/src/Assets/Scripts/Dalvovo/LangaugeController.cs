@@ -7,7 +7,7 @@ using System.Text;
 
 #region Wordping Data Object
 
-public class LangaugeController : MonoBehaviour
+public partial class LangaugeController : MonoBehaviour
 {
 	public LangaugeControllerData _datas = null;
 	public TextAsset _langaugeDataTextAsset = null;

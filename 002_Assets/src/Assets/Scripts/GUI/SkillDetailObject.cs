@@ -98,7 +98,7 @@ public class SkillDetailObject : MonoBehaviour
             return;
         }
 
-        if (BattleLogic.Instance.WhoHasTurn != WhoHasTurn.Player ||
+        if (BattleLogic.Instance.WhoHasTurn != ActorType.Player ||
             BattleLogic.Instance.CurrentPlayType != PlayType.Battle &&
             BattleLogic.Instance.CurrentPlayType != PlayType.Tutorial ||
             !target.EnableAction || BattleLogic.Instance.IsSkillAttack)

@@ -126,7 +126,7 @@ public class DailyQuestInfo  {
 		{
 			if(SceneController.Instance.CurrentScene == Scene.Menu)
 			{
-				if(MenuLogic.Instance.CurrentMain == MenuCategory.Home)
+				if(MenuLogic.Instance.CurrentMain == MainMenu.Home)
 				{
 					HomeMenuLogic.Instance.subMenus[0].UpdateUI();
 				}

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using LitJson;
 
-using CommonValue;
+using static CommonValue;
 /// <summary>
 /// 퀘스트에 대한 데이터를 가지고 있는 객체이다.
 /// </summary>

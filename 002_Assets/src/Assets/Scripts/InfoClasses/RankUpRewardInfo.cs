@@ -1,5 +1,5 @@
 using LitJson;
-using CommonValue;
+using static CommonValue;
 public class RankUpRewardInfo 
 {
 	public RankUpRewardInfo(JsonData initData)

@@ -70,7 +70,7 @@ public class MonsterPuzzleBoxThumbObject : BaseThumbObject
 		int howManyPuzzleHad = DataController.Instance.Player.MonsterPuzzles [this.Index].HowManyHave;
 		int howManyPuzzleNeed = DataController.Instance.Monsters [this.Index].HowManyPuzzleNeed;
 		if (howManyPuzzleHad >= howManyPuzzleNeed) {
-			PopUpLogic.Instance.OpenPopUp (PopUpType.I,
+			PopUpLogic.Instance.OpenPopUp (PopUpMenu.NormalMessage,
                 LangaugeController.Instance.GetText("PuzzleConfirm"),
                 LangaugeController.Instance.GetText("ConvertPuzzle"),
                 new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate {

@@ -202,7 +202,7 @@ public class TrainingRoom : MonoBehaviour
 	{
 		if(DataController.Instance.Player.TeamLevel < CommonValue.MinimumTeamLevelForTrainingRoom)
 		{
-			PopUpLogic.Instance.OpenPopUp(PopUpMenu.Conform, LangaugeController.Instance.GetText("TitleTrainingError"), "Rank should be more than 10 for training",
+			PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleTrainingError"), "Rank should be more than 10 for training",
 				new ButtonInfo("Confirm", ButtonType.PositiveButton, () => PopUpLogic.Instance.ClosePopUp()));
 			return;
 		}

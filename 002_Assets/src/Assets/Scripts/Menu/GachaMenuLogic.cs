@@ -1,5 +1,3 @@
-using Coconut.Typed;
-using Kakera.BancoDePrefab;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
@@ -24,7 +22,7 @@ public class GachaMenuLogic : BaseMenuLogic
         //최대 몬스터 수 초과했을 때
         if (DataController.Instance.Player.Monsters.Count >= DataController.Instance.Player.MaxMonsterBox)
         {
-            PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_EvenatCharacterGacha),
+            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_EvenatCharacterGacha),
                     LangaugeController.Instance.GetText(TextType.TEXT_NeedtoAddMonsterBox), new ButtonInfo("Buy", ButtonType.PositiveButton, () =>
                     {
                         ShopNetwork.OpenAddInventoryPopUp();
@@ -41,15 +39,15 @@ public class GachaMenuLogic : BaseMenuLogic
             case GachaMenu.EventGacha:
                 if (DataController.Instance.Player.SoulStone < CommonValue.SoulStoneForPremiumGacha)
                 {
-                    PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_EvenatCharacterGacha),
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_EvenatCharacterGacha),
                         LangaugeController.Instance.GetText(TextType.TEXT_NotenoughSoulStoneCharacterInventory), new ButtonInfo("Buy", ButtonType.PositiveButton, () =>
                         {
-                            PopUpLogic.Instance.OpenPopUp(PopupType.SoulStoneShop);
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop);
                         }), PopUpLogic.Instance.DefaultButtonInfo);
                 }
                 else
                 {
-                    PopUpLogic.Instance.OpenPopUp(PopupType.GachaOneRecoverMulti, LangaugeController.Instance.GetText(TextType.TEXT_EvenatCharacterGacha),
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_EvenatCharacterGacha),
                         LangaugeController.Instance.GetChatacterRecoverText(TextType.TEXT_RecoverEventCharacterContent,
                             5, "Gacha"),
                                 new ButtonInfo("Confirm", ButtonType.PositiveButton, DoEventGacha),
@@ -64,16 +62,16 @@ public class GachaMenuLogic : BaseMenuLogic
             case GachaMenu.PremiumGacha:
                 if (DataController.Instance.Player.SoulStone < CommonValue.SoulStoneForPremiumGacha)
                 {
-                    PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_PremiumCharacterGacha),
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_PremiumCharacterGacha),
                         LangaugeController.Instance.GetText(TextType.TEXT_NotenoughSoulStoneCharacterInventory), new ButtonInfo(
                         LangaugeController.Instance.GetText(TextType.TEXT_Buy), ButtonType.PositiveButton, () =>
                         {
-                            PopUpLogic.Instance.OpenPopUp(PopupType.SoulStoneShop);
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop);
                         }), PopUpLogic.Instance.DefaultButtonInfo);
                 }
                 else
                 {
-                    PopUpLogic.Instance.OpenPopUp(PopupType.GachaOneRecoverMulti, LangaugeController.Instance.GetText(TextType.TEXT_PremiumCharacterGacha), 
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_PremiumCharacterGacha), 
                         LangaugeController.Instance.GetChatacterRecoverText(TextType.TEXT_RecoverEventCharacterContent, 5, "Gacha"),
                         new ButtonInfo("Confirm", ButtonType.PositiveButton, DoPremiumGacha), 
                         new ButtonInfo("TenGacha", ButtonType.PositiveButton, () =>
@@ -96,25 +94,25 @@ public class GachaMenuLogic : BaseMenuLogic
 
                 if (canFreeSoulPointGacha)
                 {
-                    PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha),
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha),
                             LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha), new ButtonInfo("Confirm", ButtonType.PositiveButton, DoSoulPointGacha), PopUpLogic.Instance.DefaultButtonInfo);
                 }
                 else
                 {
                     if (DataController.Instance.Player.SoulPoint >= 2000)
                     {
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha), LangaugeController.Instance.GetSoulPointRecoverText(TextType.TEXT_RecoverSoulPointContent,
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha), LangaugeController.Instance.GetSoulPointRecoverText(TextType.TEXT_RecoverSoulPointContent,
                             200, "Gacha"), new ButtonInfo("Confirm", ButtonType.PositiveButton, DoSoulPointGacha),
                             new ButtonInfo("TenGacha", ButtonType.PositiveButton, DoMultiSoulPointGacha), PopUpLogic.Instance.DefaultButtonInfo);
                     }
                     else if(DataController.Instance.Player.SoulPoint < 200)  
                     {
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha),
                        LangaugeController.Instance.GetText(TextType.TEXT_NotenoughSoulPoint), PopUpLogic.Instance.DefaultButtonInfo);
                     }
                     else
                     {
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha), LangaugeController.Instance.GetSoulPointRecoverText(TextType.TEXT_RecoverSoulPointContent,
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha), LangaugeController.Instance.GetSoulPointRecoverText(TextType.TEXT_RecoverSoulPointContent,
                             200, "Gacha"), new ButtonInfo("Confirm", ButtonType.PositiveButton, DoSoulPointGacha), PopUpLogic.Instance.DefaultButtonInfo);
                     }
                 }
@@ -122,15 +120,15 @@ public class GachaMenuLogic : BaseMenuLogic
             case GachaMenu.GoldGacha:
                 if (DataController.Instance.Player.Gold < CommonValue.GoldOneGacha)
                 {
-                    PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_GoldCharacterGacha),
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_GoldCharacterGacha),
                         LangaugeController.Instance.GetText(TextType.TEXT_NotenoughGold), new ButtonInfo("Buy", ButtonType.PositiveButton, () =>
                         {
-                            PopUpLogic.Instance.OpenPopUp(PopupType.GoldShopGacha);
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop);
                         }), PopUpLogic.Instance.DefaultButtonInfo);
                 }
                 else
                 {
-                    PopUpLogic.Instance.OpenPopUp(PopupType.GoldGacha);
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldGacha);
                 }
 
                 break;
@@ -141,11 +139,11 @@ public class GachaMenuLogic : BaseMenuLogic
     {
         if (DataController.Instance.Player.SoulStone < CommonValue.SoulStoneForPremiumGacha)
         {
-            PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_PremiumCharacterGacha),
+            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_PremiumCharacterGacha),
                         string.Format(LangaugeController.Instance.GetText(TextType.TEXT_NotEnoughSoulStoneToGacha), CommonValue.SoulStoneForPremiumGacha - DataController.Instance.Player.SoulStone),
                         new ButtonInfo("Buy", ButtonType.PositiveButton, () =>
                         {
-                            PopUpLogic.Instance.OpenPopUp(PopupType.SoulStoneShop);
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop);
                         }), PopUpLogic.Instance.DefaultButtonInfo);
             return;
         }
@@ -174,21 +172,21 @@ public class GachaMenuLogic : BaseMenuLogic
                         DataController.Instance.UpdateOpenQuest(result["contents"]["opened_quests"]);
                         break;
                     case 1:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_EvenatCharacterGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_EvenatCharacterGacha),
                     LangaugeController.Instance.GetText(TextType.TEXT_NotenoughSoulStoneCharacterInventory), new ButtonInfo("Buy", ButtonType.PositiveButton, () =>
                     {
-                        PopUpLogic.Instance.OpenPopUp(PopupType.SoulStoneShop);
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop);
                     }), PopUpLogic.Instance.DefaultButtonInfo);
                         break;
                     case 2:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_EvenatCharacterGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_EvenatCharacterGacha),
                     LangaugeController.Instance.GetText(TextType.TEXT_NeedtoAddMonsterBox), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                     {
                         ShopNetwork.OpenAddInventoryPopUp();
                     }), PopUpLogic.Instance.DefaultButtonInfo);
                         break;
                     case 3:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_EvenatCharacterGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_EvenatCharacterGacha),
                        LangaugeController.Instance.GetText(TextType.TEXT_NotEventGachaOpend), PopUpLogic.Instance.DefaultButtonInfo);
                         break;
                 }
@@ -197,7 +195,7 @@ public class GachaMenuLogic : BaseMenuLogic
 
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_TitleError),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_TitleError),
                                                     LangaugeController.Instance.GetText(TextType.TEXT_ErrorContent), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                                                     {
                                                         PopUpLogic.Instance.ClosePopUp();
@@ -211,10 +209,10 @@ public class GachaMenuLogic : BaseMenuLogic
     {
         if (DataController.Instance.Player.Gold < CommonValue.GoldOneGacha)
         {
-            PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_GoldCharacterGacha),
+            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_GoldCharacterGacha),
                         LangaugeController.Instance.GetText(TextType.TEXT_NotenoughGold), new ButtonInfo("Buy", ButtonType.PositiveButton, () =>
                         {
-                            PopUpLogic.Instance.OpenPopUp(PopupType.GoldShopGacha);
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop);
                         }), PopUpLogic.Instance.DefaultButtonInfo);
             return;
         }
@@ -241,14 +239,14 @@ public class GachaMenuLogic : BaseMenuLogic
                         DataController.Instance.UpdateOpenQuest(result["contents"]["opened_quests"]);
                         break;
                     case 1:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_GoldCharacterGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_GoldCharacterGacha),
                         LangaugeController.Instance.GetText(TextType.TEXT_NotenoughGold), new ButtonInfo("Buy", ButtonType.PositiveButton, () =>
                         {
-                            PopUpLogic.Instance.OpenPopUp(PopupType.GoldShopGacha);
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop);
                         }), null, null, null);
                         break;
                     case 2:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_GoldCharacterGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_GoldCharacterGacha),
                     LangaugeController.Instance.GetText(TextType.TEXT_NeedtoAddMonsterBox), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                     {
                         ShopNetwork.OpenAddInventoryPopUp();
@@ -259,7 +257,7 @@ public class GachaMenuLogic : BaseMenuLogic
 
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_TitleError),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_TitleError),
                                                     LangaugeController.Instance.GetText(TextType.TEXT_ErrorContent), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                                                     {
                                                         PopUpLogic.Instance.ClosePopUp();
@@ -273,10 +271,10 @@ public class GachaMenuLogic : BaseMenuLogic
     {
         if (DataController.Instance.Player.Gold < CommonValue.GoldMultyGacha)
         {
-            PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_GoldCharacterGacha),
+            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_GoldCharacterGacha),
                         LangaugeController.Instance.GetText(TextType.TEXT_NotenoughGold), new ButtonInfo("Buy", ButtonType.PositiveButton, () =>
                         {
-                            PopUpLogic.Instance.OpenPopUp(PopupType.GoldShopGacha);
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop);
                         }), PopUpLogic.Instance.DefaultButtonInfo);
             return;
         }
@@ -310,14 +308,14 @@ public class GachaMenuLogic : BaseMenuLogic
                         DataController.Instance.UpdateOpenQuest(result["contents"]["opened_quests"]);
                         break;
                     case 1:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_GoldCharacterGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_GoldCharacterGacha),
                         LangaugeController.Instance.GetText(TextType.TEXT_NotenoughGold), new ButtonInfo("Buy", ButtonType.PositiveButton, () =>
                         {
-                            PopUpLogic.Instance.OpenPopUp(PopupType.GoldShopGacha);
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop);
                         }), null, null, null);
                         break;
                     case 2:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_GoldCharacterGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_GoldCharacterGacha),
                     LangaugeController.Instance.GetText(TextType.TEXT_NeedtoAddMonsterBox), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                     {
                         ShopNetwork.OpenAddInventoryPopUp();
@@ -333,11 +331,11 @@ public class GachaMenuLogic : BaseMenuLogic
     {
         if (DataController.Instance.Player.SoulStone < CommonValue.SoulStoneForPremiumGacha)
         {
-            PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_PremiumCharacterGacha),
+            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_PremiumCharacterGacha),
                         string.Format(LangaugeController.Instance.GetText(TextType.TEXT_NotEnoughSoulStoneToGacha), CommonValue.SoulStoneForPremiumGacha - DataController.Instance.Player.SoulStone),
                         new ButtonInfo("Buy", ButtonType.PositiveButton, () =>
                         {
-                            PopUpLogic.Instance.OpenPopUp(PopupType.SoulStoneShop);
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop);
                         }), PopUpLogic.Instance.DefaultButtonInfo);
             return;
         }
@@ -380,14 +378,14 @@ public class GachaMenuLogic : BaseMenuLogic
                         DataController.Instance.UpdateOpenQuest(result["contents"]["opened_quests"]);
                         break;
                     case 1:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_PremiumCharacterGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_PremiumCharacterGacha),
                     LangaugeController.Instance.GetText(TextType.TEXT_NotenoughSoulStoneCharacterInventory), new ButtonInfo("Buy", ButtonType.PositiveButton, () =>
                     {
-                        PopUpLogic.Instance.OpenPopUp(PopupType.SoulStoneShop);
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop);
                     }), PopUpLogic.Instance.DefaultButtonInfo);
                         break;
                     case 2:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_PremiumCharacterGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_PremiumCharacterGacha),
                     LangaugeController.Instance.GetText(TextType.TEXT_NeedtoAddMonsterBox), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                     {
                         ShopNetwork.OpenAddInventoryPopUp();
@@ -399,7 +397,7 @@ public class GachaMenuLogic : BaseMenuLogic
 
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_TitleError),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_TitleError),
                                                     LangaugeController.Instance.GetText(TextType.TEXT_ErrorContent), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                                                     {
                                                         PopUpLogic.Instance.ClosePopUp();
@@ -413,11 +411,11 @@ public class GachaMenuLogic : BaseMenuLogic
     {
         if (DataController.Instance.Player.SoulStone < CommonValue.SoulStoneForMultiPremiumGacha)
         {
-            PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(multiGachaType == Process.SHOP_GACHA_PREMIUM_X ? TextType.TEXT_PremiumCharacterGacha : TextType.TEXT_EvenatCharacterGacha),
+            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(multiGachaType == Process.SHOP_GACHA_PREMIUM_X ? TextType.TEXT_PremiumCharacterGacha : TextType.TEXT_EvenatCharacterGacha),
                 string.Format(LangaugeController.Instance.GetText(TextType.TEXT_NotEnoughSoulStoneToGacha), CommonValue.SoulStoneForMultiPremiumGacha - DataController.Instance.Player.SoulStone),
                 new ButtonInfo("Buy", ButtonType.PositiveButton, () =>
                 {
-                    PopUpLogic.Instance.OpenPopUp(PopupType.SoulStoneShop);
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop);
                 }), PopUpLogic.Instance.DefaultButtonInfo);
             return;
         }
@@ -467,21 +465,21 @@ public class GachaMenuLogic : BaseMenuLogic
                         DataController.Instance.UpdateOpenQuest(result["contents"]["opened_quests"]);
                         break;
                     case 1:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(multiGachaType == Process.SHOP_GACHA_PREMIUM_X ? TextType.TEXT_PremiumCharacterGacha : TextType.TEXT_EvenatCharacterGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(multiGachaType == Process.SHOP_GACHA_PREMIUM_X ? TextType.TEXT_PremiumCharacterGacha : TextType.TEXT_EvenatCharacterGacha),
                             LangaugeController.Instance.GetText(TextType.TEXT_NotenoughSoulStoneCharacterInventory), new ButtonInfo("Buy", ButtonType.PositiveButton, () =>
                             {
-                                PopUpLogic.Instance.OpenPopUp(PopupType.SoulStoneShop);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop);
                             }), PopUpLogic.Instance.DefaultButtonInfo);
                         break;
                     case 2:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(multiGachaType == Process.SHOP_GACHA_PREMIUM_X ? TextType.TEXT_PremiumCharacterGacha : TextType.TEXT_EvenatCharacterGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(multiGachaType == Process.SHOP_GACHA_PREMIUM_X ? TextType.TEXT_PremiumCharacterGacha : TextType.TEXT_EvenatCharacterGacha),
                             LangaugeController.Instance.GetText(TextType.TEXT_NeedtoAddMonsterBox), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                         {
                             ShopNetwork.OpenAddInventoryPopUp();
                         }), PopUpLogic.Instance.DefaultButtonInfo);
                         break;
                     case 3:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(multiGachaType == Process.SHOP_GACHA_PREMIUM_X ? TextType.TEXT_PremiumCharacterGacha : TextType.TEXT_EvenatCharacterGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(multiGachaType == Process.SHOP_GACHA_PREMIUM_X ? TextType.TEXT_PremiumCharacterGacha : TextType.TEXT_EvenatCharacterGacha),
                        LangaugeController.Instance.GetText(TextType.TEXT_NotEventGachaOpend), PopUpLogic.Instance.DefaultButtonInfo);
                         break;
                 }
@@ -490,7 +488,7 @@ public class GachaMenuLogic : BaseMenuLogic
 
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_TitleError),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_TitleError),
                                                     LangaugeController.Instance.GetText(TextType.TEXT_ErrorContent), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                                                     {
                                                         PopUpLogic.Instance.ClosePopUp();
@@ -581,11 +579,11 @@ public class GachaMenuLogic : BaseMenuLogic
                         DailyQuestInfo.UpdateDailyQuestInfo(result["contents"]["quest_daily"]);
                         break;
                     case 1:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha),
                     LangaugeController.Instance.GetText(TextType.TEXT_NotenoughSoulPoint), PopUpLogic.Instance.DefaultButtonInfo);
                         break;
                     case 2:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha),
                     LangaugeController.Instance.GetText(TextType.TEXT_NeedtoAddMonsterBox), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                     {
                         ShopNetwork.OpenAddInventoryPopUp();
@@ -596,7 +594,7 @@ public class GachaMenuLogic : BaseMenuLogic
 
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_TitleError),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_TitleError),
                                                     LangaugeController.Instance.GetText(TextType.TEXT_ErrorContent), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                                                     {
                                                         PopUpLogic.Instance.ClosePopUp();
@@ -638,11 +636,11 @@ public class GachaMenuLogic : BaseMenuLogic
                         DailyQuestInfo.UpdateDailyQuestInfo(result["contents"]["quest_daily"]);
                         break;
                     case 1:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha),
                     LangaugeController.Instance.GetText(TextType.TEXT_NotenoughSoulPoint), PopUpLogic.Instance.DefaultButtonInfo);
                         break;
                     case 2:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_SoulPointGacha),
                     LangaugeController.Instance.GetText(TextType.TEXT_NeedtoAddMonsterBox), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                     {
                         ShopNetwork.OpenAddInventoryPopUp();
@@ -653,7 +651,7 @@ public class GachaMenuLogic : BaseMenuLogic
 
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopupType.Notice, LangaugeController.Instance.GetText(TextType.TEXT_TitleError),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(TextType.TEXT_TitleError),
                                                     LangaugeController.Instance.GetText(TextType.TEXT_ErrorContent), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                                                     {
                                                         PopUpLogic.Instance.ClosePopUp();

@@ -42,7 +42,7 @@ public class MonsterRenewalObject : MonoBehaviour
         default:
             break;
         }
-        PopUpLogic.Instance.OpenPopUp (PopUpType.I, LangaugeController.Instance.GetText ("Confirm"), message.ToString (), new ButtonInfo ("Confirm", 
+        PopUpLogic.Instance.OpenPopUp (PopUpMenu.NormalMessage, LangaugeController.Instance.GetText ("Confirm"), message.ToString (), new ButtonInfo ("Confirm", 
             ButtonType.PositiveButton, 
             delegate {
             MonsterNetwork.MonsterRenewal (this.renewalType);

@@ -113,7 +113,7 @@ public class EquipmentNetwork
                         int pieceCount = result["contents"]["piece_count"].ToInt();
                         Debug.Log(DataController.Instance.Player.LastFreeMineTime + " / " + DataController.Instance.Player.FreeEquipmentPieceTriedCount);
 
-                        EquipmentMenuLogic.Instance.subMenus[(int)EquipmentSubMenu.ShardRecharge].UpdateUI();
+                        EquipmentMenuLogic.Instance.subMenus[(int)EquipmentMenu.StatusTab].UpdateUI();
 
                         DataController.Instance.Player.AddEquipmentPieces(pieceIndex, pieceCount);
 
@@ -126,14 +126,14 @@ public class EquipmentNetwork
 
                     case 1:
                         PopUpLogic.Instance.OpenPopUp(
-                            PopUpType.OneButtonPopUp,
+                            PopUpMenu.NormalMessage,
                             LangaugeController.Instance.GetText("Confrim"),
                             LangaugeController.Instance.GetText("EquipPieceError1"),
                             null, null, null, null);
                         break;
                     case 2:
                         PopUpLogic.Instance.OpenPopUp(
-                            PopUpType.OneButtonPopUp,
+                            PopUpMenu.NormalMessage,
                             LangaugeController.Instance.GetText("Confrim"),
                             LangaugeController.Instance.GetText("EquipPieceError2"),
                             null, null, null, null);
@@ -168,13 +168,13 @@ public class EquipmentNetwork
     {
         if (equipment.Raiting >= 5)
         {
-			PopUpLogic.Instance.OpenPopUp(PopUpType.OneButtonPopUp, LangaugeController.Instance.GetText("EquipUpgradeTitle"), LangaugeController.Instance.GetText("EquipUpgradeContentError1"));
+			PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("EquipUpgradeTitle"), LangaugeController.Instance.GetText("EquipUpgradeContentError1"));
             return;
         }
 
         if (!DataController.Instance.Player.EquipmentPieces.ContainsKey(equipment.Index))
         {
-			PopUpLogic.Instance.OpenPopUp(PopUpType.OneButtonPopUp, LangaugeController.Instance.GetText("EquipUpgradeTitle"), LangaugeController.Instance.GetText("EquipUpgradeContentError1"));
+			PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("EquipUpgradeTitle"), LangaugeController.Instance.GetText("EquipUpgradeContentError1"));
             return;
         }
 
@@ -183,7 +183,7 @@ public class EquipmentNetwork
 
         if (pieceCount < nextPieceCount)
         {
-			PopUpLogic.Instance.OpenPopUp(PopUpType.OneButtonPopUp, LangaugeController.Instance.GetText("EquipUpgradeTitle"), LangaugeController.Instance.GetText("EquipUpgradeContentError4"));
+			PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("EquipUpgradeTitle"), LangaugeController.Instance.GetText("EquipUpgradeContentError4"));
             return;
         }
 
@@ -242,16 +242,16 @@ public class EquipmentNetwork
                         break;
 
                     case 1:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.OneButtonPopUp, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("EQUIPMENT_PIECE_COMPLETE_UPGRADE_1"));
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("EQUIPMENT_PIECE_COMPLETE_UPGRADE_1"));
                         break;
                     case 2:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.OneButtonPopUp, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("EQUIPMENT_PIECE_COMPLETE_UPGRADE_2"));
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("EQUIPMENT_PIECE_COMPLETE_UPGRADE_2"));
                         break;
                     case 3:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.OneButtonPopUp, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("EQUIPMENT_PIECE_COMPLETE_UPGRADE_3"));
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("EQUIPMENT_PIECE_COMPLETE_UPGRADE_3"));
                         break;
                     case 4:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.OneButtonPopUp, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("EQUIPMENT_PIECE_COMPLETE_UPGRADE_4"));
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("EQUIPMENT_PIECE_COMPLETE_UPGRADE_4"));
                         break;
                 }
             }

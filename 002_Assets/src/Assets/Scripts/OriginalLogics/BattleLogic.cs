@@ -793,7 +793,7 @@ public class BattleLogic : BaseScene
 
 	private List<SpeechBalloon> _speechBalloons;
 
-	public IEnumerator PlaySpeechBalloon(BaseActorObject actor, string text, float delayTime)
+	public IEnumerator PlaySpeechBalloon(BaseActorObject actor, string text, float delayTime = 0f)
 	{
 		yield return new WaitForSeconds(delayTime);
 
@@ -947,11 +947,11 @@ public class BattleLogic : BaseScene
 	{
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			if (PopUpLogic.Instance._currentPopUp == PopUpType.None)
+			if (PopUpLogic.Instance._currentPopUp == (int)PopUpMenu.None)
 			{
 				Pause();
 			}
-			else if (PopUpLogic.Instance._currentPopUp == PopUpType.CommonPause)
+			else if (PopUpLogic.Instance._currentPopUp == (int)PopUpMenu.CommonPause)
 			{
 				PopUpLogic.Instance.GetSubMenu(PopUpMenu.CommonPause).GetComponent<CommonPausePopUpUI>().OnClickFirstButton();
 			}
@@ -1459,7 +1459,7 @@ public class BattleLogic : BaseScene
 		catch (Exception)
 		{
 			PopUpLogic.Instance.OpenPopUp(
-				PopUpType.Error,
+				PopUpMenu.NormalMessage,
 				"Error",
 				"ERROR is occurred",
 				new ButtonInfo(
@@ -2838,21 +2838,21 @@ public class BattleLogic : BaseScene
 				switch (TotalTurnCount)
 				{
 					case 1:
-						PopUpLogic.Instance.OpenPopUp(PopUpType.TutorialTalk, "0", "0", new ButtonInfo(
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.TutorialTalk, "0", "0", new ButtonInfo(
 						string.Empty, ButtonType.NegativeButton,
 						() =>
 						{
-							PopUpLogic.Instance.OpenPopUp(PopUpType.TutorialBattle,
+							PopUpLogic.Instance.OpenPopUp(PopUpMenu.TutorialBattle,
 						"0");
 						}));
 						break;
 					case 2:
 
-						PopUpLogic.Instance.OpenPopUp(PopUpType.TutorialTalk, "1", "2", new ButtonInfo(
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.TutorialTalk, "1", "2", new ButtonInfo(
 						string.Empty, ButtonType.NegativeButton,
 						() =>
 						{
-							PopUpLogic.Instance.OpenPopUp(PopUpType.TutorialBattle,
+							PopUpLogic.Instance.OpenPopUp(PopUpMenu.TutorialBattle,
 						"1");
 						}));
 						break;
@@ -2863,15 +2863,15 @@ public class BattleLogic : BaseScene
 				{
 					case 1:
 
-						PopUpLogic.Instance.OpenPopUp(PopUpType.TutorialTalk, "0", "4", new ButtonInfo(
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.TutorialTalk, "0", "4", new ButtonInfo(
 									string.Empty, ButtonType.NegativeButton,
 									() =>
 									{
-										PopUpLogic.Instance.OpenPopUp(PopUpType.TutorialTalk, "2", "8", new ButtonInfo(
+										PopUpLogic.Instance.OpenPopUp(PopUpMenu.TutorialTalk, "2", "8", new ButtonInfo(
 									string.Empty, ButtonType.NegativeButton,
 									() =>
 									{
-										PopUpLogic.Instance.OpenPopUp(PopUpType.TutorialBattle,
+										PopUpLogic.Instance.OpenPopUp(PopUpMenu.TutorialBattle,
 										"2");
 									}));
 
@@ -2884,11 +2884,11 @@ public class BattleLogic : BaseScene
 				{
 					case 1:
 
-						PopUpLogic.Instance.OpenPopUp(PopUpType.TutorialTalk, "3", "6", new ButtonInfo(
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.TutorialTalk, "3", "6", new ButtonInfo(
 						string.Empty, ButtonType.NegativeButton,
 						() =>
 						{
-							PopUpLogic.Instance.OpenPopUp(PopUpType.TutorialBattle,
+							PopUpLogic.Instance.OpenPopUp(PopUpMenu.TutorialBattle,
 					"3");
 						}));
 						break;
@@ -3069,7 +3069,7 @@ public class BattleLogic : BaseScene
 	public void OpenPvpLosePopUp()
 	{
 		PopUpLogic.Instance.OpenPopUp(
-			PopUpType.PvpLose,
+			PopUpMenu.PvpLose,
 			LangaugeController.Instance.GetText("PVPDefeat"),
 			LangaugeController.Instance.GetText("ContentPVPDefeat"),
 			new ButtonInfo("Confirm", ButtonType.PositiveButton,
@@ -3081,7 +3081,7 @@ public class BattleLogic : BaseScene
 
 	public void OpenContinuePopUp()
 	{
-		PopUpLogic.Instance.OpenPopUp(PopUpType.StageContinue);
+		PopUpLogic.Instance.OpenPopUp(PopUpMenu.StageContinue);
 	}
 
 	public void HandlePvpResult(bool isVictory)
@@ -3122,7 +3122,7 @@ public class BattleLogic : BaseScene
 						TapjoyContoroller.TrackEvent(TapjoyEventCategoryType.BATTLE, TapjoyEventSubCategoryType.CLEAR_PVP, 0);
 
 						PopUpLogic.Instance.OpenPopUp(
-							PopUpType.PvpResult,
+							PopUpMenu.PvpResult,
 							LangaugeController.Instance.GetText("TitlePvpWin"),
 							LangaugeController.Instance.GetText("ContentPvpWin"),
 							new ButtonInfo("Confirm", ButtonType.PositiveButton,
@@ -3145,7 +3145,7 @@ public class BattleLogic : BaseScene
 
 				else
 				{
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Error, LangaugeController.Instance.GetText("TitleError"),
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"),
 										 LangaugeController.Instance.GetText("ErrorContent"),
 										 new ButtonInfo("Confirm", ButtonType.PositiveButton,
 											 () =>
@@ -3185,7 +3185,7 @@ public class BattleLogic : BaseScene
 
 				else
 				{
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Error, LangaugeController.Instance.GetText("TitleError"),
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"),
 									 LangaugeController.Instance.GetText("ErrorContent"),
 									 new ButtonInfo("Confirm", ButtonType.PositiveButton,
 										 () =>
@@ -3210,7 +3210,7 @@ public class BattleLogic : BaseScene
 			yield return new WaitForSeconds(1.5f + _recentAttackTime - Time.realtimeSinceStartup);
 		}
 
-		PopUpLogic.Instance.OpenPopUp(PopUpType.GoOrStop,
+		PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoOrStop,
 								"Go And Stop", "Do you wannna build a snowman?",
 									new ButtonInfo("Go", ButtonType.PositiveButton, Go),
 									new ButtonInfo("Stop", ButtonType.NegativeButton, Stop));
@@ -3379,7 +3379,7 @@ public class BattleLogic : BaseScene
 							string target = LangaugeController.Instance.GetText("GoStopContent2");
 
 							PopUpLogic.Instance.OpenPopUp(
-								PopUpType.Error,
+								PopUpMenu.NormalMessage,
 								LangaugeController.Instance.GetText("GoStopContent1"),
 								stringBuilder.AppendFormat(target,
 								 DataController.Instance.CurrentBattleInfo.CurrentBattleIndex,
@@ -3396,7 +3396,7 @@ public class BattleLogic : BaseScene
 							break;
 
 						case 2:
-							PopUpLogic.Instance.OpenPopUp(PopUpType.Error, LangaugeController.Instance.GetText("TitleError"),
+							PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"),
 												LangaugeController.Instance.GetText("ErrorContent"),
 												new ButtonInfo("Confirm", ButtonType.PositiveButton,
 													() =>
@@ -3410,7 +3410,7 @@ public class BattleLogic : BaseScene
 
 				else
 				{
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Error, LangaugeController.Instance.GetText("TitleError"),
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"),
 										 LangaugeController.Instance.GetText("ErrorContent"),
 										 new ButtonInfo("Confirm", ButtonType.PositiveButton,
 											 () =>
@@ -3436,7 +3436,7 @@ public class BattleLogic : BaseScene
 
 		Time.timeScale = 0f;
 
-		PopUpLogic.Instance.OpenPopUp(PopUpType.CommonPause, "Pause", "Pause",
+		PopUpLogic.Instance.OpenPopUp(PopUpMenu.CommonPause, "Pause", "Pause",
 			new ButtonInfo("Back", ButtonType.PositiveButton,
 							() =>
 							{
@@ -3566,7 +3566,7 @@ public class BattleLogic : BaseScene
 							PlayGameServiceController._instance.UpdateAchiveMent(
 								AchiveType.ClearStage);
 
-							PopUpLogic.Instance.OpenPopUp(PopUpType.StageClear,
+							PopUpLogic.Instance.OpenPopUp(PopUpMenu.StageClear,
 													new ButtonInfo("Confirm", ButtonType.PositiveButton,
 														() =>
 														{
@@ -3575,7 +3575,7 @@ public class BattleLogic : BaseScene
 							break;
 
 						default:
-							PopUpLogic.Instance.OpenPopUp(PopUpType.Error,
+							PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage,
 												LangaugeController.Instance.GetText("StageClearFail"),
 												LangaugeController.Instance.GetText("StageClearFail"),
 												new ButtonInfo("Confirm", ButtonType.NegativeButton,
@@ -3589,7 +3589,7 @@ public class BattleLogic : BaseScene
 
 				else
 				{
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Error, LangaugeController.Instance.GetText("TitleError"),
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"),
 								 LangaugeController.Instance.GetText("ErrorContent"),
 								 new ButtonInfo("Confirm", ButtonType.PositiveButton,
 									 () =>
@@ -3605,13 +3605,13 @@ public class BattleLogic : BaseScene
 	{
 		if (DataController.Instance.Player.SoulStone < CommonValue.SoulStoneForContinue)
 		{
-			PopUpLogic.Instance.OpenPopUp(PopUpType.Error,
+			PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage,
 				LangaugeController.Instance.GetText("ContinueFail"),
 				LangaugeController.Instance.GetText("ContinueFailNotenoughSoulStone"),
 					new ButtonInfo("Buy", ButtonType.PositiveButton,
 					() =>
 					{
-						PopUpLogic.Instance.OpenPopUp(PopUpType.BuyGold, new ButtonInfo(LangaugeController.Instance.GetText("Close"),
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop, new ButtonInfo(LangaugeController.Instance.GetText("Close"),
 							ButtonType.PositiveButton, () =>
 							{
 								PopUpLogic.Instance.ClosePopUp();
@@ -3664,13 +3664,13 @@ public class BattleLogic : BaseScene
 												  break;
 
 											  case 1:
-												  PopUpLogic.Instance.OpenPopUp(PopUpType.Error,
+												  PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage,
 																		   LangaugeController.Instance.GetText("ContinueStageFail"),
 																		   LangaugeController.Instance.GetText("ContinueFailNotenoughSoulStone"),
 																			   new ButtonInfo("Buy", ButtonType.PositiveButton,
 																				   () =>
 																				   {
-																					   PopUpLogic.Instance.OpenPopUp(PopUpType.BuyGold, new ButtonInfo(LangaugeController.Instance.GetText("Close"),
+																					   PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop, new ButtonInfo(LangaugeController.Instance.GetText("Close"),
 							ButtonType.PositiveButton, () =>
 							{
 								OpenContinuePopUp();
@@ -3686,7 +3686,7 @@ public class BattleLogic : BaseScene
 									  }
 									  else
 									  {
-										  PopUpLogic.Instance.OpenPopUp(PopUpType.Error, "Internal Error", "Internal Error",
+										  PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, "Internal Error", "Internal Error",
 											  new ButtonInfo("Confirm", ButtonType.PositiveButton,
 												  () =>
 												  {

@@ -28,7 +28,7 @@ public class PvpEnmeyDeckObject : MonoBehaviour
 
 	private void OnEnemyInfoClick ()
 	{
-		if (PopUpLogic.Instance.CurrentPopUpIndex == PopUpMenu.PvpEnemyDeck) {
+		if (PopUpLogic.Instance.CurrentPopUpIndex == (int)PopUpMenu.PvpEnemyDeck) {
             PopUpLogic.Instance.GetSubMenu (PopUpMenu.PvpEnemyDeck).GetComponent<PvpEnemyDeckPopUI> ().Set (this._leaderDeckInfo);
             PopUpLogic.Instance.GetSubMenu (PopUpMenu.PvpEnemyDeck).GetComponent<PvpEnemyDeckPopUI> ().UpdateUI ();
 		} else {

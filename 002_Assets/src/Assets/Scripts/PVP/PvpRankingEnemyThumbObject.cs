@@ -20,7 +20,7 @@ public class PvpRankingEnemyThumbObject : PvpRankingThumbObject
 	public override void OnClick ()
 	{
 		int index = base.GetComponent<InfiniteItemBehavior> ().itemDataIndex;
-		if (PopUpLogic.Instance._currentPopUp == PopUpMenu.PvpEnemyDeck) {
+		if (PopUpLogic.Instance._currentPopUp == (int)PopUpMenu.PvpEnemyDeck) {
             PopUpLogic.Instance.GetSubMenu(PopUpMenu.PvpEnemyDeck).GetComponent<PvpEnemyDeckPopUI>().Set(BattlePvpRankingUI.PvpRankingdecks[index], index);
             PopUpLogic.Instance.GetSubMenu(PopUpMenu.PvpEnemyDeck).GetComponent<PvpEnemyDeckPopUI>().UpdateUI();
 		} else {

@@ -36,7 +36,7 @@ public class PlayerMonsterInfo : MonsterInfo
         InitMonsterInfo(owner, index, exp, skillLevel, reinforcedLevel, transcedence);
     }
 
-    public PlayerMonsterInfo(Owner owner, string id, int index, int exp, int reinforcedLevel)
+    public PlayerMonsterInfo(Owner owner, string id, int index, int exp = 0, int reinforcedLevel = 0)
     {
         _id = id;
         _isGetRecently = false;

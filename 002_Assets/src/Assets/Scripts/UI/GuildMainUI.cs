@@ -52,7 +52,7 @@ public class GuildMainUI : BaseMenuUI
 
 		EditGuildInfoPopUpUI.guildInfoEditMode = GuildInfoEditMode.Explanation;
 
-		PopUpLogic.Instance.OpenPopUp ( PopUpType.GuildInfoEditPopUp );
+		PopUpLogic.Instance.OpenPopUp ( PopUpMenu.GuildInfoEdit );
 	}
 
 	public void OnClickMemberManageButton ( )
@@ -62,12 +62,12 @@ public class GuildMainUI : BaseMenuUI
 			return;
 		}
 
-		PopUpLogic.Instance.OpenPopUp ( PopUpType.MemberManagePopUp );
+		PopUpLogic.Instance.OpenPopUp ( PopUpMenu.GuildMemberManage );
 	}
 
 	public void OnClickQuitGuildButton ( )
 	{
-		PopUpLogic.Instance.OpenPopUp ( PopUpType.NormalPopUp , LangaugeController.Instance.GetText ( LangaugeData.LeaveSchoolTitle ) , LangaugeController.Instance.GetText ( LangaugeData.LeaveSchoolContents ) , new ButtonInfo ( LangaugeData.LeaveSchool , ButtonType.NegativeButton , ( ) =>
+		PopUpLogic.Instance.OpenPopUp ( PopUpMenu.NormalMessage , LangaugeController.Instance.GetText ( LangaugeData.LeaveSchoolTitle ) , LangaugeController.Instance.GetText ( LangaugeData.LeaveSchoolContents ) , new ButtonInfo ( LangaugeData.LeaveSchool , ButtonType.NegativeButton , ( ) =>
 		{
 			GuildNetwork.QuitGuild ( ( ) =>
 			{
@@ -83,7 +83,7 @@ public class GuildMainUI : BaseMenuUI
 
 	public void OnClickGuildLogButton ( )
 	{
-		PopUpLogic.Instance.OpenPopUp ( PopUpType.NormalPopUp , LangaugeData.GulindLog );
+		PopUpLogic.Instance.OpenPopUp ( PopUpMenu.NormalMessage , LangaugeData.GulindLog );
 	}
 
 	public void OnClickGuildInfoButton ( )
@@ -94,13 +94,13 @@ public class GuildMainUI : BaseMenuUI
 		{
 			EditGuildInfoPopUpUI.guildInfoEditMode = GuildInfoEditMode.Common;
 
-			PopUpLogic.Instance.OpenPopUp ( PopUpType.GuildInfoEditPopUp );
+			PopUpLogic.Instance.OpenPopUp ( PopUpMenu.GuildInfoEdit );
 		}
 		else
 		{
 			GuildInfoPopUpUI.TargetGuildInfo = guildInfo;
 
-			PopUpLogic.Instance.OpenPopUp ( PopUpType.GuildInfoPopUpUI );
+			PopUpLogic.Instance.OpenPopUp ( PopUpMenu.GuildInfo );
 		}
 	}
 

@@ -90,7 +90,7 @@ public class HomeMainUI : BaseMenuUI
 
 			case MainMenu.Mail:
 			{
-				PopUpLogic.Instance.OpenPopUp ( PopUpType.MailPopUp );
+				PopUpLogic.Instance.OpenPopUp ( PopUpMenu.MailList );
 			}
 			break;;
 
@@ -98,14 +98,14 @@ public class HomeMainUI : BaseMenuUI
 			{
 				FollowNetwork.GetFollowList ( ( ) =>
 				{
-					PopUpLogic.Instance.OpenPopUp ( PopUpType.FriendMainAPopUI );
+					PopUpLogic.Instance.OpenPopUp ( PopUpMenu.Follow );
 				} );
 			}
 			break;
 
 			case MainMenu.DailyQuest:
 			{
-				PopUpLogic.Instance.OpenPopUp ( PopUpType.HomeQuestPopUp );
+				PopUpLogic.Instance.OpenPopUp ( PopUpMenu.DailyQuest );
 			}
 			break;
 

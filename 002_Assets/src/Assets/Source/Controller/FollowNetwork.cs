@@ -59,7 +59,7 @@ public class FollowNetwork
                 }
                 else
                 {
-                    PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleError")
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError")
                         , LangaugeController.Instance.GetText("ErrorContent"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                     {
                         PopUpLogic.Instance.ClosePopUp();
@@ -120,7 +120,7 @@ public class FollowNetwork
                 }
                 else
                 {
-                    PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleError")
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError")
                         , LangaugeController.Instance.GetText("ErrorContent"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                     {
                         PopUpLogic.Instance.ClosePopUp();
@@ -147,18 +147,18 @@ public class FollowNetwork
     {
         if (DataController.Instance.Player.FindFollowNickName(nickName))
         {
-            PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance
+            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance
                 .GetText("FollowContent5"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                 {
-                    PopUpLogic.Instance.OpenPopUp(PopupType.FollowPopup);
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.Follow);
                 }));
         }
         else if (DataController.Instance.Player.Nickname.Equals(nickName))
         {
-            PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("Confirm")
+            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm")
                 , LangaugeController.Instance.GetText("FollowContent6"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                 {
-                    PopUpLogic.Instance.OpenPopUp(PopupType.FollowPopup);
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.Follow);
                 }));
         }
         else
@@ -248,11 +248,11 @@ public class FollowNetwork
                                         }
                                         else
                                         {
-                                            PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("Confirm"),
+                                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"),
                                                 LangaugeController.Instance.GetText("FollowContent8"), new ButtonInfo("Confirm",
                                                 ButtonType.PositiveButton, () =>
                                                 {
-                                                    PopUpLogic.Instance.OpenPopUp(PopupType.FollowPopup);
+                                                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.Follow);
                                                 }));
                                         }
                                     }
@@ -260,11 +260,11 @@ public class FollowNetwork
                                     {
                                         if (DataController.Instance.Player.FindFollowNickName(nickName))
                                         {
-                                            PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("Confirm"),
+                                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"),
                                                 LangaugeController.Instance.GetText("FollowContent5"), new ButtonInfo("Confirm",
                                                 ButtonType.PositiveButton, () =>
                                                 {
-                                                    PopUpLogic.Instance.OpenPopUp(PopupType.FollowPopup);
+                                                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.Follow);
                                                 }));
                                         }                                        
                                     }
@@ -273,10 +273,10 @@ public class FollowNetwork
                             break;
                         case 1:
                             {
-                                PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("Confirm"),
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"),
                                         LangaugeController.Instance.GetText("FollowContent7"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                                         {
-                                            PopUpLogic.Instance.OpenPopUp(PopupType.FollowPopup);
+                                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.Follow);
                                         }));
                             }
                             break;
@@ -284,7 +284,7 @@ public class FollowNetwork
                 }
                 else
                 {
-                    PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleError")
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError")
                         , LangaugeController.Instance.GetText("ErrorContent"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                     {
                         PopUpLogic.Instance.ClosePopUp();
@@ -319,14 +319,14 @@ public class FollowNetwork
                         }
                         break;
                     case 1:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance
                             .GetText("FOLLOW_UNSET_FOLLOW1"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                             {
-                                PopUpLogic.Instance.OpenPopUp(PopupType.FollowPopup);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.Follow);
                             }));
                         break;
                     default:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleError")
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError")
                             , LangaugeController.Instance.GetText("ErrorContent"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                         {
                             PopUpLogic.Instance.ClosePopUp();
@@ -337,7 +337,7 @@ public class FollowNetwork
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleError")
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError")
                     , LangaugeController.Instance.GetText("ErrorContent"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                 {
                     PopUpLogic.Instance.ClosePopUp();
@@ -357,10 +357,10 @@ public class FollowNetwork
     {
         if (DataController.Instance.Player.MaxFollowCount <= DataController.Instance.Player.CurrentFollowCount)
         {
-            PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance
+            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance
                 .GetText("FollowContent2"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
             {
-                PopUpLogic.Instance.OpenPopUp(PopupType.FollowPopup);
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.Follow);
             }));
         }
         else
@@ -388,13 +388,13 @@ public class FollowNetwork
                             break;
                         case 1:
                             {
-                                PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("Confirm"),
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"),
                                     LangaugeController.Instance.GetText("FollowContent1"), new ButtonInfo("Confirm",
                                     ButtonType.PositiveButton, () =>
                                     {
-                                        if (SceneController.Instance.CurrentMainMenu == SceneController.CurrentMenu.Menu)
+                                        if (SceneController.Instance.CurrentMainMenu == MainMenu.Home)
                                         {
-                                            PopUpLogic.Instance.OpenPopUp(PopupType.FollowPopup);
+                                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.Follow);
                                         }
                                         else
                                         {
@@ -406,13 +406,13 @@ public class FollowNetwork
                             break;
                         case 2:
                             {
-                                PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("Confirm"),
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"),
                                     LangaugeController.Instance.GetText("FollowContent2"), new ButtonInfo("Confirm",
                                     ButtonType.PositiveButton, () =>
                                     {
-                                        if (SceneController.Instance.CurrentMainMenu == SceneController.CurrentMenu.Menu)
+                                        if (SceneController.Instance.CurrentMainMenu == MainMenu.Home)
                                         {
-                                            PopUpLogic.Instance.OpenPopUp(PopupType.FollowPopup);
+                                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.Follow);
                                         }
                                         else
                                         {
@@ -424,13 +424,13 @@ public class FollowNetwork
                             break;
                         case 3:
                             {
-                                PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("Confirm"),
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"),
                                     LangaugeController.Instance.GetText("FollowContent3"), new ButtonInfo("Confirm",
                                     ButtonType.PositiveButton, () =>
                                     {
-                                        if (SceneController.Instance.CurrentMainMenu == SceneController.CurrentMenu.Menu)
+                                        if (SceneController.Instance.CurrentMainMenu == MainMenu.Home)
                                         {
-                                            PopUpLogic.Instance.OpenPopUp(PopupType.FollowPopup);
+                                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.Follow);
                                         }
                                         else
                                         {
@@ -442,13 +442,13 @@ public class FollowNetwork
                             break;
                         case 4:
                             {
-                                PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("Confirm"),
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"),
                                     LangaugeController.Instance.GetText("FollowContent4"), new ButtonInfo("Confirm",
                                     ButtonType.PositiveButton, () =>
                                     {
-                                        if (SceneController.Instance.CurrentMainMenu == SceneController.CurrentMenu.Menu)
+                                        if (SceneController.Instance.CurrentMainMenu == MainMenu.Home)
                                         {
-                                            PopUpLogic.Instance.OpenPopUp(PopupType.FollowPopup);
+                                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.Follow);
                                         }
                                         else
                                         {
@@ -460,13 +460,13 @@ public class FollowNetwork
                             break;
                         case 5:
                             {
-                                PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("Confirm"),
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"),
                                     LangaugeController.Instance.GetText("FollowContent8"), new ButtonInfo("Confirm",
                                     ButtonType.PositiveButton, () =>
                                     {
-                                        if (SceneController.Instance.CurrentMainMenu == SceneController.CurrentMenu.Menu)
+                                        if (SceneController.Instance.CurrentMainMenu == MainMenu.Home)
                                         {
-                                            PopUpLogic.Instance.OpenPopUp(PopupType.FollowPopup);
+                                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.Follow);
                                         }
                                         else
                                         {
@@ -478,7 +478,7 @@ public class FollowNetwork
                             break;
                         default:
                             {
-                                PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleError")
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError")
                                     , LangaugeController.Instance.GetText("ErrorContent"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                                 {
                                     Application.Quit();
@@ -490,7 +490,7 @@ public class FollowNetwork
                 }
                 else
                 {
-                    PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleError")
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError")
                         , LangaugeController.Instance.GetText("ErrorContent"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                     {
                         PopUpLogic.Instance.ClosePopUp();
@@ -530,7 +530,7 @@ public class FollowNetwork
                         }
                         break;
                     default:
-                        PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleError")
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError")
                             , LangaugeController.Instance.GetText("ErrorContent"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                             {
                                 PopUpLogic.Instance.ClosePopUp();
@@ -541,7 +541,7 @@ public class FollowNetwork
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleError")
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError")
                     , LangaugeController.Instance.GetText("ErrorContent"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                     {
                         PopUpLogic.Instance.ClosePopUp();
@@ -581,7 +581,7 @@ public class FollowNetwork
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleError")
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError")
                     , LangaugeController.Instance.GetText("ErrorContent"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                     {
                         PopUpLogic.Instance.ClosePopUp();
@@ -606,7 +606,7 @@ public class FollowNetwork
                 {
                     case 0:
                         {
-                            PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleSuccessRequestFriend"),
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleSuccessRequestFriend"),
                                 LangaugeController.Instance.GetText("FriendRequestisDone"), new ButtonInfo("Confirm",
                                 ButtonType.PositiveButton, () =>
                                 {
@@ -617,7 +617,7 @@ public class FollowNetwork
                         break;
                     case 1:
                         {
-                            PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleSuccessRequestFriend"),
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleSuccessRequestFriend"),
                                 LangaugeController.Instance.GetText("RequestMyFriend"), new ButtonInfo("Confirm",
                                 ButtonType.PositiveButton, () =>
                                 {
@@ -628,7 +628,7 @@ public class FollowNetwork
                         break;
                     case 2:
                         {
-                            PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleSuccessRequestFriend")
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleSuccessRequestFriend")
                                 , LangaugeController.Instance.GetText("RequestAlreadyToMe"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                                 {
                                     PopUpLogic.Instance.ClosePopUp();
@@ -638,7 +638,7 @@ public class FollowNetwork
                         break;
                     case 3:
                         {
-                            PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleSuccessRequestFriend")
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleSuccessRequestFriend")
                                 , LangaugeController.Instance.GetText("FailToRequestFriendByFriendBox"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                                 {
                                     PopUpLogic.Instance.ClosePopUp();
@@ -648,7 +648,7 @@ public class FollowNetwork
                         break;
                     case 4:
                         {
-                            PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleSuccessRequestFriend")
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleSuccessRequestFriend")
                                 , LangaugeController.Instance.GetText("RequestAlready"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                                 {
                                     PopUpLogic.Instance.ClosePopUp();
@@ -658,7 +658,7 @@ public class FollowNetwork
                         break;
                     default:
                         {
-                            PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleError")
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError")
                                 , LangaugeController.Instance.GetText("ErrorContent"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                                 {
                                     Application.Quit();
@@ -670,7 +670,7 @@ public class FollowNetwork
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopupType.PositiveType, LangaugeController.Instance.GetText("TitleError")
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError")
                     , LangaugeController.Instance.GetText("ErrorContent"), new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                     {
                         PopUpLogic.Instance.ClosePopUp();

@@ -61,7 +61,7 @@ public class BaseStoreItemObject : MonoBehaviour
 				
 				if (_storeInfo.isSoldOut != 0)
 				{
-					PopUpLogic.Instance.OpenPopUp(PopUpMenu.Ok, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("ShopIsSoldOut"), new ButtonInfo("Confirm", ButtonType.PositiveButton, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("ShopIsSoldOut"), new ButtonInfo("Confirm", ButtonType.PositiveButton, 
 					                          																						   delegate
 					                          {
 
@@ -79,11 +79,11 @@ public class BaseStoreItemObject : MonoBehaviour
 				{
 					if (_storeInfo.price > DataController.Instance.Player.Gold)
 					{
-						PopUpLogic.Instance.OpenPopUp(PopUpMenu.Ok, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("NotenoughGold"),
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("NotenoughGold"),
 						                              new ButtonInfo("Confirm", ButtonType.PositiveButton, 
 						                               delegate
 						                               {
-							PopUpLogic.Instance.OpenPopUp(PopUpMenu.Town);
+							PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop);
 						}), new ButtonInfo("Cancel", ButtonType.NegativeButton, 
 					                   delegate
 						               {
@@ -124,7 +124,7 @@ public class BaseStoreItemObject : MonoBehaviour
 
 						SetFormationCheckPopUp.formationIndex = _storeInfo.index;
 						
-						PopUpLogic.Instance.OpenPopUp(PopUpMenu.SetFormationCheckPopUp, string.Empty, string.Empty,
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.SetFormationCheck, string.Empty, string.Empty,
 						                              new ButtonInfo("Buy", ButtonType.PositiveButton, 
 						                               delegate
 						                               {
@@ -182,7 +182,7 @@ public class BaseStoreItemObject : MonoBehaviour
 						string message = stringBuilder
 							.AppendFormat(LangaugeController.Instance.GetText ("ItemBuyContent"), _itemName).ToString();
 						
-						PopUpLogic.Instance.OpenPopUp(PopUpMenu.Ok, LangaugeController.Instance.GetText("Confirm"), message,
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), message,
 						                              new ButtonInfo("Confirm", ButtonType.PositiveButton, 
 						                               delegate
 						                               {
@@ -210,7 +210,7 @@ public class BaseStoreItemObject : MonoBehaviour
 		
 				if (_storeInfo.isSoldOut != 0)
 				{
-					PopUpLogic.Instance.OpenPopUp(PopUpMenu.Ok, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("ShopIsSoldOut"), new ButtonInfo("Confirm", ButtonType.PositiveButton, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("ShopIsSoldOut"), new ButtonInfo("Confirm", ButtonType.PositiveButton, 
 					                                                                                                                   delegate {
 
 						switch (_storeType)
@@ -227,11 +227,11 @@ public class BaseStoreItemObject : MonoBehaviour
 				{
 					if (_storeInfo.price > DataController.Instance.Player.SoulStone)
 					{
-						PopUpLogic.Instance.OpenPopUp(PopUpMenu.Ok, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("NotenoughGoldToCand"),
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("NotenoughGoldToCand"),
 						                              new ButtonInfo("Confirm", ButtonType.PositiveButton, 
 						                               delegate
 						                               {
-							PopUpLogic.Instance.OpenPopUp(PopUpMenu.ScoutMystery);
+							PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop);
 						}), new ButtonInfo("Cancel", ButtonType.NegativeButton, 
 					                   delegate
 						               {
@@ -271,7 +271,7 @@ public class BaseStoreItemObject : MonoBehaviour
 
 						SetFormationCheckPopUp.formationIndex = _storeInfo.index;
 						
-						PopUpLogic.Instance.OpenPopUp(PopUpMenu.SetFormationCheckPopUp, string.Empty, string.Empty,
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.SetFormationCheck, string.Empty, string.Empty,
 						                              new ButtonInfo("Buy", ButtonType.PositiveButton, 
 						                               delegate
 						                               {
@@ -328,7 +328,7 @@ public class BaseStoreItemObject : MonoBehaviour
 						string message = stringBuilder
 							.AppendFormat(LangaugeController.Instance.GetText ("ItemBuyContent"), _itemName).ToString();
 						
-						PopUpLogic.Instance.OpenPopUp(PopUpMenu.Ok, LangaugeController.Instance.GetText("Confirm"), message,
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), message,
 						                              new ButtonInfo("Confirm", ButtonType.PositiveButton, 
 						                               delegate
 						                               {
@@ -361,7 +361,7 @@ public class BaseStoreItemObject : MonoBehaviour
 
 			if (_storeInfo.isSoldOut != 0)
 			{
-				PopUpLogic.Instance.OpenPopUp(PopUpMenu.Ok,LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("ShopIsSoldOut"),new ButtonInfo("Confirm", ButtonType.PositiveButton, 
+				PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage,LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("ShopIsSoldOut"),new ButtonInfo("Confirm", ButtonType.PositiveButton, 
 					delegate {
 						
 						PopUpLogic.Instance.OpenPopUp(PopUpMenu.PvpStoreShop);
@@ -371,7 +371,7 @@ public class BaseStoreItemObject : MonoBehaviour
 			{
 				if (_storeInfo.price > DataController.Instance.Player.PvpPoint)
 				{
-					PopUpLogic.Instance.OpenPopUp(PopUpMenu.Ok, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("PvpPointLag"),new ButtonInfo("Confirm", ButtonType.PositiveButton, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("PvpPointLag"),new ButtonInfo("Confirm", ButtonType.PositiveButton, 
 						delegate {
 						
 						PopUpLogic.Instance.OpenPopUp(PopUpMenu.PvpStoreShop);
@@ -404,7 +404,7 @@ public class BaseStoreItemObject : MonoBehaviour
 					
 					SetFormationCheckPopUp.formationIndex = _storeInfo.index;
 					
-					PopUpLogic.Instance.OpenPopUp(PopUpMenu.SetFormationCheckPopUp, string.Empty, string.Empty,
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.SetFormationCheck, string.Empty, string.Empty,
 					                              new ButtonInfo("Buy", ButtonType.PositiveButton, 
 					                               delegate
 					                               {
@@ -459,7 +459,7 @@ public class BaseStoreItemObject : MonoBehaviour
 					string message = stringBuilder
 						.AppendFormat(LangaugeController.Instance.GetText ("ItemBuyContent"), _itemName).ToString();
 					
-					PopUpLogic.Instance.OpenPopUp(PopUpMenu.Ok, LangaugeController.Instance.GetText("Confirm"), message,
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), message,
 					                              new ButtonInfo("Confirm", ButtonType.PositiveButton, 
 					                               delegate
 					                               {
@@ -487,7 +487,7 @@ public class BaseStoreItemObject : MonoBehaviour
 				
 				if (_storeInfo.isSoldOut != 0)
 				{
-					PopUpLogic.Instance.OpenPopUp(PopUpMenu.Ok, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("ShopIsSoldOut"), new ButtonInfo("Confirm", ButtonType.PositiveButton, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("ShopIsSoldOut"), new ButtonInfo("Confirm", ButtonType.PositiveButton, 
 					                          																						   delegate
 					                          {
 						PopUpLogic.Instance.OpenPopUp(PopUpMenu.InGame_MysteryShop); 
@@ -499,12 +499,12 @@ public class BaseStoreItemObject : MonoBehaviour
 				{
 					if (_storeInfo.price > DataController.Instance.Player.Gold)
 					{
-						PopUpLogic.Instance.OpenPopUp(PopUpMenu.Ok, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("NotenoughGold"), 
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("NotenoughGold"), 
 
 						                              new ButtonInfo("Confirm", ButtonType.PositiveButton, 
 						                               delegate
 						                               {
-							PopUpLogic.Instance.OpenPopUp(PopUpMenu.Town);
+							PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop);
 						}), new ButtonInfo("Cancel", ButtonType.NegativeButton, 
 					                   delegate
 						               {
@@ -536,7 +536,7 @@ public class BaseStoreItemObject : MonoBehaviour
 						
 						SetFormationCheckPopUp.formationIndex = _storeInfo.index;
 						
-						PopUpLogic.Instance.OpenPopUp(PopUpMenu.SetFormationCheckPopUp, string.Empty, string.Empty,
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.SetFormationCheck, string.Empty, string.Empty,
 						                              new ButtonInfo("Buy", ButtonType.PositiveButton, 
 						                               delegate
 						                               {
@@ -591,7 +591,7 @@ public class BaseStoreItemObject : MonoBehaviour
 						string message = stringBuilder
 							.AppendFormat(LangaugeController.Instance.GetText ("ItemBuyContent"), _itemName).ToString();
 						
-						PopUpLogic.Instance.OpenPopUp(PopUpMenu.Ok, LangaugeController.Instance.GetText("Confirm"), message,
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), message,
 						                              new ButtonInfo("Confirm", ButtonType.PositiveButton, 
 						                               delegate
 						                               {
@@ -616,7 +616,7 @@ public class BaseStoreItemObject : MonoBehaviour
 				
 				if (_storeInfo.isSoldOut != 0)
 				{
-					PopUpLogic.Instance.OpenPopUp(PopUpMenu.Ok, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("ShopIsSoldOut"), new ButtonInfo("Confirm", ButtonType.PositiveButton, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("ShopIsSoldOut"), new ButtonInfo("Confirm", ButtonType.PositiveButton, 
 					                                                                                                                   delegate {
 
 						PopUpLogic.Instance.OpenPopUp(PopUpMenu.InGame_MysteryShop);														
@@ -626,11 +626,11 @@ public class BaseStoreItemObject : MonoBehaviour
 				{
 					if (_storeInfo.price > DataController.Instance.Player.SoulStone)
 					{
-						PopUpLogic.Instance.OpenPopUp(PopUpMenu.Ok, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("NotenoughGoldToCand"),
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("NotenoughGoldToCand"),
 						                              new ButtonInfo("Confirm", ButtonType.PositiveButton, 
 						                               delegate
 						                               {
-							PopUpLogic.Instance.OpenPopUp(PopUpMenu.ScoutMystery);
+							PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop);
 						}), new ButtonInfo("Cancel", ButtonType.NegativeButton, 
 					                   delegate
 						               {
@@ -664,7 +664,7 @@ public class BaseStoreItemObject : MonoBehaviour
 						
 						SetFormationCheckPopUp.formationIndex = _storeInfo.index;
 						
-						PopUpLogic.Instance.OpenPopUp(PopUpMenu.SetFormationCheckPopUp, string.Empty, string.Empty,
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.SetFormationCheck, string.Empty, string.Empty,
 						                              new ButtonInfo("Buy", ButtonType.PositiveButton, 
 						                               delegate
 						                               {
@@ -719,7 +719,7 @@ public class BaseStoreItemObject : MonoBehaviour
 						string message = stringBuilder
 							.AppendFormat(LangaugeController.Instance.GetText ("ItemBuyContent"), _itemName).ToString();
 						
-						PopUpLogic.Instance.OpenPopUp(PopUpMenu.Ok, LangaugeController.Instance.GetText("Confirm"), message,
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), message,
 						                              new ButtonInfo("Confirm", ButtonType.PositiveButton, 
 						                               delegate
 						                               {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UniLinq;
-using LitJsonExtension;
 using LitJson;
 
 public class FriendCheckUI : BaseMenuUI

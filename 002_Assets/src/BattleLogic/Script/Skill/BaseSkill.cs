@@ -199,6 +199,11 @@ public abstract class BaseSkill
 		return UnityEngine.Object.Instantiate(pref);
 	}
 
+	protected void Destroy(UnityEngine.Object obj)
+	{
+		UnityEngine.Object.Destroy(obj);
+	}
+
 	#endregion
 
 	public virtual IEnumerator DoRelationActiveSkill()

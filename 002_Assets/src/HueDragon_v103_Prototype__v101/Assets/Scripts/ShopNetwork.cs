@@ -22,7 +22,7 @@ public class ShopNetwork
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm,
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage,
                                               LangaugeController.Instance.GetText(LangaugeInfomation.TitleError),
                                               LangaugeController.Instance.GetText(LangaugeInfomation.ErrorContent),
                                               new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () =>
@@ -53,26 +53,26 @@ public class ShopNetwork
 
                         //Report BpRecovery with Tapjoy
                         TapjoyContoroller.TrackEvent(TapjoyEventCategoryType.SHOP, TapjoyEventSubCategoryType.RECOVERY_BP, 0);
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.SuccessBuy),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.SuccessBuy),
 						                              LangaugeController.Instance.GetText(LangaugeInfomation.SuccessRecoverBP));
                         break;
 
                     case 1:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.FailBuyBp),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.FailBuyBp),
                                                       LangaugeController.Instance.GetText(LangaugeInfomation.FailBuyStaminaBySoulStone),
-                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpType.SSShop); }),
+                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop); }),
                                                       PopUpLogic.Instance.DefaultButtonInfo);
                         break;
 
                     case 2:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.FailBuyBp),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.FailBuyBp),
                                                       LangaugeController.Instance.GetText(LangaugeInfomation.AlreadyMaxBP));
                         break;
                 }
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm,
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage,
                                               LangaugeController.Instance.GetText(LangaugeInfomation.TitleError),
                                               LangaugeController.Instance.GetText(LangaugeInfomation.ErrorContent),
                                               new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () =>
@@ -102,27 +102,27 @@ public class ShopNetwork
                     case 0:
                         DataController.Instance.Player.SoulStone -= CommonValue.DefaultSoulStoneForShop;
                         DataController.Instance.Player.CurrentStamina = DataController.Instance.Player.MaxStamina;
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.SuccessBuy),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.SuccessBuy),
 						                              LangaugeController.Instance.GetText(LangaugeInfomation.SuccessRecoverStamina));
                         TapjoyContoroller.TrackEvent(TapjoyEventCategoryType.SHOP, TapjoyEventSubCategoryType.RECOVERY_STAMINA, 0);
                         break;
 
                     case 1:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.FailBuyStamina),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.FailBuyStamina),
                                                       LangaugeController.Instance.GetText(LangaugeInfomation.FailBuyStaminaBySoulStone),
-                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpType.SSShop); }),
+                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop); }),
                                                       PopUpLogic.Instance.DefaultButtonInfo);
                         break;
 
                     case 2:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.FailBuyStamina),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.FailBuyStamina),
                                                       LangaugeController.Instance.GetText(LangaugeInfomation.FailBuyStaminaByFullStamina), PopUpLogic.Instance.DefaultButtonInfo);
                         break;
                 }
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm,
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage,
                                               LangaugeController.Instance.GetText(LangaugeInfomation.TitleError),
                                               LangaugeController.Instance.GetText(LangaugeInfomation.ErrorContent),
                                               new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () =>
@@ -142,14 +142,14 @@ public class ShopNetwork
     {
         if (DataController.Instance.Player.SoulStone < CommonValue.DefaultSoulStoneForShop)
         {
-            PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.AddInventoryFail),
+            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.AddInventoryFail),
                                           LangaugeController.Instance.GetText(LangaugeInfomation.NotenoughSoulStoneToInvenTory),
-                                          new ButtonInfo(LangaugeInfomation.Buy, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpType.SSShop); }),
+                                          new ButtonInfo(LangaugeInfomation.Buy, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop); }),
                                           PopUpLogic.Instance.DefaultButtonInfo);
         }
         else
         {
-            PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.AddInventory),
+            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.AddInventory),
                                           LangaugeController.Instance.GetAddInvenToryText("Doyouwanttoaddinventory", CommonValue.DefaultSoulStoneForShop, 5),
                                           new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () =>
                                                          {
@@ -166,27 +166,27 @@ public class ShopNetwork
                         case 0:
                             DataController.Instance.Player.SoulStone -= CommonValue.DefaultSoulStoneForShop;
                             DataController.Instance.Player.MaxMonsterBox += 5;
-                            PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.AddInventory),
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.AddInventory),
                                                           LangaugeController.Instance.GetText(LangaugeInfomation.AddSuccessInventory));
                             TapjoyContoroller.TrackEvent(TapjoyEventCategoryType.SHOP, TapjoyEventSubCategoryType.ADD_INVENTORY, 0);
                             break;
 
                         case 1:
-                            PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.AddInventoryFail),
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.AddInventoryFail),
                                                           LangaugeController.Instance.GetText(LangaugeInfomation.NotenoughSoulStoneToInvenTory), 
-								new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpType.SSShop); }),
+								new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop); }),
                                               PopUpLogic.Instance.DefaultButtonInfo);
                             break;
 
                         case 2:
-                            PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
                                                           LangaugeController.Instance.GetText(LangaugeInfomation.CharacterInvenLimit));
                             break;
                     }
                 }
                 else
                 {
-                    PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm,
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage,
                                                   LangaugeController.Instance.GetText(LangaugeInfomation.TitleError),
                                                   LangaugeController.Instance.GetText(LangaugeInfomation.ErrorContent),
                                                   new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () =>
@@ -208,14 +208,14 @@ public class ShopNetwork
     {
         if (DataController.Instance.Player.SoulStone < CommonValue.SoulStoneForAddTeamCost)
         {
-            PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.TeamCostTitle),
+            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.TeamCostTitle),
                                           LangaugeController.Instance.GetText(LangaugeInfomation.NotenoughSoulStoneToTeamCost),
-                                          new ButtonInfo(LangaugeInfomation.Buy, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpType.SSShop); }),
+                                          new ButtonInfo(LangaugeInfomation.Buy, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop); }),
                                           PopUpLogic.Instance.DefaultButtonInfo);
         }
         else
         {
-            PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.TeamCostTitle),
+            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.TeamCostTitle),
                                           LangaugeController.Instance.GetTeamCostRecoverText(LangaugeInfomation.RecoverTeamContent, CommonValue.SoulStoneForAddTeamCost, 1, "TeamCost"),
                                           new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () =>
                                                          {
@@ -233,21 +233,21 @@ public class ShopNetwork
                             DataController.Instance.Player.MaxTeamCost++;
 
                             TapjoyContoroller.TrackEvent(TapjoyEventCategoryType.SHOP, TapjoyEventSubCategoryType.ADD_TEAMCOST, 0);
-                            PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.TeamCostTitle),
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.TeamCostTitle),
                                                           LangaugeController.Instance.GetText(LangaugeInfomation.AddSuccessTeamCost));
                             break;
 
                         case 1:
-                            PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.TeamCostTitle),
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.TeamCostTitle),
                                                           LangaugeController.Instance.GetText(LangaugeInfomation.NotenoughSoulStoneToTeamCost),
-                                                          new ButtonInfo(LangaugeInfomation.Buy, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpType.SSShop); }),
+                                                          new ButtonInfo(LangaugeInfomation.Buy, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop); }),
                                               PopUpLogic.Instance.DefaultButtonInfo);
                             break;
                     }
                 }
                 else
                 {
-                    PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm,
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage,
                                                   LangaugeController.Instance.GetText(LangaugeInfomation.TitleError),
                                                   LangaugeController.Instance.GetText(LangaugeInfomation.ErrorContent),
                                                   new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () =>
@@ -325,7 +325,7 @@ public class ShopNetwork
                                     storeItem = null;
                                 }
 
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.PvpShop);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.PvpStoreShop);
                                 break;
 
                             case StoreType.Random:
@@ -339,7 +339,7 @@ public class ShopNetwork
                                     storeItem = null;
                                 }
 
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.RandomShop);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.InGame_MysteryShop);
                                 break;
 
                             case StoreType.Normarl:
@@ -354,7 +354,7 @@ public class ShopNetwork
                                     storeItem = null;
                                 }
 
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.VipNormal);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.EquipmentStore);
                                 break;
                             case StoreType.Honor:
                                 CommonValue.GetVipHonorItem = true;
@@ -368,7 +368,7 @@ public class ShopNetwork
                                     storeItem = null;
                                 }
                                 CommonValue._vipHonorItemBuyPossibleGrade = result[CommonValue.JsonKey_Contents]["possible_grade"].ToInt();
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.VipHonor);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.EquipmentHonorStore);
                                 break;
                             case StoreType.EquipMent:
                                 CommonValue.GetEquipItem = true;
@@ -386,13 +386,13 @@ public class ShopNetwork
                                     DataController.Instance.EquipShopRefreshInfos.Add(eqiupShopRefreshItem);
                                     eqiupShopRefreshItem = null;
                                 }
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.EquipShop);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.EquipMentExchange);
                                 break;
                         }
                         break;
 
                     case 1:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
                                                       LangaugeController.Instance.GetText(LangaugeInfomation.VipShopLimit));
                         break;
                 }
@@ -430,7 +430,7 @@ public class ShopNetwork
                                 }
 
                                 DataController.Instance.Player.PvpRefreshCount++;
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.PvpShop);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.PvpStoreShop);
                                 break;
 
                             case StoreType.Random:
@@ -444,7 +444,7 @@ public class ShopNetwork
                                     storeItem = null;
                                 }
 
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.RandomShop);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.InGame_MysteryShop);
                                 break;
 						case StoreType.EquipMent :
 							DataController.Instance.Player.SoulStone -= 10;
@@ -454,7 +454,7 @@ public class ShopNetwork
 								DataController.Instance.EquipStoreInfos.Add (storeItem);
 								storeItem = null;
 							}
-							PopUpLogic.Instance.OpenPopUp (PopUpType.EquipShop);
+							PopUpLogic.Instance.OpenPopUp (PopUpMenu.EquipMentExchange);
 							break;
                             case StoreType.Honor:
                                 DataController.Instance.Player.SoulStone -= DataController.Instance.GetVipStoreRefreshPoint(StoreType.Honor);
@@ -468,7 +468,7 @@ public class ShopNetwork
                                 }
 
                                 DataController.Instance.Player.VipHonorShopRefreshCount++;
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.VipHonor);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.EquipmentHonorStore);
                                 break;
 
                             case StoreType.Normarl:
@@ -483,30 +483,30 @@ public class ShopNetwork
                                 }
 
                                 DataController.Instance.Player.VipNormalShopRefreshCount++;
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.VipNormal);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.EquipmentStore);
                                 break;
                         }
                         break;
 
                     case 1:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
                                                       LangaugeController.Instance.GetText(LangaugeInfomation.PvpShopNoPoint),
-                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpType.PvpShop); }));
+                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpMenu.PvpStoreShop); }));
                         break;
 
                     case 2:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
                                                       LangaugeController.Instance.GetText(LangaugeInfomation.MaxRefreshInfo),
                                                       new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () =>
                                                                      {
                             switch (storeType)
                             {
                                 case StoreType.Honor:
-                                    PopUpLogic.Instance.OpenPopUp(PopUpType.VipHonor);
+                                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.EquipmentHonorStore);
                                     break;
 
                                 case StoreType.Normarl:
-                                    PopUpLogic.Instance.OpenPopUp(PopUpType.VipNormal);
+                                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.EquipmentStore);
                                     break;
                             }
                         }));
@@ -569,7 +569,7 @@ public class ShopNetwork
                                 break;
 
                             case RewardType.GachaCoupon:
-                                DataController.Instance.GetLatestMail();
+                                DataController.Instance.GetLatestMail(true);
                                 break;
                         }
 
@@ -603,7 +603,7 @@ public class ShopNetwork
                                     }
                                 }
 
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.PvpShop);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.PvpStoreShop);
                                 break;
 
                             case StoreType.Random:
@@ -617,7 +617,7 @@ public class ShopNetwork
                                     }
                                 }
 
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.RandomShop);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.InGame_MysteryShop);
                                 break;
 
                             case StoreType.Normarl:
@@ -631,7 +631,7 @@ public class ShopNetwork
                                     }
                                 }
 
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.VipNormal);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.EquipmentStore);
                                 break;
 
                             case StoreType.Honor:
@@ -645,7 +645,7 @@ public class ShopNetwork
                                     }
                                 }
 
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.VipHonor);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.EquipmentHonorStore);
                                 break;
 						case StoreType.EquipMent:
 							//Check Equip Item
@@ -656,14 +656,14 @@ public class ShopNetwork
 								}
 							}
 
-							PopUpLogic.Instance.OpenPopUp (PopUpType.EquipShop);
+							PopUpLogic.Instance.OpenPopUp (PopUpMenu.EquipMentExchange);
 							break;
                         }
                         break;
 
                     //Complete by other users
                     case 1:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
                                                       LangaugeController.Instance.GetText(LangaugeInfomation.ShopRefresh),
                                                       new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () =>
                                                                      {
@@ -698,16 +698,16 @@ public class ShopNetwork
                                 switch (StoreItem.currencyType)
                                 {
                                     case CurrencyType.Gold:
-                                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
+                                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
                                                                       LangaugeController.Instance.GetText(LangaugeInfomation.NotenoughGold),
-                                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpType.PopUpTemporary); }),
+                                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop); }),
                                                                       new ButtonInfo(LangaugeInfomation.Cancel, ButtonType.NegativeButton, () => { }));
                                         break;
 
                                     case CurrencyType.SoulStone:
-                                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
+                                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
                                                                       LangaugeController.Instance.GetText(LangaugeInfomation.NotenoughGoldToCand),
-                                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpType.SSShop); }),
+                                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop); }),
                                                                       new ButtonInfo(LangaugeInfomation.Cancel, ButtonType.NegativeButton, () => { }));
                                         break;
                                 }
@@ -717,42 +717,42 @@ public class ShopNetwork
                                 switch (StoreItem.currencyType)
                                 {
                                     case CurrencyType.Gold:
-                                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
+                                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
                                                                       LangaugeController.Instance.GetText(LangaugeInfomation.NotenoughGold),
-                                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpType.PopUpTemporary); }),
+                                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop); }),
                                                                       new ButtonInfo(LangaugeInfomation.Cancel, ButtonType.NegativeButton, () => { }));
                                         break;
 
                                     case CurrencyType.SoulStone:
-                                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
+                                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
                                                                       LangaugeController.Instance.GetText(LangaugeInfomation.NotenoughGoldToCand),
-                                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpType.SSShop); }),
+                                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop); }),
                                                                       new ButtonInfo(LangaugeInfomation.Cancel, ButtonType.NegativeButton, () => { }));
                                         break;
                                 }
                                 break;
 
                             case StoreType.Pvp:
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
                                                               LangaugeController.Instance.GetText(LangaugeInfomation.PvpPointLag),
-                                                              new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpType.PvpShop); }));
+                                                              new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpMenu.PvpStoreShop); }));
                                 break;
 
                             case StoreType.Random:
                                 switch (StoreItem.currencyType)
                                 {
                                     case CurrencyType.Gold:
-                                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
+                                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
                                                                       LangaugeController.Instance.GetText(LangaugeInfomation.NotenoughGold),
-                                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpType.PopUpTemporary); }),
-                                                                      new ButtonInfo(LangaugeInfomation.Cancel, ButtonType.NegativeButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpType.RandomShop); }));
+                                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop); }),
+                                                                      new ButtonInfo(LangaugeInfomation.Cancel, ButtonType.NegativeButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpMenu.InGame_MysteryShop); }));
                                         break;
 
                                     case CurrencyType.SoulStone:
-                                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
+                                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
                                                                       LangaugeController.Instance.GetText(LangaugeInfomation.NotenoughGoldToCand),
-                                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpType.SSShop); }),
-                                                                      new ButtonInfo(LangaugeInfomation.Cancel, ButtonType.NegativeButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpType.RandomShop); }));
+                                                                      new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop); }),
+                                                                      new ButtonInfo(LangaugeInfomation.Cancel, ButtonType.NegativeButton, () => { PopUpLogic.Instance.OpenPopUp(PopUpMenu.InGame_MysteryShop); }));
                                         break;
                                 }
                                 break;
@@ -761,26 +761,26 @@ public class ShopNetwork
 
                     //Sold Out
                     case 3:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
                                                       LangaugeController.Instance.GetText(LangaugeInfomation.ShopIsSoldOut),
                                                       new ButtonInfo(LangaugeInfomation.Confirm, ButtonType.PositiveButton, () =>
                                                                      {
                             switch (sotreType)
                             {
                                 case StoreType.Honor:
-                                    PopUpLogic.Instance.OpenPopUp(PopUpType.VipHonor);
+                                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.EquipmentHonorStore);
                                     break;
 
                                 case StoreType.Normarl:
-                                    PopUpLogic.Instance.OpenPopUp(PopUpType.VipNormal);
+                                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.EquipmentStore);
                                     break;
 
                                 case StoreType.Pvp:
-                                    PopUpLogic.Instance.OpenPopUp(PopUpType.PvpShop);
+                                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.PvpStoreShop);
                                     break;
 
                                 case StoreType.Random:
-                                    PopUpLogic.Instance.OpenPopUp(PopUpType.RandomShop);
+                                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.InGame_MysteryShop);
                                     break;
                             }
                         }));
@@ -788,7 +788,7 @@ public class ShopNetwork
 
                     //Already Buy Limit Count
                     case 4:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Confirm, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangaugeInfomation.Confirm),
                                                       LangaugeController.Instance.GetText(LangaugeInfomation.VipShopLimit));
                         break;
                 }

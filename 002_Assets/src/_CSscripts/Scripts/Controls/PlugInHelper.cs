@@ -50,7 +50,7 @@ public class PlugInManager : MonoBehaviour
     
     
     // lanrilix SDK 페이지 호출 함수 
-    public void CallTypePage(YD_SDK_PageType Sdk_Type, OnCloseEventHandler _OnClose)
+    public void CallTypePage(YD_SDK_PageType Sdk_Type, OnCloseEventHandler _OnClose = null)
     {
 	    string strSendData = string.Empty;
         string GameId     = getYD_SDK_UseGameID();
@@ -445,7 +445,7 @@ public class PlugInManager : MonoBehaviour
                                 switch (billIngStatus)
                                 {
                                     case "200": // 정상
-                                        if (NetworkController.Instance.targetServer == TargetServer.Live)
+                                        if (NetworkController.Instance.targetServer == ServerType.Live)
                                         {
                                             TapjoyContoroller.TrackPurchase(DataController.Instance.ProductInfos[resultDatas[3]].ProductId, "KRW", DataController.Instance.ProductInfos[resultDatas[3]].Price);
                                         }

@@ -28,7 +28,7 @@ public class BattleEquipmentUI : BaseMenuUI
 	{
 		Debug.Log("OnEquipInvenClick");
 		DataController.Instance.BackScene = new BackScene(MainMenu.Equipment, 0);
-		MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Equipment);
+		MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetEquip);
 	}
 	
 	void OnEquipCollectClick()
@@ -52,7 +52,7 @@ public class BattleEquipmentUI : BaseMenuUI
 		}
 		else
 		{
-			PopUpLogic.Instance.OpenPopUp(PopUpMenu.EquipmentShopBuyPotion);
+			PopUpLogic.Instance.OpenPopUp(PopUpMenu.EquipMentExchange);
 		}
 	}
 	

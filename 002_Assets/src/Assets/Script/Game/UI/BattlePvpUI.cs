@@ -63,7 +63,7 @@ public class BattlePvpUI : BaseMenuUI
 		}
 		else
 		{
-			PopUpLogic.Instance.OpenPopUp(PopUpMenu.PVPShop);
+			PopUpLogic.Instance.OpenPopUp(PopUpMenu.PvpStoreShop);
 		}
 	}
 	
@@ -74,7 +74,7 @@ public class BattlePvpUI : BaseMenuUI
 	
 	void OnTeamButtonClick()
 	{
-		MenuLogic.Instance.SetMenu(MainMenu.Monster, (int)TeamMenu.Pvp);
+		MenuLogic.Instance.SetMenu(MainMenu.Monster, (int)MonsterMenu.DeckForPvp);
 	}
 	
 	void OnNextButtonClick()

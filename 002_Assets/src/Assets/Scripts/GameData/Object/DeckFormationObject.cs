@@ -11,7 +11,7 @@ public class DeckFormationObject : BaseFormationObject
 
     protected override void CallWhenClick()
     {
-        DeckInfo currentDeck = (MonsterDeckUI.CommonOrPvpDeck == CommonOrPvpDeck.Common) ? DataController.Instance.Player.CurrentDeck : DataController.Instance.Player.PvpDeck;
+        DeckInfo currentDeck = (MonsterDeckUI.CommonOrPvpDeck == DeckSelectType.SetDeck) ? DataController.Instance.Player.CurrentDeck : DataController.Instance.Player.PvpDeck;
 
         switch(MonsterDeckUI.CurrentSelectType)
         {

@@ -58,7 +58,7 @@ public class DeckThumbObject : BaseThumbObject
 
     public override void CallWhenClick()
     {
-        DeckInfo currentDeck = (MonsterDeckUI.CommonOrPvpDeck == CommonOrPvpDeck.Common) ? DataController.Instance.Player.CurrentDeck : DataController.Instance.Player.PvpDeck;
+        DeckInfo currentDeck = (MonsterDeckUI.CommonOrPvpDeck == DeckSelectType.SetDeck) ? DataController.Instance.Player.CurrentDeck : DataController.Instance.Player.PvpDeck;
 
         Debug.LogWarning(MonsterDeckUI.CurrentSelectType);
         switch (MonsterDeckUI.CurrentSelectType)

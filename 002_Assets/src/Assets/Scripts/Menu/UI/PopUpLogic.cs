@@ -246,6 +246,28 @@ public class PopUpLogic : BaseMenuLogic
 		OpenPopUp(sub, string.Empty, string.Empty, onClickButton, null, null, null, null);
 	}
 
+	public void OpenPopUp(
+		PopUpMenu sub,
+		string title = "",
+		string content = "",
+		ButtonInfo onClickFirstButton = null,
+		ButtonInfo onClickSecondButton = null,
+		ButtonInfo onClickThirdButton = null,
+		ButtonInfo onClickFourthButton = null,
+		Action callBack = null
+		)
+	{
+		OpenPopUp((int)sub, title, content, onClickFirstButton, onClickSecondButton, onClickThirdButton, onClickFourthButton, callBack);
+	}
+
+	public void OpenPopUp(
+		PopUpMenu sub,
+		ButtonInfo onClickButton
+		)
+	{
+		OpenPopUp((int)sub, onClickButton);
+	}
+
 	public void PlayContentsOpenAnimation()
 	{
 		ContentsCategory targetCategory = DataController.Instance.Player.JustOpenedContents.First();
@@ -360,7 +382,7 @@ public class PopUpLogic : BaseMenuLogic
 				switch (int.Parse(result["contents"]["result_code"].ToString()))
 				{
 					case 0:
-						DataController.Instance.GetLatestMail(isOpenMailList : false);
+						DataController.Instance.GetLatestMail(true, false);
 
 						Instance.GetSubMenu(PopUpMenu.PayComplete).GetComponent<PayCompletePopUpUI>().BackUp(productInfo, (result["contents"]["is_gift"].ToInt() == 1), Process.SHOP_SOUL_STONE_MONTHLY);
 						DataController.Instance.Player.VipInfo.ResetPackageVipData(result["contents"]["vip_info"]);
@@ -509,7 +531,7 @@ public class PopUpLogic : BaseMenuLogic
 										result["contents"]["is_gift"].ToInt() == 1 ||
 										isPopupOpen)
 									{
-										DataController.Instance.GetLatestMail(isOpenMailList : false);
+										DataController.Instance.GetLatestMail(true, false);
 									}
 
 									OpenPopUp((int)PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleBuySoulStone"), LangaugeController.Instance.GetText("ContentBuySoulStone"),
@@ -525,7 +547,7 @@ public class PopUpLogic : BaseMenuLogic
 										result["contents"]["is_gift"].ToInt() == 1 ||
 										isPopupOpen)
 									{
-										DataController.Instance.GetLatestMail(isOpenMailList : false);
+										DataController.Instance.GetLatestMail(true, false);
 									}
 
 									DataController.Instance.Player.SoulStone += productInfo.PackgeInfos[0].PackgeValue;
@@ -549,7 +571,7 @@ public class PopUpLogic : BaseMenuLogic
 									}
 								}
 
-								DataController.Instance.GetLatestMail(isOpenMailList : false);
+								DataController.Instance.GetLatestMail(true, false);
 
 								Instance.OpenPopUp((int)PopUpMenu.PayComplete);
 								break;

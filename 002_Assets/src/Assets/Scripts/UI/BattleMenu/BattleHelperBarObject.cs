@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.DataController;
 using UnityEngine;
 
 public class BattleHelperBarObject : BaseFriendBarObject
@@ -102,12 +101,12 @@ public class BattleHelperBarObject : BaseFriendBarObject
                 if (GetGoldForFollower() > DataController.Instance.Player.Gold)
                 {
                     PopUpLogic.Instance.OpenPopUp(
-                        PopUpType.OneButtonPopUp,
+                        PopUpMenu.NormalMessage,
                         LangaugeController.Instance.GetText("Confirm"),
                         LangaugeController.Instance.GetText("NotenoughGold"),
                         new ButtonInfo("Confirm", ButtonType.PositiveButton, () =>
                         {
-                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.FastGemShop);
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop);
                         }),
                         PopUpLogic.Instance.DefaultButtonInfo);
                     return;

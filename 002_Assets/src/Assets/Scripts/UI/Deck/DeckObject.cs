@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.Scripts.Common.DataController;
 using UnityEngine;
 
 

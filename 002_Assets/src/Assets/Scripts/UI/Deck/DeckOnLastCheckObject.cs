@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Linq;
-using Assets.Scripts.Common.DataController;
 public class DeckOnLastCheckObject : MonoBehaviour
 {
     public DeckActorUI[] monsters;

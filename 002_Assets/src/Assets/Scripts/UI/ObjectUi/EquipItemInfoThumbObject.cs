@@ -94,7 +94,7 @@ public class EquipItemInfoThumbObject : MonoBehaviour
 		}
 	}
 	
-	public void Set(EquipmentInstance equipItem , EquipmentInstance afterItem )
+	public void Set(EquipmentInstance equipItem , EquipmentInstance afterItem = null )
 	{
 		Debug.Log("22");
 		if ( equipItem == null )

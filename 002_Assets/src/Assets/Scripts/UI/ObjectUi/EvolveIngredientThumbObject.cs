@@ -24,7 +24,7 @@ public class EvolveIngredientThumbObject : BaseThumbObject {
 	
 	public override void CallWhenClick()
 	{
-		MenuLogic.Instance.SetMenu( MainMenu.Inventory, (int)InventoryMenu.EvolveFormationBox);
+		MenuLogic.Instance.SetMenu( MainMenu.Inventory, (int)InventoryMenu.SetEvolutionIngredients);
 	}
 	#endregion
 }

@@ -23,7 +23,7 @@ public class LevelUpIngredientThumbObject : BaseThumbObject {
 	
 	public override void CallWhenClick()
 	{
-		MenuLogic.Instance.SetMenu( MainMenu.Inventory, (int)InventoryMenu.LevelupFormationBox);
+		MenuLogic.Instance.SetMenu( MainMenu.Inventory, (int)InventoryMenu.SetLevelUpIngredients);
 	}
 	#endregion
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UG;
 using UnityEngine;
 
 public class EquipChangePopUpUI : BasePopUpUI 

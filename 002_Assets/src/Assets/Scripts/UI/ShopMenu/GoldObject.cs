@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.DataController;
 using UnityEngine;
 
 public class GoldObject : MonoBehaviour
@@ -60,10 +59,10 @@ public class GoldObject : MonoBehaviour
     private void OnItemClick()
     {
         Debug.Log("OnItemClick");
-        PopUpLogic.Instance.OpenPopUp(PopUpType.OneButtonPopUp,
+        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage,
                                          LangaugeController.Instance.GetText("Confirm"),
                                          LangaugeController.Instance.GetText("BuyGold"),
                                          new ButtonInfo("Buy", ButtonType.PositiveButton, () => PopUpLogic.Instance.OnClickGold(goldItemInfo)),
-                                         new ButtonInfo("Close", ButtonType.NeutralButton, () => PopUpLogic.Instance.OpenPopUp(PopUpMenu.FastGemShop)));
+                                         new ButtonInfo("Close", ButtonType.NeutralButton, () => PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop)));
     }
 }

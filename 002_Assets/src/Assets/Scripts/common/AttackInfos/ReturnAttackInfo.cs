@@ -29,7 +29,7 @@ public class ReturnAttackInfo : BaseAttackInfo {
             AttackTargets[index].OnWaitForCheckStatus = false;
             AttackTargets[index].CheckStatus();
         }
-        if (AttackTargets[index].CurrentHp == 0 && AttackTargets[index].ActorType == ActorType.Monster && AttackTargets[index].IsHalucination ==false && AttackTargets[index].ActorUI.moveType == MonsterMoveType.Ground)
+        if (AttackTargets[index].CurrentHp == 0 && AttackTargets[index].ActorType == ActorType.Monster && AttackTargets[index].IsHalucination ==false && AttackTargets[index].ActorUI.moveType == AttackMoveType.InFrontOfEnemy)
         {
             if (AttackTargets[index].CurrentAttack != null)
                 BattleLogic.Instance.actorCamera.ZoomOut();

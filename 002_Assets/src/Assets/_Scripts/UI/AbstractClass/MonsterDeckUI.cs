@@ -89,14 +89,14 @@ public class MonsterDeckUI : BaseMenuUI
         formationLevelUpUI.OutUI();
 
 
-        InventoryLogic.Instance.subMenus[(int)InventoryMenu.Formation].GetComponent<FormationBoxUI>()._currentEquipBoxType = EquipBoxType.FormationBox;
+        InventoryLogic.Instance.subMenus[(int)InventoryMenu.FormationBox].GetComponent<FormationBoxUI>()._currentEquipBoxType = EquipBoxType.FormationBox;
         if (CurrentSelectType == DeckSelectType.SetDeckForPvp)
         {
-            MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Formation);
+            MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.FormationBox);
         }
         else
         {
-            MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Ready);
+            MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetFormationOnDeck);
         }
     }
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using CommonValue;
+using static CommonValue;
 using System.Linq;
 
 public class QuestBarObject : MonoBehaviour 
@@ -192,51 +192,51 @@ public class QuestBarObject : MonoBehaviour
 	    switch ((DailyQuestType)_id)
         {
             case DailyQuestType.QD_MAIN_STORY:
-                BattleMenuLogic.ActCategory = CommonValue.ContentsCategory.Normal;
-                MenuLogic.Instance.SetMenu(CommonValue.MainMenu.Battle, 1);
+                BattleMenuLogic.ActCategory = ContentsCategory.Normal;
+                MenuLogic.Instance.SetMenu(MainMenu.Battle, 1);
                 break;
             case DailyQuestType.QD_PVP:
                 if (CommonValue.MinimumTeamLevelForPvp > DataController.Instance.Player.TeamLevel)
                 {
                     return;
                 }
-                MenuLogic.Instance.SetMenu(CommonValue.MainMenu.Pvp);
+                MenuLogic.Instance.SetMenu(MainMenu.Pvp);
                 break;
             case DailyQuestType.QD_GO_STOP:
                 if (CommonValue.MinimumTeamLevelForGoAndStop > DataController.Instance.Player.TeamLevel)
                 {
                     return;
                 }
-                MenuLogic.Instance.callAfterSetMenu = () => BattleMenuLogic.Instance.SelectActType(CommonValue.ContentsCategory.GoAndStop);
-                MenuLogic.Instance.SetMenu(CommonValue.MainMenu.Battle);
+                MenuLogic.Instance.callAfterSetMenu = () => BattleMenuLogic.Instance.SelectActType(ContentsCategory.GoAndStop);
+                MenuLogic.Instance.SetMenu(MainMenu.Battle);
                 return;
             case DailyQuestType.QD_TECHNICAL:
                 if (CommonValue.MinimumTeamLevelForTechnical > DataController.Instance.Player.TeamLevel)
                 {
                     return;
                 }
-                BattleMenuLogic.ActCategory = CommonValue.ContentsCategory.Technical;
-                MenuLogic.Instance.SetMenu(CommonValue.MainMenu.Battle, 1);
+                BattleMenuLogic.ActCategory = ContentsCategory.Technical;
+                MenuLogic.Instance.SetMenu(MainMenu.Battle, 1);
                 break;
             case DailyQuestType.QD_ADVENT:
                 if (CommonValue.MinimumTeamLevelForAdvent > DataController.Instance.Player.TeamLevel)
                 {
                     return;
                 }
-                BattleMenuLogic.ActCategory = CommonValue.ContentsCategory.Advent;
-                MenuLogic.Instance.SetMenu(CommonValue.MainMenu.Battle, 1);
+                BattleMenuLogic.ActCategory = ContentsCategory.Advent;
+                MenuLogic.Instance.SetMenu(MainMenu.Battle, 1);
                 break;
             case DailyQuestType.QD_TAKE_FRIEND:
-                MenuLogic.Instance.SetMenu(CommonValue.MainMenu.Battle);
+                MenuLogic.Instance.SetMenu(MainMenu.Battle);
                 break;
             case DailyQuestType.QD_REINFORCE_TRY:
-                MenuLogic.Instance.SetMenu(CommonValue.MainMenu.Inventory, 10);
+                MenuLogic.Instance.SetMenu(MainMenu.Inventory, 10);
                 break;
             case DailyQuestType.QD_CHARACTER_LEVEL_UP:
-                MenuLogic.Instance.SetMenu(CommonValue.MainMenu.Inventory, 6);
+                MenuLogic.Instance.SetMenu(MainMenu.Inventory, 6);
                 break;
             case DailyQuestType.QD_SKILL_LEVEL_UP:
-                MenuLogic.Instance.SetMenu(CommonValue.MainMenu.Inventory, 0);
+                MenuLogic.Instance.SetMenu(MainMenu.Inventory, 0);
                 break;
             case DailyQuestType.QD_PRACTICE:
                 if (CommonValue.MinimumTeamLevelForTrainingRoom > DataController.Instance.Player.TeamLevel)
@@ -248,23 +248,23 @@ public class QuestBarObject : MonoBehaviour
                     PopUpLogic.Instance.ClosePopUp();
                     return;
                 }
-                MenuLogic.Instance.SetMenu(CommonValue.MainMenu.Inventory, 12);
+                MenuLogic.Instance.SetMenu(MainMenu.Inventory, 12);
                 break;
             case DailyQuestType.QD_EQUIPMENT_PRACTICE:
-                MenuLogic.Instance.SetMenu(CommonValue.MainMenu.Inventory, 0);
+                MenuLogic.Instance.SetMenu(MainMenu.Inventory, 0);
                 break;
             case DailyQuestType.QD_FORMATION_PRACTICE:
-                MenuLogic.Instance.SetMenu(CommonValue.MainMenu.Monster, 1);
+                MenuLogic.Instance.SetMenu(MainMenu.Monster, 1);
                 break;
             case DailyQuestType.QD_BUY_GOLD:
                 PopUpLogic.Instance.OpenPopUp(4);
                 return;
             case DailyQuestType.QD_SOUL_POINT_GACHA:
-                MenuLogic.Instance.SetMenu(CommonValue.MainMenu.Gacha);
+                MenuLogic.Instance.SetMenu(MainMenu.Gacha);
                 break;
             case DailyQuestType.QD_Day_Dungeon:
-                BattleMenuLogic.ActCategory = CommonValue.ContentsCategory.DailyDungeon;
-                MenuLogic.Instance.SetMenu(CommonValue.MainMenu.Battle, 1);
+                BattleMenuLogic.ActCategory = ContentsCategory.DailyDungeon;
+                MenuLogic.Instance.SetMenu(MainMenu.Battle, 1);
                 break;
             default:
                 break;

@@ -47,7 +47,7 @@ public class StageBarObject : MonoBehaviour
         var temp = DataController.Instance.GetActInfo(actId).Stages[_index];
 		index.text = (_index + 1).ToString();
         name.text = temp.Name;
-        status.text = temp.StageStatus != CommonValue.Status.Visited ? temp.StageStatus.ToString().ToUpper() : string.Empty;
+        status.text = temp.StageStatus != Status.Visited ? temp.StageStatus.ToString().ToUpper() : string.Empty;
 
         if (temp.StageId.ToInt().Slice(1,2) == 3)
         {
@@ -63,13 +63,13 @@ public class StageBarObject : MonoBehaviour
         gameObject.name = "StageBar_" + temp.StageId;
 		switch (temp.StageStatus) 
 		{
-		case CommonValue.Status.Closed:
-		case CommonValue.Status.Visited:
-		case CommonValue.Status.Clear:
+		case Status.Closed:
+		case Status.Visited:
+		case Status.Clear:
 			status.GetComponent<TweenAlpha>().enabled = false;
 			status.alpha = 1;
 			break;
-		case CommonValue.Status.New:
+		case Status.New:
 			status.GetComponent<TweenAlpha>().ResetAndBegin();
 			break;
 		}

@@ -30,7 +30,7 @@ public class BaseEquipItemAbility : MonoBehaviour {
 		_abilityIcon.gameObject.SetActive(false);
     }
 
-    public void Set(string abilityName, int abilityValue, bool isBgActive, int abilityGap = 0, bool isGapActive = false)
+    public void Set(string abilityName, int abilityValue, bool isBgActive = false, int abilityGap = 0, bool isGapActive = false)
     {
         _abilityIcon.gameObject.SetActive(true);
         _abilityIcon.spriteName = abilityName;

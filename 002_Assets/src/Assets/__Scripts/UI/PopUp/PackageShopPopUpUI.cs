@@ -23,7 +23,7 @@ public class PackageShopPopUpUI : BasePopUpUI {
     }
 
     void BenefitClick() {
-        PopUpLogic.Instance.OpenPopUp(PopUpMenuName.BENEFIT);
+        PopUpLogic.Instance.OpenPopUp(PopUpMenu.VipGuide);
     }
 
     private void SetVipInfo() {
@@ -62,9 +62,9 @@ public class PackageShopPopUpUI : BasePopUpUI {
 
         // -- LeftControlUI -- //
         // package info
-        package0CheckValue = DataController.Instance.CheckValue & (int)ProductBit.Package0;
-        package1CheckValue = DataController.Instance.CheckValue & (int)ProductBit.Package1;
-        package2CheckValue = DataController.Instance.CheckValue & (int)ProductBit.Package2;
+        package0CheckValue = DataController.Instance.CheckValue & (int)CommonValue.AutoCheckValueType.PACKAGE_1;
+        package1CheckValue = DataController.Instance.CheckValue & (int)CommonValue.AutoCheckValueType.PACKAGE_2;
+        package2CheckValue = DataController.Instance.CheckValue & (int)CommonValue.AutoCheckValueType.PACKAGE_3;
 
         for (int i = 0; i < DataController.Instance.ProductInfos.Count; ++i) {
             ProductInfo productInfo = DataController.Instance.ProductInfos.ElementAt(i).Value;
@@ -122,7 +122,7 @@ public class PackageShopPopUpUI : BasePopUpUI {
         if (package0CheckValue != 0 || packageItems[0].productInfo.IsSoldOut) {
             PopUpLogic.Instance.OpenPopUp(0, LangaugeController.Instance.GetText("TitleBuyError"), LangaugeController.Instance.GetText("ContentBadBuyAlerady"),
                 new ButtonInfo("Confirm", ButtonType.PositiveButton, () => {
-                    PopUpLogic.Instance.OpenPopUp(PopUpMenuName.PACKAGE_SHOP);
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.PackageShop);
                 }),
                 null,
                 null,
@@ -140,7 +140,7 @@ public class PackageShopPopUpUI : BasePopUpUI {
         if (package1CheckValue != 0 || packageItems[1].productInfo.IsSoldOut) {
             PopUpLogic.Instance.OpenPopUp(0, LangaugeController.Instance.GetText("TitleBuyError"), LangaugeController.Instance.GetText("ContentBadBuyAlerady"),
                 new ButtonInfo("Confirm", ButtonType.PositiveButton, () => {
-                    PopUpLogic.Instance.OpenPopUp(PopUpMenuName.PACKAGE_SHOP);
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.PackageShop);
                 }), 
                 null, 
                 null,
@@ -158,7 +158,7 @@ public class PackageShopPopUpUI : BasePopUpUI {
         if (package2CheckValue != 0 || packageItems[2].productInfo.IsSoldOut) {
             PopUpLogic.Instance.OpenPopUp(0, LangaugeController.Instance.GetText("TitleBuyError"), LangaugeController.Instance.GetText("ContentBadBuyAlerady"),
                 new ButtonInfo("Confirm", ButtonType.PositiveButton, () => {
-                    PopUpLogic.Instance.OpenPopUp(PopUpMenuName.PACKAGE_SHOP);
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.PackageShop);
                 }),
                 null, 
                 null,

@@ -197,16 +197,16 @@ public class PayCompletePopUpUI : BasePopUpUI {
             // 레벨으로 표시할 가치가 있니ㅋㅋㅋㅋ
             if (copyBeforeGrade > DataController.Instance.Player.VipInfo.Grade) {
                 PopUpLogic.Instance.GetSubMenu(PopUpMenu.VipLevelUp).GetComponent<VipLevelUpPopUpUI>().Set(copyBeforeGrade, _isGift);
-                PopUpLogic.Instance.OpenPopUp(PopUpMenuName.VIP_LEVEL_UP);
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.VipLevelUp);
             }
             else {
                 switch (_processType) {
                     case Process.SHOP_SOUL_STONE:
                     case Process.SHOP_SOUL_STONE_MONTHLY:
-                        PopUpLogic.Instance.OpenPopUp(PopUpMenuName.SOUL_STONE);
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.SoulStoneShop);
                         break;
                     case Process.SHOP_PACKAGE:
-                        PopUpLogic.Instance.OpenPopUp(PopUpMenuName.PACKAGE_SHOP);
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.PackageShop);
                         break;
                 }
 

@@ -52,7 +52,7 @@ public class PvpShopPopUpUI : BasePopUpUI {
         if (DataController.Instance.Player.PvpPoint < DataController.Instance.GetPvpRefreshPoint()) {
             PopUpLogic.Instance.OpenPopUp(0, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("PvpShopNoPoint"),
                 new ButtonInfo("Confirm", ButtonType.PositiveButton, () => {
-                    PopUpLogic.Instance.OpenPopUp(PopUpMenuName.PVP_RANKING);
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.PvpStoreShop);
                 }),
                 null,
                 null,
@@ -72,7 +72,7 @@ public class PvpShopPopUpUI : BasePopUpUI {
                     PopUpLogic.Instance.ClosePopUp();
                 }),
                 new ButtonInfo("Cancel", ButtonType.NegativeButton, () => {
-                    PopUpLogic.Instance.OpenPopUp(PopUpMenuName.PVP_RANKING);
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.PvpStoreShop);
                 }),
                 null,
                 null,

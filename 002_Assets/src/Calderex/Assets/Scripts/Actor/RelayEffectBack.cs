@@ -35,7 +35,7 @@ public class RelayEffectBack : MonoBehaviour
 		
 		var cClone = NGUITools.AddChild(gameObject.transform.parent.gameObject, effect);
 		cClone.transform.localPosition = gameObject.transform.localPosition + new Vector3(0f, 0f, Mathf.Lerp(-100, 0f, (currentIndex - 1) / (float)(count - 1)));
-		cClone.transform.localScale = ((int)_attacker.ActorType == (int)MonsterTeamType.Team1) ? Vector3.one : new Vector3(-1f, 1f, 1f);
+		cClone.transform.localScale = ((int)_attacker.ActorType == (int)ActorType.Player) ? Vector3.one : new Vector3(-1f, 1f, 1f);
 		
 		if(currentIndex >= count)
 		{

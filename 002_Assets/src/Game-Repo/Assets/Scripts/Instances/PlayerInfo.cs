@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using LitJson;
 using UniLinq;
-using SwordAndMonsterTypes;
 using System;
 
 //==============================================

@@ -100,16 +100,16 @@ public class MonsterMenuLogic : BaseMenuLogic
 
                         break;
                     case 2:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("FormationLevelUpFail"), LangaugeController.Instance.GetText("NotenoughGold"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("FormationLevelUpFail"), LangaugeController.Instance.GetText("NotenoughGold"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.NotEnoughGold);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop);
                             }),
                             PopUpLogic.Instance.DefaultButtonInfo
                         );
                         break;
                     case 1:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("FormationLevelUpFail"), LangaugeController.Instance.GetText("MaxLevelFormation"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("FormationLevelUpFail"), LangaugeController.Instance.GetText("MaxLevelFormation"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
@@ -119,7 +119,7 @@ public class MonsterMenuLogic : BaseMenuLogic
                         );
                         break;
                     default:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
                                    new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                                    {
                                        PopUpLogic.Instance.ClosePopUp();
@@ -131,7 +131,7 @@ public class MonsterMenuLogic : BaseMenuLogic
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
                                         new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                                         {
                                             PopUpLogic.Instance.ClosePopUp();
@@ -177,12 +177,12 @@ public class MonsterMenuLogic : BaseMenuLogic
                         _ingredients.Clear();
                         DataController.Instance.Player.Gold += result["contents"]["gain_gold"].ToInt();
 
-                        MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Formation);
+                        MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.FormationBox);
 
                         break;
                     case 2:
                         PopUpLogic.Instance.OpenPopUp(
-                            PopUpType.Ok,
+                            PopUpMenu.NormalMessage,
                             LangaugeController.Instance.GetText("SellCharFail"),
                             LangaugeController.Instance.GetText("OneofIngredientsonDeck"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
@@ -190,12 +190,12 @@ public class MonsterMenuLogic : BaseMenuLogic
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
 
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Monster);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.MonsterBox);
                             }));
                         break;
                     case 1:
                         PopUpLogic.Instance.OpenPopUp(
-                            PopUpType.Ok,
+                            PopUpMenu.NormalMessage,
                             LangaugeController.Instance.GetText("SellCharFail"),
                             LangaugeController.Instance.GetText("OneofIngredientsisFavorite"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
@@ -203,11 +203,11 @@ public class MonsterMenuLogic : BaseMenuLogic
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
 
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Monster);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.MonsterBox);
                             }));
                         break;
                     default:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
                                    new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                                    {
                                        PopUpLogic.Instance.ClosePopUp();
@@ -219,7 +219,7 @@ public class MonsterMenuLogic : BaseMenuLogic
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
                                         new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                                         {
                                             PopUpLogic.Instance.ClosePopUp();
@@ -255,11 +255,11 @@ public class MonsterMenuLogic : BaseMenuLogic
                         });
                         DataController.Instance.Player.Gold += result["contents"]["gain_gold"].ToInt();
 
-                        MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Monster);
+                        MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.MonsterBox);
                         break;
                     case ResultCode.CANT_SELL_MONSTER_ON_DECK:
                         PopUpLogic.Instance.OpenPopUp(
-                            PopUpType.Ok,
+                            PopUpMenu.NormalMessage,
                             LangaugeController.Instance.GetText("SellCharFail"),
                             LangaugeController.Instance.GetText("OneofIngredientsonDeck"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
@@ -267,12 +267,12 @@ public class MonsterMenuLogic : BaseMenuLogic
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
 
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Monster);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.MonsterBox);
                             }));
                         break;
                     case ResultCode.CANT_SELL_FAVORITE_MONSTER:
                         PopUpLogic.Instance.OpenPopUp(
-                            PopUpType.Ok,
+                            PopUpMenu.NormalMessage,
                             LangaugeController.Instance.GetText("SellCharFail"),
                             LangaugeController.Instance.GetText("OneofIngredientsisFavorite"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
@@ -280,12 +280,12 @@ public class MonsterMenuLogic : BaseMenuLogic
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
 
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Monster);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.MonsterBox);
                             }));
                         break;
                     case ResultCode.CANT_SELL_TRANING:
                         PopUpLogic.Instance.OpenPopUp(
-                            PopUpType.Ok,
+                            PopUpMenu.NormalMessage,
                             LangaugeController.Instance.GetText("SellCharFail"),
                             LangaugeController.Instance.GetText("FailSellTranning"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
@@ -293,12 +293,12 @@ public class MonsterMenuLogic : BaseMenuLogic
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
 
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Monster);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.MonsterBox);
                             }));
                         break;
                     case ResultCode.CANT_SELL_NOT_SELET:
                         PopUpLogic.Instance.OpenPopUp(
-                            PopUpType.Ok,
+                            PopUpMenu.NormalMessage,
                             LangaugeController.Instance.GetText("SellCharFail"),
                             LangaugeController.Instance.GetText("FailSellNotSeleted"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
@@ -306,11 +306,11 @@ public class MonsterMenuLogic : BaseMenuLogic
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
 
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Monster);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.MonsterBox);
                             }));
                         break;
                     default:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
                                    new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                                    {
                                        PopUpLogic.Instance.ClosePopUp();
@@ -322,7 +322,7 @@ public class MonsterMenuLogic : BaseMenuLogic
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
                                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                                             {
                                                 PopUpLogic.Instance.ClosePopUp();
@@ -380,46 +380,46 @@ public class MonsterMenuLogic : BaseMenuLogic
                         }
                         break;
                     case ResultCode.NOT_ENOUGH_GOLD:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("FailCharLevelUp"), LangaugeController.Instance.GetText("FailCharLevelUpByGold"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("FailCharLevelUp"), LangaugeController.Instance.GetText("FailCharLevelUpByGold"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.NotEnoughGold);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop);
                             }),
                             PopUpLogic.Instance.DefaultButtonInfo
                         );
                         break;
                     case ResultCode.CANT_ENHANCE_FAVORITE_MONSTER:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("FailCharLevelUp"), LangaugeController.Instance.GetText("FailCharLevelUpByFavorite"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("FailCharLevelUp"), LangaugeController.Instance.GetText("FailCharLevelUpByFavorite"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.LevelUp);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetLevelUpBase);
                             })
                         );
                         break;
                     case ResultCode.CANT_ENHANCE_MONSTER_ON_DECK:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("FailCharLevelUp"), LangaugeController.Instance.GetText("FailCharLevelUpOnDeck"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("FailCharLevelUp"), LangaugeController.Instance.GetText("FailCharLevelUpOnDeck"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.LevelUp);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetLevelUpBase);
                             })
                         );
                         break;
                     case ResultCode.CANT_USE_TRAINING:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("FailCharLevelUp"), LangaugeController.Instance.GetText("FailCharLevelUpByTranning"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("FailCharLevelUp"), LangaugeController.Instance.GetText("FailCharLevelUpByTranning"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.LevelUp);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetLevelUpBase);
                             })
                         );
                         break;
                     default:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
                                    new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                                    {
                                        PopUpLogic.Instance.ClosePopUp();
@@ -431,7 +431,7 @@ public class MonsterMenuLogic : BaseMenuLogic
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
                                         new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                                         {
                                             PopUpLogic.Instance.ClosePopUp();
@@ -470,55 +470,55 @@ public class MonsterMenuLogic : BaseMenuLogic
                         Ingredients.Clear();
                         break;
                     case ResultCode.NOT_ENOUGH_GOLD:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("FailCharReinforceByGold"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("FailCharReinforceByGold"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.NotEnoughGold);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop);
                             }),
                             PopUpLogic.Instance.DefaultButtonInfo
                         );
                         break;
                     case ResultCode.CANT_TRANSCENDENCE_NOT_MAX:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("TranningTRANSCENDENCEError2"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("TranningTRANSCENDENCEError2"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
                                 Ingredients = new List<string>();
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Reinforce);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetReinforceBase);
                             })
                         );
                         break;
                     case ResultCode.CANT_TRANSCENDENCE_ANOTHER_BASECHAR:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("TranningTRANSCENDENCEError3"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("TranningTRANSCENDENCEError3"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
                                 Ingredients = new List<string>();
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Reinforce);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetReinforceBase);
                             })
                         );
                         break;
                     case ResultCode.NOT_ENOUGH_GOLD_2:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("FailCharReinforceByGold"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("FailCharReinforceByGold"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.NotEnoughGold);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop);
                             }),
                             PopUpLogic.Instance.DefaultButtonInfo
                         );
                         break;
                     case ResultCode.CANT_TRANSCENDENCE_WRONG_BASECHAR:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("TranningTRANSCENDENCEError5"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("TranningTRANSCENDENCEError5"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
                                 Ingredients = new List<string>();
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Reinforce);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetReinforceBase);
                             })
                         );
                         break;
                     default:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
                                    new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                                    {
                                        PopUpLogic.Instance.ClosePopUp();
@@ -530,7 +530,7 @@ public class MonsterMenuLogic : BaseMenuLogic
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
                                         new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                                         {
                                             PopUpLogic.Instance.ClosePopUp();
@@ -593,57 +593,57 @@ public class MonsterMenuLogic : BaseMenuLogic
                         Ingredients = new List<string>();
                         break;
                     case ResultCode.NOT_ENOUGH_GOLD:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("FailCharReinforce"), LangaugeController.Instance.GetText("FailCharReinforceByGold"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("FailCharReinforce"), LangaugeController.Instance.GetText("FailCharReinforceByGold"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.NotEnoughGold);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop);
                             }),
                             PopUpLogic.Instance.DefaultButtonInfo
                         );
                         break;
                     case ResultCode.CANT_SELECTED_BASE_CHARACTER:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("FailCharReinforce"), LangaugeController.Instance.GetText("ContentCharReinforceError2"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("FailCharReinforce"), LangaugeController.Instance.GetText("ContentCharReinforceError2"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Reinforce);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetReinforceBase);
                             })
                         );
                         break;
                     case ResultCode.CANT_FEED_TRAINING:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("FailCharReinforce"), LangaugeController.Instance.GetText("FailCharReinforceByTranning"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("FailCharReinforce"), LangaugeController.Instance.GetText("FailCharReinforceByTranning"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Reinforce);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetReinforceBase);
                             })
                         );
                         break;
                     case ResultCode.CANT_FEED_NOT_SELECTED_2:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("FailCharReinforce"), LangaugeController.Instance.GetText("FailCharReinforceByNotSelected"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("FailCharReinforce"), LangaugeController.Instance.GetText("FailCharReinforceByNotSelected"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Reinforce);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetReinforceBase);
                             })
                         );
                         break;
                     case ResultCode.CANT_USE_REINFORCE_NOT_MAX:
                     case ResultCode.CANT_REINFORCE_NOT_EVOLUTION:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("FailCharReinforce"), LangaugeController.Instance.GetText("ReinforceContentError"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("FailCharReinforce"), LangaugeController.Instance.GetText("ReinforceContentError"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Reinforce);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetReinforceBase);
                             })
                         );
                         break;
                     default:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
                                    new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                                    {
                                        PopUpLogic.Instance.ClosePopUp();
@@ -655,7 +655,7 @@ public class MonsterMenuLogic : BaseMenuLogic
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
                                         new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                                         {
                                             PopUpLogic.Instance.ClosePopUp();
@@ -732,59 +732,59 @@ public class MonsterMenuLogic : BaseMenuLogic
                         }
                         break;
                     case ResultCode.NOT_ENOUGH_GOLD:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("NotenoughGoldToEvolve"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("NotenoughGoldToEvolve"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
-                                PopUpLogic.Instance.OpenPopUp(PopUpType.NotEnoughGold);
+                                PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop);
                             }),
                             PopUpLogic.Instance.DefaultButtonInfo
                         );
                         break;
                     case ResultCode.CANT_EVOLUTION_NOT_MAX:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("BaseMonstershouldmaxlevel"));
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("BaseMonstershouldmaxlevel"));
                         break;
                     case ResultCode.CANT_MATERIAL_MONSTER_ON_DECK:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("OneofIngredientsonDeck"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("OneofIngredientsonDeck"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Evolution);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetEvolutionBase);
                             })
                         );
                         break;
                     case ResultCode.CANT_UID:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("OneofIngredientsonDeck"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("OneofIngredientsonDeck"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Evolution);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetEvolutionBase);
                             })
                         );
                         break;
                     case ResultCode.CANT_USED_IN_TRAINING:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("OnTrainingToEvolve"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("OnTrainingToEvolve"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Evolution);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetEvolutionBase);
                             })
                         );
                         break;
                     case ResultCode.CANT_NOT_MATERIAL:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("EmptyEvolveIngredient"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("EmptyEvolveIngredient"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Evolution);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetEvolutionBase);
                             })
                         );
                         break;
                     case ResultCode.CANT_MUST_MATERIAL_COUNT_10:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("DontEvolveMatCount"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("DontEvolveMatCount"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
@@ -793,27 +793,27 @@ public class MonsterMenuLogic : BaseMenuLogic
                         );
                         break;
                     case ResultCode.CANT_ADDITION_MATERIAL_SELECT:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("DontBaseCharEvolve"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("DontBaseCharEvolve"),
                             new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                             {
                                 PopUpLogic.Instance.ClosePopUp();
                                 _ingredients = new List<string>();
-                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Evolution);
+                                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetEvolutionBase);
                             })
                         );
                         break;
                     case ResultCode.CANT_BEFORE_EVOLUTION:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("DontEvolveMat"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleEvolveFail"), LangaugeController.Instance.GetText("DontEvolveMat"),
                                 new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                                 {
                                     PopUpLogic.Instance.ClosePopUp();
                                     _ingredients = new List<string>();
-                                    MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Evolution);
+                                    MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetEvolutionBase);
                                 })
                             );
                         break;
                     default:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
                                    new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                                    {
                                        PopUpLogic.Instance.ClosePopUp();
@@ -825,7 +825,7 @@ public class MonsterMenuLogic : BaseMenuLogic
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopUpType.Ok, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleError"), LangaugeController.Instance.GetText("ErrorContent"),
                                         new ButtonInfo("Confirm", ButtonType.PositiveButton, delegate()
                                         {
                                             PopUpLogic.Instance.ClosePopUp();
@@ -914,15 +914,15 @@ public class MonsterMenuLogic : BaseMenuLogic
                 MenuLogic.Instance.SetMenu(MainMenu.Monster);
                 break;
             case MonsterMenu.LevelUp:
-                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.LevelUp);
+                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetLevelUpBase);
                 break;
             case MonsterMenu.Evolution:
-                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Evolution);
+                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetEvolutionBase);
                 break;
             case MonsterMenu.Reinforce:
                 BaseMonsterId = string.Empty;
                 Ingredients = new List<string>();
-                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.Reinforce);
+                MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SetReinforceBase);
                 break;
             case MonsterMenu.MonsterBox:
             case MonsterMenu.Book:
@@ -950,35 +950,35 @@ public class MonsterMenuLogic : BaseMenuLogic
                 break;
             case MonsterMenu.LevelUp:
                 main = MainMenu.Inventory;
-                sub = (int)InventoryMenu.LevelUp;
+                sub = (int)InventoryMenu.SetLevelUpBase;
                 _ingredients = new List<string>();
                 break;
             case MonsterMenu.Evolution:
                 main = MainMenu.Inventory;
-                sub = (int)InventoryMenu.Evolution;
+                sub = (int)InventoryMenu.SetEvolutionBase;
                 _ingredients = new List<string>();
                 break;
             case MonsterMenu.Reinforce:
                 MonsterReinforceUI.CurrentSelectValue = ReinforceSelectType.Reinforce;
                 main = MainMenu.Inventory;
-                sub = (int)InventoryMenu.Reinforce;
+                sub = (int)InventoryMenu.SetReinforceBase;
                 _ingredients = new List<string>();
                 break;
             case MonsterMenu.MonsterBox:
                 main = MainMenu.Inventory;
-                sub = (int)InventoryMenu.Monster;
+                sub = (int)InventoryMenu.MonsterBox;
                 break;
             case MonsterMenu.SetEquip:
                 main = MainMenu.Inventory;
-                sub = (int)InventoryMenu.Equip;
+                sub = (int)InventoryMenu.SetEquip;
                 break;
             case MonsterMenu.Book:
                 main = MainMenu.Inventory;
-                sub = (int)InventoryMenu.Book;
+                sub = (int)InventoryMenu.MonsterBook;
                 break;
             case MonsterMenu.MonsterPuzzleBox:
                 main = MainMenu.Inventory;
-                sub = (int)InventoryMenu.PuzzleMonster;
+                sub = (int)InventoryMenu.MonsterPuzzleBox;
                 break;
         }
 

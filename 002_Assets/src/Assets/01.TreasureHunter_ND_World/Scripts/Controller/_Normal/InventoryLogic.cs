@@ -39,21 +39,21 @@ public class InventoryLogic : BaseMenuLogic
                         Instance.subMenus[3].GetComponent<FormationBoxUI>().UpdateUI();
                         break;
                     case 1:  // 조각 갯수가 부족합니다.
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.TextInfo_Normal, LangaugeController.Instance.GetText(LangKey.Confirm), LangaugeController.Instance.GetText(LangKey.EQUIPMENT_PIECE_COMPLETE_ERRCODE_0),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangKey.Confirm), LangaugeController.Instance.GetText(LangKey.EQUIPMENT_PIECE_COMPLETE_ERRCODE_0),
                                                      new ButtonInfo(LangKey.Confirm, ButtonType.NegativeButton, () =>
                                                      {
                                                          PopUpLogic.Instance.ClosePopUp();
                                                      }));
                         break;
                     case 2:  // 보유한 장비입니다.
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.TextInfo_Normal, LangaugeController.Instance.GetText(LangKey.Confirm), LangaugeController.Instance.GetText(LangKey.EQUIPMENT_PIECE_COMPLETE_ERRCODE_1),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangKey.Confirm), LangaugeController.Instance.GetText(LangKey.EQUIPMENT_PIECE_COMPLETE_ERRCODE_1),
                                                      new ButtonInfo(LangKey.Confirm, ButtonType.NegativeButton, () =>
                                                      {
                                                          PopUpLogic.Instance.ClosePopUp();
                                                      }));
                         break;
 					case 3:  // 소유할 수없으므로 조각을 완성할수 없습니다.
-						PopUpLogic.Instance.OpenPopUp(PopUpType.TextInfo_Normal, LangaugeController.Instance.GetText(LangKey.Confirm), LangaugeController.Instance.GetText(LangKey.EQUIPMENT_PIECE_COMPLETE_ERRCODE_2),
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangKey.Confirm), LangaugeController.Instance.GetText(LangKey.EQUIPMENT_PIECE_COMPLETE_ERRCODE_2),
 						                             new ButtonInfo(LangKey.Confirm, ButtonType.NegativeButton, () =>
 						                             {
 						                                 PopUpLogic.Instance.ClosePopUp();
@@ -63,7 +63,7 @@ public class InventoryLogic : BaseMenuLogic
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopUpType.TextInfo_Normal, LangaugeController.Instance.GetText(LangKey.TitleError), LangaugeController.Instance.GetText(LangKey.ErrorContent),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangKey.TitleError), LangaugeController.Instance.GetText(LangKey.ErrorContent),
                                              new ButtonInfo(LangKey.Confirm, ButtonType.PositiveButton, () =>
                                              {
                                                  PopUpLogic.Instance.ClosePopUp();
@@ -96,21 +96,21 @@ public class InventoryLogic : BaseMenuLogic
                         MenuLogic.Instance.SetMenu(MainMenu.Inventory);
                         break;
                     case 1:  // 해당 타입이 아닙니다.
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.TextInfo_Normal, LangaugeController.Instance.GetText(LangKey.Confirm), LangaugeController.Instance.GetText(LangKey.EQUIPMENT_SET_ON_ERRORCODE_1),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangKey.Confirm), LangaugeController.Instance.GetText(LangKey.EQUIPMENT_SET_ON_ERRORCODE_1),
                                                      new ButtonInfo(LangKey.Confirm, ButtonType.NegativeButton, () =>
                                                      {
                                                          PopUpLogic.Instance.ClosePopUp();
                                                      }));
                         break;
                     case 2:  // 해당 장비는 이미 다른 캐릭터가 착용하였습니다
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.TextInfo_Normal, LangaugeController.Instance.GetText(LangKey.Confirm), LangaugeController.Instance.GetText(LangKey.EQUIPMENT_SET_ON_ERRORCODE_2),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangKey.Confirm), LangaugeController.Instance.GetText(LangKey.EQUIPMENT_SET_ON_ERRORCODE_2),
                                                      new ButtonInfo(LangKey.Confirm, ButtonType.NegativeButton, () =>
                                                      {
                                                          PopUpLogic.Instance.ClosePopUp();
                                                      }));
                         break;
                     case 3:  // 존재하지 않는 캐릭터입니다.
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.TextInfo_Normal, LangaugeController.Instance.GetText(LangKey.Confirm), LangaugeController.Instance.GetText(LangKey.EQUIPMENT_SET_ON_ERRORCODE_3),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangKey.Confirm), LangaugeController.Instance.GetText(LangKey.EQUIPMENT_SET_ON_ERRORCODE_3),
                                                      new ButtonInfo(LangKey.Confirm, ButtonType.NegativeButton, () =>
                                                      {
                                                          PopUpLogic.Instance.ClosePopUp();
@@ -120,7 +120,7 @@ public class InventoryLogic : BaseMenuLogic
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopUpType.TextInfo_Normal, LangaugeController.Instance.GetText(LangKey.TitleError), LangaugeController.Instance.GetText(LangKey.ErrorContent),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangKey.TitleError), LangaugeController.Instance.GetText(LangKey.ErrorContent),
                                              new ButtonInfo(LangKey.Confirm, ButtonType.PositiveButton, () =>
                                              {
                                                  PopUpLogic.Instance.ClosePopUp();
@@ -167,14 +167,14 @@ public class InventoryLogic : BaseMenuLogic
                         monster = null;
                         break;
                     case 1:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.TextInfo_Normal, LangaugeController.Instance.GetText(LangKey.TitlePuzzleError), LangaugeController.Instance.GetText(LangKey._102PuzzleError),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangKey.TitlePuzzleError), LangaugeController.Instance.GetText(LangKey._102PuzzleError),
                                                      new ButtonInfo(LangKey.Confirm, ButtonType.NegativeButton, () =>
                                                      {
                                                          PopUpLogic.Instance.ClosePopUp();
                                                      }));
                         break;
                     case 2:
-                        PopUpLogic.Instance.OpenPopUp(PopUpType.TextInfo_Normal, LangaugeController.Instance.GetText(LangKey.TitlePuzzleError), LangaugeController.Instance.GetText(LangKey._101PuzzleError),
+                        PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangKey.TitlePuzzleError), LangaugeController.Instance.GetText(LangKey._101PuzzleError),
                                                      new ButtonInfo(LangKey.Confirm, ButtonType.NegativeButton, () =>
                                                      {
                                                          PopUpLogic.Instance.ClosePopUp();
@@ -184,7 +184,7 @@ public class InventoryLogic : BaseMenuLogic
             }
             else
             {
-                PopUpLogic.Instance.OpenPopUp(PopUpType.TextInfo_Normal, LangaugeController.Instance.GetText(LangKey.TitleError), LangaugeController.Instance.GetText(LangKey.ErrorContent),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangKey.TitleError), LangaugeController.Instance.GetText(LangKey.ErrorContent),
                                              new ButtonInfo(LangKey.Confirm, ButtonType.PositiveButton, () =>
                                              {
                                                  PopUpLogic.Instance.ClosePopUp();
@@ -301,7 +301,7 @@ public class InventoryLogic : BaseMenuLogic
 				}
 				else
 				{
-					MenuLogic.Instance.SetMenu(MainMenu.Monster, (int)MonsterMenu.Levelup);
+					MenuLogic.Instance.SetMenu(MainMenu.Monster, (int)MonsterMenu.LevelUp);
 				}
 				break;
 			}
@@ -401,10 +401,10 @@ public class InventoryLogic : BaseMenuLogic
 				{
 					return;
 				}
-				PopUpLogic.Instance.OpenPopUp(PopUpType.TextInfo_Normal, LangaugeController.Instance.GetText(LangKey.EquipBuyTitle), LangaugeController.Instance.GetText(LangKey.EquipBuyContent), 
+				PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangKey.EquipBuyTitle), LangaugeController.Instance.GetText(LangKey.EquipBuyContent), 
 														new ButtonInfo(LangKey.Sell, ButtonType.PositiveButton, () =>
 				{
-					PopUpLogic.Instance.GetSubMenu(PopUpMenu.Common).GetComponent<CommonPopUpUI>().isSoundOn = false;
+					PopUpLogic.Instance.GetSubMenu(PopUpMenu.NormalMessage).GetComponent<CommonPopUpUI>().isSoundOn = false;
 					AudioController._instance.Play(AudioClipType.ShopOpen, AudioType.Effect);
 					EquipmentNetwork.SellEquipment(MonsterMenuLogic.Equipingredients, ()=> 
 					{
@@ -435,7 +435,7 @@ public class InventoryLogic : BaseMenuLogic
 			}
 			case InventoryMenu.SetLevelUpIngredients:
 			{
-				MenuLogic.Instance.SetMenu(MainMenu.Monster, (int)MonsterMenu.Levelup);
+				MenuLogic.Instance.SetMenu(MainMenu.Monster, (int)MonsterMenu.LevelUp);
 				break;
 			}
 			case InventoryMenu.SetEvolutionIngredients:
@@ -446,10 +446,10 @@ public class InventoryLogic : BaseMenuLogic
 			case InventoryMenu.SellMonster:
 			{
 				if (CheckSellMonster())
-				PopUpLogic.Instance.OpenPopUp(PopUpType.TextInfo_Normal, LangaugeController.Instance.GetText(LangKey.Confirm), LangaugeController.Instance.GetText(LangKey.CheckSellMonster),
+				PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText(LangKey.Confirm), LangaugeController.Instance.GetText(LangKey.CheckSellMonster),
 					new ButtonInfo(LangKey.Sell, ButtonType.PositiveButton, () =>
 				{
-					PopUpLogic.Instance.GetSubMenu(PopUpMenu.Common).GetComponent<CommonPopUpUI>().isSoundOn = false;
+					PopUpLogic.Instance.GetSubMenu(PopUpMenu.NormalMessage).GetComponent<CommonPopUpUI>().isSoundOn = false;
 					AudioController._instance.Play(AudioClipType.ShopOpen, AudioType.Effect);
 					PopUpLogic.Instance.ClosePopUp();
 					MonsterMenuLogic.Instance.SellMonster();
@@ -474,7 +474,7 @@ public class InventoryLogic : BaseMenuLogic
 			case InventoryMenu.SetMonsterOnDeckForPvp:
 			{
 				DataController.Instance.Player.PvpDeck.SetMonster(string.Empty);
-				MenuLogic.Instance.SetMenu(MainMenu.Monster, (int)MonsterMenu.PrepareForPVP);
+				MenuLogic.Instance.SetMenu(MainMenu.Monster, (int)MonsterMenu.DeckForPvp);
 				break;
 			}
 
@@ -570,12 +570,12 @@ public class InventoryLogic : BaseMenuLogic
 			case InventoryMenu.SetMonsterOnDeckForPvp:
 			case InventoryMenu.SetFormationOnDeckForPvp:
 			{
-				MenuLogic.Instance.SetMenu(MainMenu.Monster, (int)MonsterMenu.PrepareForPVP);
+				MenuLogic.Instance.SetMenu(MainMenu.Monster, (int)MonsterMenu.DeckForPvp);
 				break;
 			}
 			case InventoryMenu.SetLevelUpIngredients:
 			{
-				MenuLogic.Instance.SetMenu(MainMenu.Monster, (int)MonsterMenu.Levelup);
+				MenuLogic.Instance.SetMenu(MainMenu.Monster, (int)MonsterMenu.LevelUp);
 				break;
 			}
 			case InventoryMenu.SetEvolutionIngredients:

@@ -9,6 +9,7 @@ public enum FollowPopUpType
     Follower,
     Search,
     Helper,
+    Following = Follow,
 }
 
 public class FolllowPopUI : BasePopUpUI

@@ -105,7 +105,7 @@ public class MonsterLevelUpUI : BaseMenuUI
 
         if (baseMonsterInfo.Level >= baseMonsterInfo.MaxLevel)
         {
-            PopUpLogic.Instance.OpenPopUp(PopUpType.NotificationPopUp, LangaugeController.Instance.GetText("TitleMaxReinforceLevel"), LangaugeController.Instance.GetText("AlreadyMaxReinforceLevel"), 
+            PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("TitleMaxReinforceLevel"), LangaugeController.Instance.GetText("AlreadyMaxReinforceLevel"), 
                 new ButtonInfo("OK", ButtonType.PositiveButton, () =>
                 {
                     PopUpLogic.Instance.ClosePopUp();

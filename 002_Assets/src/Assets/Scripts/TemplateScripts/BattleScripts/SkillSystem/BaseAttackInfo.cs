@@ -413,7 +413,7 @@ public abstract class BaseAttackInfo
     //단체공격
     public virtual void SetAttackTargets(List<BaseActorObject> targets)
     {
-        if (Attacker.ActorUI.moveType == MoveType.Run)
+        if (Attacker.ActorUI.moveType == AttackMoveType.InFrontOfEnemy)
         {
             BattleLogic.Instance.RecentInfrontAttackTime = RealTime.time;
         }

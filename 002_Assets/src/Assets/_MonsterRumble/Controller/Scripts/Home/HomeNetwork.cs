@@ -39,7 +39,7 @@ public class HomeNetwork
 					break;
 					
 				case 1: // 이 몬스터는 덱에 등록되어 있습니다.					
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("TitleTrainingError"), 
 					                              LangaugeController.Instance.GetText("Monsterondeck"), 
 					                              new ButtonInfo("Confirm", ButtonType.PositiveButton,
@@ -48,7 +48,7 @@ public class HomeNetwork
 					}));
 					break;
 				case 2: //최고 렙 일대, 훈련시킬 수 없습니다
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("TitleTrainingError"), 
 					                              LangaugeController.Instance.GetText("AlreadymaxLevel"), 
 					                              new ButtonInfo("Confirm", ButtonType.PositiveButton,
@@ -59,7 +59,7 @@ public class HomeNetwork
 				case 3:
 				case 4:
 				case 5:
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("TitleTrainingError"), 
 					                              LangaugeController.Instance.GetText("ContentTraninError"), 
 					                              new ButtonInfo("Confirm", ButtonType.PositiveButton,
@@ -72,7 +72,7 @@ public class HomeNetwork
 			else
 			{
 				//통신에러
-				PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+				PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 				                              LangaugeController.Instance.GetText("TitleError"), 
 				                              LangaugeController.Instance.GetText("ErrorContent"), 
 				                              new ButtonInfo("Confirm", ButtonType.PositiveButton,
@@ -130,7 +130,7 @@ public class HomeNetwork
 					break;
 					
 				case 1: // 이 몬스터는 덱에 등록되어 있습니다.					
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("TitleTrainingError"), 
 					                              LangaugeController.Instance.GetText("Monsterondeck"), 
 					                              new ButtonInfo("Confirm", ButtonType.PositiveButton,
@@ -139,7 +139,7 @@ public class HomeNetwork
 					}));
 					break;
 				case 2: //최고 레벨
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("TitleTrainingError"), 
 					                              LangaugeController.Instance.GetText("AlreadymaxLevel"), 
 					                              new ButtonInfo("Confirm", ButtonType.PositiveButton,
@@ -148,7 +148,7 @@ public class HomeNetwork
 					}));
 					break;
 				case 3:
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("TitleTrainingError"), 
 					                              LangaugeController.Instance.GetText("ContentTraninError"), 
 					                              new ButtonInfo("Confirm", ButtonType.PositiveButton,
@@ -157,7 +157,7 @@ public class HomeNetwork
 					}));
 					break;
 				case 4:
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("TitleTrainingError"), 
 					                              LangaugeController.Instance.GetText("ContentTraninError"), 
 					                              new ButtonInfo("Confirm", ButtonType.PositiveButton,
@@ -170,7 +170,7 @@ public class HomeNetwork
 			else
 			{
 				//통신 에러시 나가리.
-				PopUpLogic.Instance.OpenPopUp(PopUpType.Message, "Internal Error", "Inernal Error");
+				PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, "Internal Error", "Inernal Error");
 			}
 		});
 	}
@@ -199,7 +199,7 @@ public class HomeNetwork
 			{
 				//결과값 오류..
 				//응답 오류.
-				PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+				PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 				                              LangaugeController.Instance.GetText("TitleError"), 
 				                              LangaugeController.Instance.GetText("ErrorContent"), 
 				                              new ButtonInfo("Confirm", ButtonType.PositiveButton,

@@ -10,7 +10,7 @@ public class MailNetwork
 	/// <param name="mailId">Mail identifier.</param>
 	/// <param name="closeCallBack">Close call back.</param>
 	/// <param name="isGachaCallBack">Gacha call back.</param>
-	public static void ReadMail(string mailId, System.Action closeCallBack, System.Action<bool> isGachaCallBack)
+	public static void ReadMail(string mailId, System.Action closeCallBack, System.Action<bool> isGachaCallBack = null)
 	{
 		MailInfo mailInfo = DataController.Instance.Player.Mails[mailId];
 		if(!mailInfo.IsRead)
@@ -33,7 +33,7 @@ public class MailNetwork
 					{
 						if(MenuLogic.Instance.CurrentMain == MainMenu.Home)
 						{	
-							HomeMenuLogic.Instance.subMenus[(int)HomeMenu.Main].UpdateUI();
+							HomeMenuLogic.Instance.subMenus[(int)HomeMenu.HomeMain].UpdateUI();
 						}
 						MenuLogic.Instance.homeMenuBadge.SetBadge(DataController.Instance.DailyQuests.Values.Count(l => l.IsClear && l.HaveReward) > 0
 						                                          || DataController.Instance.Player.Mails.Values.Count(l => !l.IsRead) > 0);
@@ -51,7 +51,7 @@ public class MailNetwork
 				}
 				else
 				{
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("TitleError"), 
 					                              LangaugeController.Instance.GetText("ErrorContent"), 
 					                              new ButtonInfo("Confirm", ButtonType.PositiveButton,
@@ -79,7 +79,7 @@ public class MailNetwork
 				{
 					if(MenuLogic.Instance.CurrentMain == MainMenu.Home)
 					{
-						HomeMenuLogic.Instance.subMenus[(int)HomeMenu.Main].UpdateUI();
+						HomeMenuLogic.Instance.subMenus[(int)HomeMenu.HomeMain].UpdateUI();
 					}
 					MenuLogic.Instance.homeMenuBadge.SetBadge(DataController.Instance.DailyQuests.Values.Count(l => l.IsClear && l.HaveReward) > 0 
 					                                          || DataController.Instance.Player.Mails.Values.Count(l => !l.IsRead) > 0);
@@ -98,7 +98,7 @@ public class MailNetwork
 			}
 			else
 			{
-				PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+				PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 				                              LangaugeController.Instance.GetText("TitleError"), 
 				                              LangaugeController.Instance.GetText("ErrorContent"), 
 				                              new ButtonInfo("Confirm", ButtonType.PositiveButton,

@@ -141,7 +141,7 @@ public class MonsterNetwork
 					break;
 					
 				case 1: // 몬스터가 훈련중입니다.					
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("TitleDeckError"), 
 					                              LangaugeController.Instance.GetText("ContentDeckTrainning"), 
 					                              new ButtonInfo("Confirm", ButtonType.PositiveButton,
@@ -157,7 +157,7 @@ public class MonsterNetwork
 			{
 				//결과값 오류..
 				//응답 오류.
-				PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+				PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 				                              LangaugeController.Instance.GetText("TitleError"), 
 				                              LangaugeController.Instance.GetText("ErrorContent"), 
 				                              new ButtonInfo("Confirm", ButtonType.PositiveButton,
@@ -236,55 +236,55 @@ public class MonsterNetwork
 					
 				case 1://잠금해제.
 					//신비의원혼 진화합성은 잠금해제가 되어있지 않습니다.\n먼저 잠금해제를 해주세요.
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("Confirm"), 
 					                              LangaugeController.Instance.GetText("CHARACTER_RENEWAL_ResultCode_1"));
 					break;
 				case 2://종류에 맞는 속성 이상이면 진화 가능.\n*잠금해제시 속성 입수가능하니 찾아보세요. 속성은 게임화면에서 조회 가능합니다.
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("Confirm"), 
 					                              LangaugeController.Instance.GetText("CHARACTER_RENEWAL_ResultCode_2"));
 					break;
 				case 3:
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("Confirm"), 
 					                              LangaugeController.Instance.GetText("CHARACTER_RENEWAL_ResultCode_3"));
 					break;
 				case 4://이 몬스터는 덱에 등록되어있습니다. 다수의 몬스터가 덱에 등록된 경우, 씬뎩거 화면에서 덱을 해제해주세요.
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("Confirm"), 
 					                              LangaugeController.Instance.GetText("CHARACTER_RENEWAL_ResultCode_4"));
 					break;
 
 				case 5:
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("Confirm"), 
 					                              LangaugeController.Instance.GetText("CHARACTER_RENEWAL_ResultCode_5"));
 					break;
 				case 6://골드가 부족합니다.
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("Confirm"), 
 					                              LangaugeController.Instance.GetText("NotenoughGold"), 
 					                              new ButtonInfo("Confirm", ButtonType.PositiveButton, 
 					               delegate {
-						PopUpLogic.Instance.OpenPopUp(PopUpType.Shop);
+						PopUpLogic.Instance.OpenPopUp(PopUpMenu.GoldShop);
 					}), new ButtonInfo("Cancel", ButtonType.NegativeButton,
 					               delegate{
 						PopUpLogic.Instance.ClosePopUp();
 					}));
 					break;
 				case 7://신비의원혼을 잠금해제 할 수 없는 질병몹 입니다.
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("Confirm"), 
 					                              LangaugeController.Instance.GetText("CHARACTER_RENEWAL_ResultCode_7"));
 					break;
 				case 8://잠금해제 카드는 신비의원혼에 사용할수 없습니다.
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("Confirm"), 
 					                              LangaugeController.Instance.GetText("CHARACTER_RENEWAL_ResultCode_8"));
 					break;
 				case 9://질병몹은 이전 질병몹이 잠금해제 되어있지 않으면 잠금해제 할수 없습니다.
-					PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+					PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 					                              LangaugeController.Instance.GetText("Confirm"), 
 					                              LangaugeController.Instance.GetText("CHARACTER_RENEWAL_ResultCode_9"));
 					break;
@@ -294,7 +294,7 @@ public class MonsterNetwork
 			{
 				//결과값 오류..
 				//응답 오류.
-				PopUpLogic.Instance.OpenPopUp(PopUpType.Message, 
+				PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, 
 				                              LangaugeController.Instance.GetText("TitleError"), 
 				                              LangaugeController.Instance.GetText("ErrorContent"), 
 				                              new ButtonInfo("Confirm", ButtonType.PositiveButton,

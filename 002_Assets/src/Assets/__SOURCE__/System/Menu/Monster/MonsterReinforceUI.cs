@@ -1,7 +1,4 @@
-using DataContract;
-using Enum;
 using LitJson;
-using Runtime.Menu;
 using System;
 using System.Collections;
 using System.Collections.Generic;

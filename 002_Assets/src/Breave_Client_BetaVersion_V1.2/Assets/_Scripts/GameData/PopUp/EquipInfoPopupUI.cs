@@ -1,10 +1,7 @@
 using UnityEngine;
-using CommonDataType;
 using System.Text;
 using System.Collections;
 using System.Collections.Generic;
-using MessagePackLib.MessagePack;
-using CommonEnum;
 
 public class EquipInfoPopupUI : BasePopUpUI {
     public EquipInfoPopupType type;

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
-using CommonDataType;
 using System.Text;
 using System.Collections.Generic;
-using CommonEnum;
 
 public class EquipShopPopUpUI : BasePopUpUI {
     public List<BaseStoreItemObject> _equipItemObjects = new List<BaseStoreItemObject>();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CommonEnum;
 using System;
 using System.Text.RegularExpressions;
 

@@ -630,19 +630,19 @@ public class MonsterBoxThumbObject : BaseThumbObject
                 if ( monsterInfo.Level < monsterInfo.MaxLevel && monsterInfo.ReinforceLevel < 5 )
                 {
                     MonsterMenuLogic.Ingredients.Clear();
-                    PopUpLogic.Instance.OpenPopUp( PopUpType.Notice, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("EolveNotReinforceAndLevel") );
+                    PopUpLogic.Instance.OpenPopUp( PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("EolveNotReinforceAndLevel") );
                     return;
                 }
                 if ( monsterInfo.Level < monsterInfo.MaxLevel )
                 {
                     MonsterMenuLogic.Ingredients.Clear();
-                    PopUpLogic.Instance.OpenPopUp( PopUpType.Notice, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("EolveNotLevel") );
+                    PopUpLogic.Instance.OpenPopUp( PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("EolveNotLevel") );
                     return;
                 }
                 if ( monsterInfo.ReinforceLevel < 5 )
                 {
                     MonsterMenuLogic.Ingredients.Clear();
-                    PopUpLogic.Instance.OpenPopUp( PopUpType.Notice, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("EolveNotReinforceLevel") );
+                    PopUpLogic.Instance.OpenPopUp( PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("EolveNotReinforceLevel") );
                     return;
                 }
 
@@ -658,7 +658,7 @@ public class MonsterBoxThumbObject : BaseThumbObject
                 }
                 else
                 {
-                    MonsterEvolutionUI.evolveType = MonsterEvolutionUIType.Basic;
+                    MonsterEvolutionUI.evolveType = MonsterEvolutionUIType.Evolution;
                     MonsterMenuLogic.BaseMonsterId = _id;
                     MenuLogic.Instance.SetMenu(MainMenu.Monster, 3);
                 }
@@ -709,7 +709,7 @@ public class MonsterBoxThumbObject : BaseThumbObject
                         return;
                     }
 
-                    PopUpLogic.Instance.OpenPopUp( PopUpType.Notice, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("MaxReinforceTranscend") );
+                    PopUpLogic.Instance.OpenPopUp( PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("Confirm"), LangaugeController.Instance.GetText("MaxReinforceTranscend") );
                     break;
                 }
 
@@ -811,7 +811,7 @@ public class MonsterBoxThumbObject : BaseThumbObject
                 {
                     string exName = DataController.Instance.Player.Monsters[monsterInfo.Id].Equipments[equipItem.Type].Name;
                     string newName = equipItem.Name;
-                    PopUpLogic.Instance.OpenPopUp(PopUpType.Notice, LangaugeController.Instance.GetText("PopupEquipTitle"), string.Format(LangaugeController.Instance.GetText("ChangeDanger1"), exName, newName), 
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("PopupEquipTitle"), string.Format(LangaugeController.Instance.GetText("ChangeDanger1"), exName, newName), 
                         new ButtonInfo("Equipped", ButtonType.PositiveButton, () =>
                         {
                             InventoryLogic.Instance.EquipmentSetOn(monsterInfo.Id, InventoryLogic.EquipId);
@@ -820,7 +820,7 @@ public class MonsterBoxThumbObject : BaseThumbObject
                         PopUpLogic.Instance.DefaultButtonInfo);
                     return;
                 }
-                PopUpLogic.Instance.OpenPopUp( PopUpType.Notice, LangaugeController.Instance.GetText("PopupEquipTitle"), string.Format( LangaugeController.Instance.GetText("SetEquip"), equipItem.Name ),
+                PopUpLogic.Instance.OpenPopUp( PopUpMenu.NormalMessage, LangaugeController.Instance.GetText("PopupEquipTitle"), string.Format( LangaugeController.Instance.GetText("SetEquip"), equipItem.Name ),
                     new ButtonInfo( "Equipped", ButtonType.PositiveButton, () =>
                     {
                         InventoryLogic.Instance.EquipmentSetOn( monsterInfo.Id, InventoryLogic.EquipId );

@@ -12,7 +12,7 @@ public class SocialNetwork
     {
         string _path = "Server.php";
         WWWForm _form = new WWWForm();
-        _form.AddField("proc", (int)Procotol.ProcAccountSelect);
+        _form.AddField("proc", (int)Process.SOCIAL_ACCOUNT_SELECT);
 
         if ((int)accountType == 0)
         {
@@ -118,7 +118,7 @@ public class SocialNetwork
         string _path = "Server.php";
         WWWForm _form = new WWWForm();
 
-        _form.AddField("proc", (int)Procotol.ProcAccountLogin);
+        _form.AddField("proc", (int)Process.SOCIAL_ACCOUNT_REGISTRATION);
         if (string.IsNullOrEmpty(userId))
         {
             _form.AddField("user_id", DataController.Instance.Player.Id);
@@ -176,7 +176,7 @@ public class SocialNetwork
         string _path = "Server.php";
         WWWForm _form = new WWWForm();
 
-        _form.AddField("proc", (int)Procotol.ProcAccountLogOut);
+        _form.AddField("proc", (int)Process.SOCIAL_ACCOUNT_UNREGISTRATION);
         _form.AddField("user_id", userId);
 		_form.AddField("type", type);
 
@@ -208,7 +208,7 @@ public class SocialNetwork
 		string _path = "Server.php";
 		WWWForm _form = new WWWForm();
 
-		_form.AddField("proc", (int)Procotol.ProcAccountDeleteDevice);
+		_form.AddField("proc", (int)Process.SOCIAL_ACCOUNT_UNREGISTRATION_DELETE_DEVICE_INFO);
 		_form.AddField("user_id", userId);
 		_form.AddField("type", type);
 
@@ -263,7 +263,7 @@ public class SocialNetwork
         string _path = "Server.php";
         WWWForm _form = new WWWForm();
 
-        _form.AddField("proc", (int)Procotol.ProcCheackSocialAccount);
+        _form.AddField("proc", (int)Process.SOCIAL_ACCOUNT_CHECK);
         _form.AddField("google_account", googleAccount);
         _form.AddField("deviceid", SystemInfo.deviceUniqueIdentifier);
 

@@ -87,7 +87,7 @@ public class ChangeAccountPopUI : BasePopUpUI
             case ChangeAccountType.None:
                 break;
             case ChangeAccountType.New:                     //delete everything and use new account
-                PopUpLogic.Instance.OpenPopUp(UIPopUpType.Default512in,  LangaugeController.Instance.GetText("Confirm"),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage,  LangaugeController.Instance.GetText("Confirm"),
                      LangaugeController.Instance.GetText("ChangeAccountInfo_1"),
                      new ButtonInfo("Confirm",ButtonType.PositiveButton,()=>
                      {
@@ -95,12 +95,12 @@ public class ChangeAccountPopUI : BasePopUpUI
                      }),
                      new ButtonInfo("Cancel", ButtonType.NegativeButton, () =>
                      {
-                            PopUpLogic.Instance.OpenPopUp(UIPopUpType.Default142); 
+                            PopUpLogic.Instance.OpenPopUp(PopUpMenu.ChangeAcount); 
                      }),
                      null, null,null);
                 break;
             case ChangeAccountType.Past:
-                PopUpLogic.Instance.OpenPopUp(UIPopUpType.Default512in,  LangaugeController.Instance.GetText("ChangeAccount"),
+                PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage,  LangaugeController.Instance.GetText("ChangeAccount"),
                      LangaugeController.Instance.GetText("DoyouwanttouseanNewaccount"),
                      new ButtonInfo("Confirm",ButtonType.PositiveButton,()=>
                      {
@@ -117,12 +117,12 @@ public class ChangeAccountPopUI : BasePopUpUI
                          {
                              PlayGameServices.signOut();
                          }                         
-                         PopUpLogic.Instance.OpenPopUp(UIPopUpType.Default142); 
+                         PopUpLogic.Instance.OpenPopUp(PopUpMenu.ChangeAcount); 
                      }),
                      null, null, null);
                 break;
             case ChangeAccountType.Last:
-                    PopUpLogic.Instance.OpenPopUp(UIPopUpType.Default512in,  LangaugeController.Instance.GetText("ChangeAccount"),
+                    PopUpLogic.Instance.OpenPopUp(PopUpMenu.NormalMessage,  LangaugeController.Instance.GetText("ChangeAccount"),
                      LangaugeController.Instance.GetText("Doyouwanttouseanoldaccount"),
                      new ButtonInfo("Confirm",ButtonType.PositiveButton,()=>
                      {
@@ -139,7 +139,7 @@ public class ChangeAccountPopUI : BasePopUpUI
                          {
                              PlayGameServices.signOut();
                          }    
-                         PopUpLogic.Instance.OpenPopUp(UIPopUpType.Default142); 
+                         PopUpLogic.Instance.OpenPopUp(PopUpMenu.ChangeAcount); 
                      }),
                      null, null, null);
                 break;

@@ -1,5 +1,3 @@
-using DatabaseInfo;
-using DataInfo;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;

@@ -36,7 +36,7 @@ public class CommonLosePopUpUI : BasePopUpUI
             default:
                 BattleLogic.Instance.CommonAbandon();
                 break;
-            case DataInfo.ActType.Pvp:
+            case ActType.Pvp:
                 BattleLogic.Instance.HandlePvpResult(false);
                 break;
         }
@@ -54,7 +54,7 @@ public class CommonLosePopUpUI : BasePopUpUI
                 DataController.Instance.MoveScene = moveScene;
                 BattleLogic.Instance.CommonAbandon();
                 break;
-            case DataInfo.ActType.Pvp:
+            case ActType.Pvp:
                 BattleLogic.Instance.HandlePvpResult(false);
                 break;
         }

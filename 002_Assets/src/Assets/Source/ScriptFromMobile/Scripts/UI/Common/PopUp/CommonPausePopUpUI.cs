@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DataInfo;
 using UnityEngine;
 using System.Linq;
 

@@ -27,20 +27,20 @@ public class ShopMenuLogic : BaseMenuLogic {
                 }
                 else
                 {
-                    PopUpLogic.Instance.OpenPopUp((int)PopUpIndex.RandomShop);
+                    PopUpLogic.Instance.OpenPopUp((int)PopUpMenu.InGame_MysteryShop);
                 }
                 break;
             case ShopMenu.PackageShop:
-                PopUpLogic.Instance.OpenPopUp((int)PopUpIndex.PackageShop);
+                PopUpLogic.Instance.OpenPopUp((int)PopUpMenu.PackageShop);
                 break;
             case ShopMenu.SoulStoneShop:
-                PopUpLogic.Instance.OpenPopUp((int)PopUpIndex.CumuletiveShop);
+                PopUpLogic.Instance.OpenPopUp((int)PopUpMenu.SoulStoneShop);
                 break;
             case ShopMenu.GoldShop:
-                PopUpLogic.Instance.OpenPopUp((int)PopUpIndex.GoldShop);
+                PopUpLogic.Instance.OpenPopUp((int)PopUpMenu.GoldShop);
                 break;
             case ShopMenu.CandyShop:
-                PopUpLogic.Instance.OpenPopUp((int)PopUpIndex.CandyShop);
+                PopUpLogic.Instance.OpenPopUp((int)PopUpMenu.CandyShop);
                 break;
             case ShopMenu.AddInventory:
                 ShopNetwork.OpenAddInventoryPopUp();
@@ -54,7 +54,7 @@ public class ShopMenuLogic : BaseMenuLogic {
                 else if (DataController.Instance.Player.SoulStone < CommonValue.DefaultSoulStoneForShop)
                 {
                     PopUpLogic.Instance.OpenPopUp(0, LangaugeController.Instance.GetText("TitleRecoverStamina"), LangaugeController.Instance.GetText("NotenoughSoulStoneStamina"), 
-                        new ButtonInfo("Buy", ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp((int)PopUpIndex.CumuletiveShop); }), 
+                        new ButtonInfo("Buy", ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp((int)PopUpMenu.SoulStoneShop); }), 
                         PopUpLogic.Instance.DefaultButtonInfo, null, null);
                     return;
                 }
@@ -74,7 +74,7 @@ public class ShopMenuLogic : BaseMenuLogic {
                 else if (DataController.Instance.Player.SoulStone < CommonValue.SoulStoneForBpRecovery)
                 {
                     PopUpLogic.Instance.OpenPopUp(0, LangaugeController.Instance.GetText("TitleRecoverBP"), LangaugeController.Instance.GetText("NotenoughBP"),
-                        new ButtonInfo("Buy", ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp((int)PopUpIndex.CumuletiveShop); }), PopUpLogic.Instance.DefaultButtonInfo, null, null);
+                        new ButtonInfo("Buy", ButtonType.PositiveButton, () => { PopUpLogic.Instance.OpenPopUp((int)PopUpMenu.SoulStoneShop); }), PopUpLogic.Instance.DefaultButtonInfo, null, null);
                     return;
                 }
                 else

@@ -1,0 +1,7 @@
+namespace QuadaRa
+{
+    public enum LogCategory
+    {
+        Default
+    }
+}

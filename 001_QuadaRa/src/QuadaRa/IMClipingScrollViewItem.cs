@@ -1,0 +1,4 @@
+public interface IMClipingScrollViewItem
+{
+	void OnGUI();
+}
