@@ -59,7 +59,9 @@ public class QuadaRaTests : IDisposable
         MLogCallbackManager.QuadaRaLogCallbackHandler("careful", "UnityEngine.Debug:LogWarning(Object)\nQuadaRaTests:Viewer()" + At(), LogType.Warning);
         QuadaRa.Debug.LogError("broken");
         MViewer viewer = QuadaRaMain.instance.viewer;
-        Gui(viewer.OnGUI, "click Warn");
+        string all = Gui(viewer.OnGUI);
+        Assert.Contains(": careful", all); Assert.Contains(": broken", all);
+        PlayerHost.Execute("click Warn");
         Assert.Equal(new[] { "careful" }, viewer.itemList.ConvertAll(i => i.logData.message));
         string shown = Gui(() => { }, "click careful");
         Assert.Contains("Label: QuadaRaTests:Viewer()", shown);
@@ -181,10 +183,12 @@ public class QuadaRaTests : IDisposable
         var popup = new MGUIPopupList { list = new[] { "A", "B", "C" } };
         var cliping = new MClipingVerticalScrollView(20, Color.gray);
         cliping.itemList.Add(new Row());
-        string shown = Gui(() => { popup.OnGUI(); cliping.OnGUI(); }, "click Button#0", "click Button#3");
+        new GameObject("pointer").AddComponent<MTouchPointer>();
+        string shown = Gui(() => { popup.OnGUI(); cliping.OnGUI(); }, "click Button#0", "click Button#3", "touch 100 700");
         Assert.Equal(2, popup.selectedNum);
         Assert.Contains("Label: C", shown);
         Assert.Contains("Label: row", shown);
+        Assert.Contains("Texture: circle at 90,10", shown);
     }
 
     [Fact] // 10

@@ -45,6 +45,7 @@ namespace UnityEngine
             recording = record;
             counters.Clear();
             GUI.ResetState();
+            GUILayoutUtility.NewPass();
             foreach (MonoBehaviour mb in gui)
                 if (!mb.destroyed && mb.enabledValue && mb.gameObject.activeInHierarchy) Engine.CallMethod(mb, "OnGUI");
             recording = null;
@@ -272,7 +273,7 @@ namespace UnityEngine
         public static void Box(Rect position, GUIContent content) { IMGUI.Show("Box", IMGUI.TextOf(content)); }
         public static void Box(Rect position, GUIContent content, GUIStyle style) { IMGUI.Show("Box", IMGUI.TextOf(content)); }
         public static void DrawTexture(Rect position, Texture image) { }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { IMGUI.Show("Texture", (image == null ? "null" : image.name) + " at " + position.x + "," + position.y); }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) { }
         public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { }
@@ -411,12 +412,12 @@ namespace UnityEngine
         public static void BeginArea(Rect screenRect, GUIStyle style) { }
         public static void BeginArea(Rect screenRect, string text, GUIStyle style) { IMGUI.Show("Group", text); }
         public static void EndArea() { }
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style) { return scrollPosition; }
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] options) { return scrollPosition; }
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options) { return scrollPosition; }
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, params GUILayoutOption[] options) { return scrollPosition; }
-        public static void EndScrollView() { }
+        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return GUILayoutUtility.BeginScroll(scrollPosition, options); }
+        public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style) { return GUILayoutUtility.BeginScroll(scrollPosition, null); }
+        public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] options) { return GUILayoutUtility.BeginScroll(scrollPosition, options); }
+        public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options) { return GUILayoutUtility.BeginScroll(scrollPosition, options); }
+        public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, params GUILayoutOption[] options) { return GUILayoutUtility.BeginScroll(scrollPosition, options); }
+        public static void EndScrollView() { GUILayoutUtility.EndScroll(); }
         public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) { return GUI.Window(id, screenRect, func, text); }
         public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, GUIContent content, params GUILayoutOption[] options) { return GUI.Window(id, screenRect, func, content); }
         public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Window(id, screenRect, func, text); }
@@ -437,6 +438,31 @@ namespace UnityEngine
                     if (o.kind == "Height" || o.kind == "MinHeight") h = o.value;
                 }
             last = new Rect(0, 0, w, h);
+            if (scrollViews.Count > 0) scrollViews.Peek().content += h;
+        }
+        // A layout scroll view fills the height left to it (the screen's, unless its options say), and, as in Unity,
+        // its scroll position is kept within the height of what it held in the last pass.
+        class ScrollFrame { public Rect rect; public int index; public float content; }
+        static readonly Stack<ScrollFrame> scrollViews = new Stack<ScrollFrame>();
+        static readonly List<float> contentHeights = new List<float>();
+        static int scrollIndex;
+        internal static void NewPass() { scrollIndex = 0; scrollViews.Clear(); }
+        internal static Vector2 BeginScroll(Vector2 position, GUILayoutOption[] options)
+        {
+            Place(options);
+            bool fixedHeight = options != null && System.Array.Exists(options, o => o != null && (o.kind == "Height" || o.kind == "MinHeight"));
+            ScrollFrame frame = new ScrollFrame { rect = new Rect(0, 0, Screen.width, fixedHeight ? last.height : Screen.height), index = scrollIndex++ };
+            if (frame.index < contentHeights.Count) position.y = Mathf.Clamp(position.y, 0, Mathf.Max(0, contentHeights[frame.index] - frame.rect.height));
+            scrollViews.Push(frame);
+            return position;
+        }
+        internal static void EndScroll()
+        {
+            if (scrollViews.Count == 0) return;
+            ScrollFrame frame = scrollViews.Pop();
+            while (contentHeights.Count <= frame.index) contentHeights.Add(0);
+            contentHeights[frame.index] = frame.content;
+            last = frame.rect;
         }
         public static Rect GetLastRect() { return last; }
         public static Rect GetRect(float width, float height) { return last = new Rect(0, 0, width, height); }

@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: Input (no touches, no mouse; keys only when the player presses one), Screen, SystemInfo, Handheld.
+// Part of the Unity engine stand-in: Input (no mouse; a touch or keys only when the player gives one), Screen, SystemInfo, Handheld.
 using System;
 using System.Collections.Generic;
 
@@ -35,9 +35,11 @@ namespace UnityEngine
         // Keys the player pressed: down during the next frame only.
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
-        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+        // The finger the player holds down (`touch X Y`, released by `touch`), in screen pixels from the bottom left.
+        internal static Touch? touch;
+        public static int touchCount { get { return touch.HasValue ? 1 : 0; } }
+        public static Touch[] touches { get { return touch.HasValue ? new[] { touch.Value } : new Touch[0]; } }
+        public static Touch GetTouch(int index) { if (index < touchCount) return touch.Value; throw new ArgumentException("Index out of bounds."); }
         public static bool multiTouchEnabled { get; set; } = true;
         public static bool touchSupported { get { return false; } }
         public static Vector3 acceleration { get { return Vector3.zero; } }

@@ -11,6 +11,8 @@
 //   type PATH TEXT            sets `value` (or `text`) of the object's component that has one (NGUI's UIInput), through its
 //                             setter; otherwise the IMGUI text field PATH (TextField#N, or its current text) returns TEXT
 //   key KEYCODE               Input.GetKey/GetKeyDown(KEYCODE) are true for one frame (e.g. key Escape)
+//   tap PATH                  a quick touch on an NGUI object: OnPress(true), OnPress(false), then OnClick, in one frame
+//   touch [X Y]               holds a finger down at X,Y (screen pixels from the bottom left); `touch` alone lifts it
 //   wait SECONDS              runs that much simulated time
 //   quit                      Application.Quit (OnApplicationQuit, PlayerPrefs saved) and exit
 using System;
@@ -62,6 +64,7 @@ namespace UnityEngine
             Time.Reset();
             IMGUI.Reset();
             Input.keysDown.Clear();
+            Input.touch = null;
             Application.quitRequested = false;
             Application.ResetCallbacks();
             Application.loadedLevel = 0;
@@ -87,8 +90,10 @@ namespace UnityEngine
                         o.Append("time ").Append(Time.time.ToString("0.00", CultureInfo.InvariantCulture)).Append('\n');
                         return o.ToString();
                     case "click": Click(rest, o); break;
+                    case "tap": Tap(rest, o); break;
                     case "send": Send(rest, o); break;
                     case "type": Type(rest, o); break;
+                    case "touch": Input.touch = Touch(rest); o.Append(rest == "" ? "released\n" : "touching " + rest + "\n"); break;
                     case "key": Input.keysDown.Add((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); o.Append("key ").Append(rest).Append('\n'); break;
                     default: o.Append("unknown command (show, click, send, type, key, wait, quit)\n"); return o.ToString();
                 }
@@ -115,6 +120,15 @@ namespace UnityEngine
             if (go != null) { go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); o.Append("clicked ").Append(Engine.PathOf(go)).Append('\n'); }
             else { IMGUI.pendingClick = path; o.Append("clicking IMGUI control '").Append(path).Append("'\n"); }
         }
+        static void Tap(string path, StringBuilder o)
+        {
+            GameObject go = FindObject(path);
+            if (go == null) { o.Append("no active object '").Append(path).Append("'\n"); return; }
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            o.Append("tapped ").Append(Engine.PathOf(go)).Append('\n');
+        }
         // send PATH METHOD [ARG]: PATH may hold spaces, so METHOD is the first word after an existing object's path.
         static void Send(string rest, StringBuilder o)
         {
@@ -132,6 +146,13 @@ namespace UnityEngine
             o.Append("no active object in '").Append(rest).Append("'\n");
         }
         // type PATH TEXT: the longest leading words that name an active object are PATH.
+        static Touch? Touch(string rest)
+        {
+            if (rest == "") return null;
+            string[] xy = rest.Split(' ');
+            return new Touch { position = new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)), phase = TouchPhase.Stationary };
+        }
+
         static void Type(string rest, StringBuilder o)
         {
             string[] words = rest.Split(' ');
