@@ -2,7 +2,7 @@ using LitJson;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
-public enum GuildInfoEditMode { CreateGuild, EditGuildIntroduction, Explanation, Common }
+public enum GuildInfoEditMode { CreateGuild, EditGuildIntroduction, Explanation = EditGuildIntroduction, Common = CreateGuild }
 
 public class EditGuildInfoPopUpUI : BasePopUpUI
 {

@@ -137,8 +137,9 @@ namespace GameServerStandIn
 					}
 				}
 			}
-			catch (IOException)
+			catch (Exception)
 			{
+				// the connection broke or was closed (Stop)
 			}
 			finally
 			{

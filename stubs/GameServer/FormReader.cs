@@ -43,7 +43,7 @@ namespace GameServerStandIn
 				int eq = pair.IndexOf('=');
 				string key = Decode(eq < 0 ? pair : pair.Substring(0, eq));
 				string value = eq < 0 ? string.Empty : Decode(pair.Substring(eq + 1));
-				form[key] = value;
+				form[key] = key.EndsWith("[]") && form.ContainsKey(key) ? form[key] + "," + value : value;
 			}
 			return form;
 		}
@@ -74,7 +74,7 @@ namespace GameServerStandIn
 				string value = part.Substring(headerEnd + 4);
 				if (value.EndsWith("\r\n"))
 					value = value.Substring(0, value.Length - 2);
-				form[name] = value;
+				form[name] = name.EndsWith("[]") && form.ContainsKey(name) ? form[name] + "," + value : value;
 			}
 			return form;
 		}

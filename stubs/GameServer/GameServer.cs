@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -142,9 +144,11 @@ namespace GameServerStandIn
 				string contentType = "text/plain; charset=utf-8";
 				int status = 200;
 
+				bool candy = path.EndsWith("/shop/shop.buy_candy.php") && (path = path.Replace("shop/shop.buy_candy.php", "Server.php")) != null;   // the candy page: Procs.CandyPage
 				if (path.EndsWith("Server.php", StringComparison.OrdinalIgnoreCase))
 				{
 					Dictionary<string, string> form = FormReader.Read(request);
+					if (candy) form["proc"] = Procs.CandyPage.ToString();
 					string dir = path.Substring(0, path.Length - "Server.php".Length);
 					string root = "http://" + host + (dir == "/" ? "/live/" : dir);
 					string answer;
@@ -229,6 +233,11 @@ namespace GameServerStandIn
 				contentType = "application/octet-stream";
 				return Data.EncryptedFile(index);
 			}
+			if (path.Contains("/patch/") && file.EndsWith(".unity3d"))
+			{
+				contentType = "application/octet-stream";
+				return Bundle(parts[parts.Length - 2], file.Substring(0, file.Length - ".unity3d".Length));
+			}
 			if (path.Contains("/patch/") && file.EndsWith(".zip"))
 			{
 				contentType = "application/zip";
@@ -269,18 +278,52 @@ namespace GameServerStandIn
 			return info.ToString();
 		}
 
-		// The asset-bundle list: [0] holds download_path, asset_bundle_name_prefix and files[] (file_name, file_version)
-		// as CheckAssetBundleVersion reads them, and assetsHUrl + asset_file_name (+ ".zip") as DlownloadZips reads them.
-		// There are no asset bundles here, so files is empty and the zip is empty.
+		// The asset-bundle lists, by ResourceMainCategory (as IntroLogic.DownloadStart reads them): XmlDialog and Effect
+		// each [{download_path, asset_bundle_name_prefix, files[] of file_name, file_version}] as CheckAssetBundleVersion and
+		// CheckEffectBundleVersion read them; Texture [{assetsHUrl, asset_file_name}] as DlownloadZips reads it (+ ".zip").
+		// A bundle is a folder data/bundles/<category>/<name>/ (the story dialogs: data_story_N, data_storytext_N), served zipped.
 		static string PatchVersion(string root)
 		{
-			JObject entry = new JObject();
-			entry["download_path"] = "bundles/";
-			entry["asset_bundle_name_prefix"] = "";
-			entry["files"] = new JArray();
-			entry["assetsHUrl"] = root + "patch/textures/";
-			entry["asset_file_name"] = "textures";
-			return new JArray(entry).ToString();
+			JObject list = new JObject();
+			foreach (string category in new[] { "XmlDialog", "Effect" })
+			{
+				JArray files = new JArray();
+				string dir = Path.Combine(Data.Directory, "bundles", category.ToLowerInvariant());
+				if (System.IO.Directory.Exists(dir))
+				{
+					foreach (string bundle in System.IO.Directory.GetDirectories(dir).OrderBy(d => d, StringComparer.Ordinal))
+						files.Add(new JObject { { "file_name", category == "Effect" ? Path.GetFileName(bundle) : int.Parse(Path.GetFileName(bundle)).ToString() }, { "file_version", 1 } });
+				}
+				JObject entry = new JObject();
+				entry["download_path"] = category.ToLowerInvariant() + "/";
+				entry["asset_bundle_name_prefix"] = "";
+				entry["files"] = files;
+				list[category] = new JArray(entry);
+			}
+			list["Texture"] = new JArray(new JObject { { "assetsHUrl", root + "patch/textures/" }, { "asset_file_name", "textures" } });
+			return list.ToString();
+		}
+
+		static byte[] Bundle(string category, string name)
+		{
+			string dir = Path.Combine(Data.Directory, "bundles", category, name);
+			if (!System.IO.Directory.Exists(dir))
+				return null;
+			using (MemoryStream output = new MemoryStream())
+			{
+				using (ZipArchive zip = new ZipArchive(output, ZipArchiveMode.Create, true))
+				{
+					foreach (string file in System.IO.Directory.GetFiles(dir))
+					{
+						using (Stream entry = zip.CreateEntry(Path.GetFileName(file)).Open())
+						{
+							byte[] bytes = File.ReadAllBytes(file);
+							entry.Write(bytes, 0, bytes.Length);
+						}
+					}
+				}
+				return output.ToArray();
+			}
 		}
 
 		// The game-data list: data[0].files[i].file_version for data_i, and data[0].download_path.

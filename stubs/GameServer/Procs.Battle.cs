@@ -183,9 +183,15 @@ namespace GameServerStandIn
 				if (enemy != null)
 					enemy.RankPoint += points;
 			}
-			a.AddDailyQuestProgress(10);
 			a.EndBattle();
 			return new JObject { { "result_code", 0 }, { "is_victory", victory ? 1 : 0 }, { "myrank", a.PvpRank }, { "rank_point", a.RankPoint }, { "pvp_point", a.PvpPoint } };
+		}
+
+		// PVP_ENTER_CLI_TEST (DevelopController.EnterPvpBattle, the developer's PvP panel): enemy_id, as PVP_ENTER_CLI answers it.
+		[Proc(2000)]
+		static JObject PvpEnterClientTest(ProcRequest r)
+		{
+			return PvpEnterClient(r);
 		}
 
 		// PVP_UNCHECK_NOW_FIGHT (BattleLogic.AbandonPvp): enemy_id. The fight is dropped; the callback reads nothing.

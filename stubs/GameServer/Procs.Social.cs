@@ -33,8 +33,9 @@ namespace GameServerStandIn
 			return g != null && g.Members[a.Id] >= minGrade ? g : null;
 		}
 
-		// GUILD_CREATE_NEW: name, is_direct, concept, explanation. 0 with guild_id and the gold left; 1 the name is empty,
-		// over 12 letters or not letters/digits; 2 the name is taken; 3 too little gold; 4 already in a guild.
+		// GUILD_CREATE_NEW: name, is_direct, concept, explanation. 0 with guild_id and the gold left (the players of
+		// social.json "request_each_new_guild" who have no guild ask to join it); 1 the name is empty, over 12 letters or
+		// not letters/digits; 2 the name is taken; 3 too little gold; 4 already in a guild.
 		[Proc(307)]
 		static JObject GuildCreate(ProcRequest r)
 		{
@@ -54,6 +55,12 @@ namespace GameServerStandIn
 			guild.IsDirect = r.Int("is_direct") == 1;
 			guild.Concept = r.Int("concept");
 			guild.Notice = r.Str("explanation") ?? string.Empty;
+			foreach (JToken nickname in r.Data.Social["request_each_new_guild"])
+			{
+				Account other;
+				if (r.State.ByNickname.TryGetValue((string)nickname, out other) && r.State.GuildOf(other.Id) == null)
+					guild.Requests.Add(other.Id);
+			}
 			return new JObject { { "result_code", 0 }, { "guild_id", guild.Id }, { "gold", a.Gold } };
 		}
 

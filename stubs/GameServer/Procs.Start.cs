@@ -58,10 +58,10 @@ namespace GameServerStandIn
 				int index = (int)q["quest_index"];
 				int progress;
 				a.DailyQuestProgress.TryGetValue(index, out progress);
-				return new JObject { { "quest_index", index }, { "quest_progress", progress }, { "have_reward", 0 }, { "quest_datetime", "" } };
+				return new JObject { { "quest_index", index }, { "quest_progress", progress }, { "have_reward", a.DailyQuestRewardDue(index) ? 1 : 0 }, { "quest_datetime", "" } };
 			}));
 			c["attend_info"] = Attend(a, server, now);
-			c["act_schedule"] = new JArray();
+			c["act_schedule"] = ActSchedules(r);
 			c["gacha_schedules"] = new JArray(new JObject
 			{
 				{ "schedule_id", 1 }, { "schedule_from", "2020-01-01 00:00:00" }, { "schedule_to", "2099-12-31 23:59:59" },
@@ -76,10 +76,7 @@ namespace GameServerStandIn
 				{ "schedule_from", Account.Format(now.Date.AddDays(-1)) }, { "schedule_to", Account.Format(now.Date.AddDays(30)) }, { "is_open", 1 },
 				{ "notice_contents", n["notice_contents"] }, { "notice_contents_eng", n["notice_contents_eng"] },
 			}));
-			c["stage_restrict_info"] = new JArray(r.Data.Tables[4]["act_restrict_info"].Select(x => new JObject
-			{
-				{ "act_id", x["act_id"] }, { "try_cnt", 0 }, { "try_cnt_reset_cnt", 0 }, { "check_datetime", Account.Format(now) },
-			}));
+			c["stage_restrict_info"] = StageRestrictInfo(r);
 			c["value_schedules"] = new JArray();
 			c["banner_schedules"] = new JArray(server["banner_schedules"].Select(b => new JObject
 			{
@@ -88,16 +85,16 @@ namespace GameServerStandIn
 				{ "schedule_from", Account.Format(now.Date.AddDays(-1)) }, { "schedule_to", Account.Format(now.Date.AddDays(30)) },
 			}));
 			c["stage_history"] = new JArray(a.Stages.Values.Select(s => s.ToJson()));
-			c["opened_quests"] = new JArray(new JArray());
+			c["opened_quests"] = new JArray { new JArray() };
 			c["quest_history"] = new JArray(a.QuestStatus.Select(q => new JObject { { "quest_id", q.Key }, { "status", q.Value } }));
 			c["formation_box"] = new JArray(a.Formations.Select(f => f.ToJson()));
 			c["character_piece_box"] = new JArray(a.CharacterPieces.Select(p => new JObject { { "character_index", p.Key }, { "have_count", p.Value } }));
 			c["equipment_piece_box"] = new JArray(a.EquipmentPieces.Select(p => new JObject { { "equip_index", p.Key }, { "have_count", p.Value } }));
 			c["training_character"] = "null";
 			c["monthly_product"] = new JObject { { "residual_day", 0 } };
-			c["guild_info"] = JValue.CreateNull();
+			c["guild_info"] = r.State.GuildOf(a.Id) != null ? (JToken)MyGuildJson(r, r.State.GuildOf(a.Id), a) : JValue.CreateNull();
 			c["character_book_history"] = new JArray(a.BookHistory.Select(b => new JObject { { "character_index", b.Key }, { "get_count", b.Value } }));
-			c["social_account"] = new JObject { { "google_account", "" }, { "facebook_account", "" } };
+			c["social_account"] = new JObject { { "google_account", a.GoogleAccount }, { "facebook_account", a.FacebookAccount } };
 			c["account"] = a.AccountJson();
 			a.DeliveredMailIds.Clear();
 			return c;
@@ -199,6 +196,9 @@ namespace GameServerStandIn
 			int stamina = (int)stage["stamina"];
 			if (a.Stamina < stamina)
 				return Result(2);
+			JObject refused = StageEnterRefusal(r, stage);
+			if (refused != null)
+				return refused;
 
 			a.Stamina = a.Stamina - stamina;
 			a.Stage(stageId).TryCount++;
@@ -234,6 +234,7 @@ namespace GameServerStandIn
 			c["background"] = stage["background"];
 			c["stages_monsters"] = new JArray(monsterIds.Select(id => r.Data.Server["stages_monsters"][id.ToString()].DeepClone()));
 			c["rounds"] = rounds;
+			StageEnterExtras(r, stage, c);
 			return c;
 		}
 	}

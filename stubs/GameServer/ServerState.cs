@@ -51,7 +51,8 @@ namespace GameServerStandIn
 		}
 
 		// GAME_SERVER_SEED_DEVICE (device id), GAME_SERVER_SEED_NICKNAME (default "Tester") and
-		// GAME_SERVER_SEED_PAST_TUTORIAL (default 1) make a known account before the first request.
+		// GAME_SERVER_SEED_PAST_TUTORIAL (default 1) make a known account before the first request;
+		// GAME_SERVER_SEED_TEAM_EXP (default 0) is its team experience (3200: team level 10, PvP's minimum).
 		public void SeedFromEnvironment()
 		{
 			string device = Environment.GetEnvironmentVariable("GAME_SERVER_SEED_DEVICE");
@@ -59,7 +60,9 @@ namespace GameServerStandIn
 				return;
 			string nickname = Environment.GetEnvironmentVariable("GAME_SERVER_SEED_NICKNAME");
 			string past = Environment.GetEnvironmentVariable("GAME_SERVER_SEED_PAST_TUTORIAL");
-			Seed(device, string.IsNullOrEmpty(nickname) ? "Tester" : nickname, past != "0");
+			int experience;
+			Seed(device, string.IsNullOrEmpty(nickname) ? "Tester" : nickname, past != "0").TeamExperience =
+				int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_SEED_TEAM_EXP"), out experience) ? experience : 0;
 		}
 
 		public Account Seed(string deviceId, string nickname, bool pastTutorial)
@@ -427,6 +430,7 @@ namespace GameServerStandIn
 			MaxCharacterBox = (int)kit["max_character_box"];
 			MaxEquipmentBox = (int)kit["max_equipment_box"];
 			MaxFollowBox = (int)kit["max_follow_box"];
+			VipGrade = (int?)kit["vip_grade"] ?? 14;   // VIP grades count down: 14 none, 1 the highest (TopUI, BattleVipUI)
 
 			foreach (JObject m in kit["monsters"])
 				AddMonster((int)m["character_index"], (int)m["level"]).ReinforcedLevel = (int?)m["reinforced_level"] ?? 0;

@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: WWW and WWWForm (real HTTP, done at once when constructed), AssetBundle (a zip of named files).
+// Part of the Unity engine stand-in: WWW and WWWForm (real HTTP, fetched when constructed, done from the next frame), AssetBundle (a zip of named files).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -67,7 +67,9 @@ namespace UnityEngine
         public string url { get; private set; }
         public string error { get; private set; }
         public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
-        public bool isDone { get { return true; } }
+        // Fetched at once, but done only from the next frame on: in Unity a request never ends in the frame that makes it.
+        readonly int madeInFrame = Time.frameCount;
+        public bool isDone { get { return Time.frameCount > madeInFrame; } }
         public float progress { get { return 1f; } }
         public float uploadProgress { get { return 1f; } }
         public int bytesDownloaded { get { return body.Length; } }

@@ -469,6 +469,11 @@ public class IntroLogic : MonoBehaviour
 
 	IEnumerator DownloadStart(JsonData assetBundleList)
 	{
+		ResourceController.Instance.AssetBundleUrlPath.Clear();
+		ResourceController.Instance.AssetBundlesVersions.Clear();
+		ResourceController.Instance.EffectBundleVersions.Clear();
+		ResourceController.Instance.AssetBundleTotalCount = 0;
+
 		CheckAssetBundleVersion(ResourceMainCategory.XmlDialog, assetBundleList[ResourceMainCategory.XmlDialog.ToString()]);
 		CheckEffectBundleVersion(assetBundleList[ResourceMainCategory.Effect.ToString()]);
 

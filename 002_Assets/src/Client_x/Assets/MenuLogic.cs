@@ -247,7 +247,7 @@ public class MenuLogic : BaseScene
         case MainMenu.DailyQuest:
             return HomeMenuLogic.Instance;
         case MainMenu.Friend:
-            return null;
+            return HomeMenuLogic.Instance;
         case MainMenu.Inventory:
             return InventoryLogic.Instance;
         case MainMenu.Monster:

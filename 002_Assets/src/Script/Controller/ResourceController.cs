@@ -73,7 +73,8 @@ public class ResourceController : MonoBehaviour
 
         if (!_effectBundleVersions.ContainsKey(effectName))
         {
-            _effects[effectName] = null;
+            // 번들로 받지 않은 이펙트는 Resources/Effect 의 프리팹을 쓴다 (없으면 null).
+            _effects[effectName] = Resources.Load("Effect/" + effectName) as GameObject;
             yield break;
         }
 

@@ -64,6 +64,7 @@ public class InfiniteListPopulator : MonoBehaviour
 		for (int i = 0; i < _dataCount; i++)
 		{
 			_items[i].itemDataIndex = i;
+			_items[i].name = "item" + i;
 			_setItem(_items[i].transform, i);
 		}
 	}

@@ -41,6 +41,7 @@ public class AuthPopupUI : BasePopUpUI
 
     void OnGuestClick()
     {
+        PopUpLogic.Instance.OpenPopUp(9);
     }
 
 	private void CallBackFaceBookLogin(FBResult result)

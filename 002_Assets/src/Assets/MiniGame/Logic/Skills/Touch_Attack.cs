@@ -44,6 +44,8 @@ public class TouchAttack : MiniGame
 
     public override IEnumerator DoSkill(System.Collections.Generic.List<BaseActorObject> targets)
     {
+        foreach (object r in ResourceController.Instance.PreLoadEffect("SkillEffect_1100"))
+            yield return r;
         switch (BattleLogic.Instance.CurrentPlayType)
         {
             case PlayType.Manual:

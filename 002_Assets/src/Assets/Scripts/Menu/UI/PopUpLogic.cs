@@ -740,7 +740,7 @@ public class PopUpLogic : BaseMenuLogic
 	{
 		ClosePopUp();
 
-		float finalPrice = (100 - itemInfo.saleRate) / 100 * (itemInfo.soulStone);
+		float finalPrice = (100f - itemInfo.saleRate) / 100f * (itemInfo.soulStone);
 		int price = Mathf.RoundToInt(finalPrice);
 
 		Debug.Log(finalPrice + " / " + price);

@@ -557,6 +557,7 @@ public abstract class BaseActorObject : MonoBehaviour
         break;
       case SkillType.MultiHit:
         skill = new MultiHit ();
+        skill.AttackInfo = new BasicAttackInfo ();
         break;
       case SkillType.ReduceDamage:
         skill = new ReduceDamage ();

@@ -1,0 +1,281 @@
+// The battle's jobs (issue 12), each from the game's start through the game's own classes: the engine stand-in's
+// player (PlayerHost) runs the scene file, the game-server stand-in runs in-process.
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests : IDisposable
+{
+	static readonly int Port = 5600 + System.Diagnostics.Process.GetCurrentProcess().Id % 300;   // another run may hold a fixed port
+	static string Dir { get { return Path.GetDirectoryName(new Uri(typeof(BattleTests).Assembly.CodeBase).LocalPath); } }
+	Account account;
+
+	public BattleTests()
+	{
+		PlayerHost.Reset();
+		UnityEngine.Debug.consoleWriter = Console.Out;
+		Environment.SetEnvironmentVariable("UNITY_HOST_REDIRECT", "127.0.0.1:" + Port);
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_DIR", Path.Combine(Path.GetTempPath(), "battle-tests-prefs-" + Guid.NewGuid()));
+		GameServer.Start(Port, Path.Combine(Dir, "data"));
+		account = GameServer.State.Seed(SystemInfo.deviceUniqueIdentifier, "Tester", true);
+		PlayerHost.Load(Path.Combine(Dir, "Scenes.txt"));
+		PlayerHost.LoadScene("0");
+		PlayerHost.RunSeconds(20);
+	}
+
+	public void Dispose() { PlayerHost.Reset(); GameServer.Stop(); }
+
+	static string Do(params string[] commands) { return string.Concat(commands.Select(PlayerHost.Execute)); }
+
+	// STAGE_ENTER through the developer panel (DevelopController.EnterBattle), then the battle's first turn.
+	static void Enter(string actId, string stageId)
+	{
+		Do("type DevelopController/StageTest/ActId " + actId, "type DevelopController/StageTest/StageId " + stageId, "send DevelopController EnterBattle", "wait 10");
+	}
+
+	static BaseActorObject Player(int i) { return BattleLogic.Instance._playerActors[i]; }
+	static BaseActorObject Enemy(int i) { return BattleLogic.Instance._enemyActors[i]; }
+
+	static BattleLogic B { get { return BattleLogic.Instance; } }
+	static int PopUp { get { return PopUpLogic.Instance == null ? -2 : PopUpLogic.Instance._currentPopUp; } }
+
+	// Taps every ready monster's button each player turn (after aiming at the first living enemy) until a popup opens.
+	static void FightByTaps(int maxTurns)
+	{
+		for (int t = 0; t < maxTurns && B != null && PopUp < 0; t++)
+		{
+			BaseActorObject target = B._enemyActors.FirstOrDefault(e => e.MonsterInfo != null && e.CurrentHp > 0);
+			if (B.WhoHasTurn == ActorType.Player && target != null && B.AimedTarget == null) Do("click " + target.name);
+			for (int i = 0; i < 5; i++)
+				if (B.WhoHasTurn == ActorType.Player && Player(i).EnableAction) Do("tap PlayerActorButton_" + i);
+			Do("wait 3");
+		}
+	}
+
+	// Defends (the skip button: ClickAllDefence) until the player's turn comes back `turns` times.
+	static void Defend(int turns)
+	{
+		for (int t = 0; t < turns; t++)
+		{
+			Do("click Battle/UI/SkipButton");
+			for (int w = 0; w < 20 && B.WhoHasTurn != ActorType.Player; w++) Do("wait 1");
+		}
+	}
+
+	[Fact] // 1
+	public void StageBattleIsWonByTapsAndTheVictoryGivesTheRewards()
+	{
+		Enter("1000100", "2000101");
+		Assert.Equal("ROUND 1", B.BattleUI.round.text);
+		Do("click EnemyActor_0");
+		Assert.Same(Enemy(0), B.AimedTarget);
+		int hp = Enemy(0).CurrentHp;
+		Do("tap PlayerActorButton_0", "wait 1");
+		Assert.True(Enemy(0).CurrentHp < hp && Enemy(0).UIHp == Enemy(0).CurrentHp);
+		FightByTaps(30);
+		Assert.Equal((int)PopUpMenu.StageClear, PopUp);
+		Do("wait 10");
+		Assert.Equal(account.Gold, DataController.Instance.Player.Gold);
+		Assert.Equal(account.TeamExperience, DataController.Instance.Player.Experience);
+		Assert.Equal(1, account.Stages["2000101"].ClearCount);
+		Assert.True(account.Stages.ContainsKey("2000102") && account.BattleStageId == null);
+		for (int i = 0; i < 20 && PlayerHost.FindObject("Battle/PopUp/StageClearPopUp(Clone)/Next") == null; i++) Do("click Battle/PopUp/StageClearPopUp(Clone)/Touch");
+		Do("click Battle/PopUp/StageClearPopUp(Clone)/Next", "wait 10");
+		Assert.Equal(Scene.Menu, SceneController.Instance.CurrentScene);
+		Assert.Null(BattleLogic.Instance);
+	}
+
+	[Fact] // 2
+	public void SwipeUpCastsTheActiveSkillWhenItsCooldownIsOverAndRestartsIt()
+	{
+		Enter("1000100", "2000101");
+		BaseSkill breath = Player(3).ActiveSkill;   // Tidal Wave (105001001): a Breath on up to 5 enemies
+		Assert.IsType<Breath>(breath);
+		Do("send PlayerActorButton_3 OnSwipeUpButton", "wait 3");
+		Assert.Equal(Enemy(0).MaxHp, Enemy(0).CurrentHp);   // refused: still cooling down
+		Defend(breath.ElapsedTurn);
+		Assert.Equal(0, breath.ElapsedTurn);
+		Do("send PlayerActorButton_3 OnSwipeUpButton", "wait 6");
+		Assert.True(B._enemyActors.Where(e => e.MonsterInfo != null).All(e => e.CurrentHp < e.MaxHp));
+		Assert.Equal(breath.SkillInfo.GetCooltime(breath.Level), breath.ElapsedTurn);
+	}
+
+	[Fact] // 2
+	public void EachSkillFamilyDoesWhatItsClassComputes()
+	{
+		Enter("1000100", "2000101");
+		BaseActorObject caster = Player(2), wounded = Player(1), enemy = Enemy(0);
+		Func<int, BaseSkill> make = index =>
+		{
+			SkillInfo info = new SkillInfo(index, 130, 130, 3, 1, "s", "e", 0, false, 0, 0, 0, 0, 0, 0, AttackMoveType.InPlace);
+			BaseSkill skill = caster.InitActorSkill(info);
+			skill.InitSkill(info, 1, caster);
+			return skill;
+		};
+		Action<BaseSkill> run = skill => { Assert.True(skill.CanDoSkillNow()); B.StartCoroutine(skill.DoSkill()); PlayerHost.RunSeconds(3); };
+		// damage: a Breath on one enemy
+		BaseSkill breath = make(101000001);
+		run(breath);
+		Assert.Equal(enemy.MaxHp - 195, enemy.CurrentHp);   // 130, Red on a Green monster: x1.5
+		// heal
+		wounded.CurrentHp = 10;
+		run(make(300010310));   // all (0), fixed (0), at once (1), allies (0), every attribute (31)
+		Assert.Equal(10 + 130, wounded.CurrentHp);
+		// buff: Enhance (all attributes, attack, 3 turns) multiplies the damage factor by 130%
+		float factor = caster.EnhanceDamageFactor;
+		run(make(410031030));
+		Assert.Equal(factor * 1.3f, caster.EnhanceDamageFactor, 3);
+		Assert.Contains(caster.Buffs, b => b.skillType == SkillType.Enhance);
+		// debuff: Poison on an enemy
+		run(make(531100000));
+		Assert.Contains(B._enemyActors.SelectMany(e => e.Buffs), b => b.skillType == SkillType.Poison);
+		// the factory's classes, MultiHit included
+		Assert.IsType<MultiHit>(make(120000000));
+		Assert.True(make(120000000).CanDoSkillNow());
+		Assert.IsType<TouchAttack>(make(110000000));
+		Assert.IsType<DiceAttack>(make(110100000));
+		Assert.IsType<Revive>(make(611000000));
+		Assert.IsType<Nothing>(make(900000000));
+	}
+
+	[Fact] // 3
+	public void DefendSkipsTheTurnDetailsShowOnLongPressAndAutoIsLockedBelowLevelFive()
+	{
+		Enter("1000100", "2000101");
+		Assert.Equal(PlayType.Manual, B.CurrentPlayType);
+		Assert.True(B.autoButton.lockIcon.gameObject.activeSelf);
+		Assert.False(B.autoButton.GetComponent<BoxCollider>().enabled);
+		Do("send PlayerActorButton_1 OnPress true");
+		Assert.Contains(Player(1), B.DetailTarget);
+		Assert.Equal(Player(1).ActiveSkill.SkillInfo.Name, B.skillDetailObject.name.text);
+		Do("send PlayerActorButton_1 OnPress false", "send PlayerActorButton_0 OnSwipeDownButton");
+		Assert.True(Player(0).IsDefenceMode && !Player(0).EnableAction);
+		Assert.Empty(B.DetailTarget);
+		Do("click Battle/UI/SkipButton");
+		Assert.Equal(2, B.TotalTurnCount);   // everyone defended: the enemies' turn came and went
+	}
+
+	[Fact] // 3
+	public void AutoButtonPlaysTheBattleFromTeamLevelFive()
+	{
+		PlayerHost.Reset();
+		account.TeamExperience = 10000;
+		PlayerHost.Load(Path.Combine(Dir, "Scenes.txt"));
+		PlayerHost.LoadScene("0");
+		PlayerHost.RunSeconds(20);
+		Enter("1000100", "2000101");
+		Assert.False(B.autoButton.lockIcon.gameObject.activeSelf);
+		Do("click Battle/UI/AutoButton");
+		Assert.Equal(PlayType.AutoForCommon, B.CurrentPlayType);
+		for (int i = 0; i < 60 && PopUp < 0; i++) Do("wait 1");
+		Assert.Equal((int)PopUpMenu.StageClear, PopUp);
+	}
+
+	[Fact] // 5
+	public void DefeatOffersContinueForTenSoulStonesOrGivingUp()
+	{
+		Enter("1000100", "2000101");
+		foreach (BaseActorObject a in B._playerActors.Where(a => a.MonsterInfo != null)) a.CurrentHp = 1;
+		for (int i = 0; i < 30 && PopUp < 0; i++) Defend(1);
+		Assert.Equal((int)PopUpMenu.StageContinue, PopUp);
+		int stones = account.SoulStone;
+		Do("click Battle/PopUp/StageContinuePopUp(Clone)/Continue", "wait 3");
+		Assert.Equal(stones - 10, account.SoulStone);
+		Assert.Equal(account.SoulStone, DataController.Instance.Player.SoulStone);
+		Assert.True(B._playerActors.Where(a => a.MonsterInfo != null).All(a => a.CurrentHp == a.MaxHp));
+		foreach (BaseActorObject a in B._playerActors.Where(a => a.MonsterInfo != null)) a.CurrentHp = 1;
+		for (int i = 0; i < 30 && PopUp < 0; i++) Defend(1);
+		Do("click Battle/PopUp/StageContinuePopUp(Clone)/Leave", "wait 10");
+		Assert.Null(account.BattleStageId);
+		Assert.Equal(Scene.Menu, SceneController.Instance.CurrentScene);
+	}
+
+	[Fact] // 6
+	public void PauseStopsTimeAndAbandonLeavesForTheMenu()
+	{
+		Enter("1000100", "2000101");
+		Do("click Battle/UI/MenuButton");
+		Assert.Equal((int)PopUpMenu.CommonPause, PopUp);
+		Assert.Equal(0f, Time.timeScale);
+		Do("click Battle/PopUp/CommonPausePopUp(Clone)/Back");
+		Assert.Equal(1f, Time.timeScale);
+		Do("key Escape", "click Battle/PopUp/CommonPausePopUp(Clone)/Abandon", "wait 10");
+		Assert.Equal(Scene.Menu, SceneController.Instance.CurrentScene);
+	}
+
+	[Fact] // 4
+	public void TouchAttackMiniGameRunsItsFiveSecondsThenTheCooldownRestarts()
+	{
+		Enter("1000100", "2000101");
+		MiniGame touch = (MiniGame)Player(0).ActiveSkill;   // Touch Attack (110000000)
+		Assert.IsType<TouchAttack>(touch);
+		Defend(touch.ElapsedTurn);
+		Do("send PlayerActorButton_0 OnSwipeUpButton", "wait 2");
+		Assert.True(touch.OnMiniGame);
+		Assert.NotEqual("", B.BattleUI.miniGameTimer.text);
+		Do("touch 600 300", "touch", "wait 5");
+		Assert.False(touch.OnMiniGame);
+		Assert.Equal("", B.BattleUI.miniGameTimer.text);
+		Assert.Equal(touch.SkillInfo.GetCooltime(touch.Level), touch.ElapsedTurn + (B.TotalTurnCount > 7 ? 1 : 0));
+	}
+
+	[Fact] // 7
+	public void TutorialBattleEndsWithStageLoseAndTheMenu()
+	{
+		Do("send TutorialController EnterTutorialBattle 1", "wait 10");
+		Assert.Equal(PlayType.Tutorial, B.CurrentPlayType);
+		Assert.False(B.autoButton.gameObject.activeSelf);
+		FightByTaps(40);
+		for (int i = 0; i < 15 && BattleLogic.Instance != null; i++) Do("wait 1");
+		Assert.Null(account.BattleStageId);
+		Assert.Equal(Scene.Menu, SceneController.Instance.CurrentScene);
+	}
+
+	[Fact] // 7, 8
+	public void PvpBattlePlaysItselfToItsResultFromTheDeveloperPanel()
+	{
+		PlayerHost.Reset();
+		account.TeamExperience = 100000;
+		Account rival = GameServer.State.Seed("rival-device", "Rival", true);
+		PlayerHost.Load(Path.Combine(Dir, "Scenes.txt"));
+		PlayerHost.LoadScene("0");
+		PlayerHost.RunSeconds(20);
+		Do("type DevelopController/pvpId " + rival.Id, "send DevelopController EnterPvpBattle", "wait 10");
+		Assert.Equal(PlayType.AutoForPvp, B.CurrentPlayType);
+		Assert.Equal("00:04:5", B.BattleUI.round.text.Substring(0, 7));   // the 5-minute timer
+		for (int i = 0; i < 330 && PopUp < 0; i++) Do("wait 1");   // won, lost, or out of time
+		if (PopUp == (int)PopUpMenu.PvpLose) Do("click Battle/PopUp/PvpLosePopUp(Clone)/Buttons/First", "wait 2");
+		Assert.Equal(1, account.PvpWins + account.PvpLosses);
+		Assert.Equal(account.PvpPoint, DataController.Instance.Player.PvpPoint);
+	}
+
+	[Fact] // 8
+	public void DeveloperHotkeysDefendAndWin()
+	{
+		Enter("1000100", "2000101");
+		Do("key W");
+		Assert.Equal(2, B.TotalTurnCount);
+		Do("key V", "wait 10");
+		Assert.Equal((int)PopUpMenu.StageClear, PopUp);
+		Assert.Equal(1, account.Stages["2000101"].ClearCount);
+	}
+
+	[Fact] // server
+	public void StageClearAndContinueRefuseWithoutABattleAndContinueNeedsTenSoulStones()
+	{
+		Func<string, string> post = form => Procs.Answer(form.Split('&').Select(kv => kv.Split('=')).ToDictionary(kv => kv[0], kv => kv[1]), GameServer.State, GameServer.Data);
+		Assert.Contains("\"result_code\":2", post("proc=51&type=0&stage_round=0&user_id=" + account.Id));
+		Assert.Contains("\"result_code\":2", post("proc=53&stage_round=0&user_id=" + account.Id));
+		account.BattleStageId = "2000101";
+		account.SoulStone = 9;
+		Assert.Contains("\"result_code\":1", post("proc=53&stage_round=0&user_id=" + account.Id));
+		Assert.Equal(9, account.SoulStone);
+		Assert.Contains("\"result_code\":0", post("proc=51&type=1&stage_round=1&user_id=" + account.Id));
+		Assert.Equal(1, account.BattleRound);
+		Assert.Contains("\"stage_grade\":5", post("proc=51&type=3&stage_round=0&progress_turn=3&alive_all=0&user_id=" + account.Id));
+	}
+}

@@ -1,0 +1,261 @@
+// PvP, ranking, quests, attendance and stage selection (issue 11), each from the game's start (a known device at team
+// level 10, at MenuHome) through the game's own classes; then the server's refusals that these jobs rest on.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using GameServerStandIn;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PvpQuestTests : IDisposable
+{
+	static string Dir { get { return Path.GetDirectoryName(new Uri(typeof(PvpQuestTests).Assembly.CodeBase).LocalPath); } }
+	readonly string device = Path.Combine(Path.GetTempPath(), "pvp-" + Guid.NewGuid().ToString("N"));
+	const string P = "MenuBase/PopUp/";
+	Account me;
+
+	public void Dispose() { PlayerHost.Reset(); GameServer.Stop(); if (Directory.Exists(device)) Directory.Delete(device, true); }
+
+	// The server with a known device at team level 10 (seed changes the account first), then the player to MenuHome.
+	void Start(Action<Account> seed = null)
+	{
+		PlayerHost.Reset();
+		UnityEngine.Debug.consoleWriter = null;
+		BattlePvpUI.PvpEnemiLeaderDecks.Clear();
+		int port = FreePort();
+		Environment.SetEnvironmentVariable("UNITY_HOST_REDIRECT", "127.0.0.1:" + port);
+		Environment.SetEnvironmentVariable("CHAT_SERVER_PORT", FreePort().ToString());
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_DIR", Path.Combine(device, "prefs"));
+		GameServer.Start(port, Path.Combine(Dir, "data"));
+		me = GameServer.State.Seed(SystemInfo.deviceUniqueIdentifier, "Tester", true);
+		me.TeamExperience = 3200;
+		if (seed != null)
+			seed(me);
+		PlayerHost.Load(Path.Combine(Dir, "Scenes.txt"));
+		PlayerHost.LoadScene("0");
+		Until(() => PlugInManager.Instance != null && PlugInManager.Instance.isShowPopUp);
+		Do("send PlugInManager OnCloseEvent closed", "click SceneController/ScreenBlock");
+		Until(() => HomeMenuLogic.Instance != null && MenuLogic.Instance.CurrentMain == MainMenu.Home && !DataController.Instance.OnWait);
+		Do("wait 1");
+	}
+
+	static int FreePort()
+	{
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
+	}
+
+	static void Until(Func<bool> condition)
+	{
+		for (int i = 0; i < 400 && !condition(); i++)
+		{
+			PlayerHost.RunSeconds(0.25f);
+			System.Threading.Thread.Sleep(10);
+		}
+	}
+
+	static void Do(params string[] commands)
+	{
+		foreach (string c in commands)
+		{
+			PlayerHost.Execute(c);
+			int idle = 0;
+			Until(() => (NetworkController.Instance.OnNetwork ? idle = 0 : ++idle) > 3);
+		}
+	}
+
+	static string Text(string path) { return PlayerHost.FindObject(path).GetComponent<UILabel>().text; }
+	static bool Shown(string path) { GameObject o = PlayerHost.FindObject(path); return o != null && o.activeInHierarchy; }
+	static void CloseAttendance() { if (Shown(P + "AttendancePopUp(Clone)")) Do("click " + P + "AttendancePopUp(Clone)/Close"); }
+	static void PvpMenu() { CloseAttendance(); Do("click MenuBase/Bottom/Battle", "wait 3", "click Battle/Main/Icons/5/Button", "wait 2"); }
+
+	static JObject Call(ServerState state, Account a, params string[] fields)
+	{
+		Dictionary<string, string> form = new Dictionary<string, string> { { "user_id", a.Id } };
+		for (int i = 0; i < fields.Length; i += 2)
+			form[fields[i]] = fields[i + 1];
+		return (JObject)JObject.Parse(Procs.Answer(form, state, state.Data))["contents"];
+	}
+
+	[Fact]
+	public void PvpSearchRefreshDeckAndChallengeEnterTheBattle()
+	{
+		Start();
+		PvpMenu();
+		Assert.Equal(me.PvpRank.ToString("N0"), Text("Pvp/Main/_pvpRank"));
+		string[] first = Enumerable.Range(0, 3).Select(i => Text("Pvp/Main/Enemies/" + i + "/Name")).ToArray();
+		Do("click Pvp/Main/Next");
+		Assert.NotEqual(first[0], Text("Pvp/Main/Enemies/0/Name"));
+		Do("click Pvp/Main/Enemies/0/Info");
+		Assert.Equal(Text("Pvp/Main/Enemies/0/Name"), Text(P + "PvpEnemyDeckPopUp(Clone)/Name"));
+		Do("click " + P + "PvpEnemyDeckPopUp(Clone)/Challenge");
+		Until(() => SceneController.Instance.CurrentScene == Scene.Battle);
+		Assert.Equal(CommonValue.PvpActId, DataController.Instance.CurrentBattleInfo.ActId);
+		Assert.Equal(me.PvpEnemy.Id, DataController.Instance.CurrentBattleInfo.EnemyId);
+		Assert.NotEqual(first[0], me.PvpEnemy.Nickname);
+		Assert.Equal(9, me.BattlePoint);
+		Assert.Equal(9, DataController.Instance.Player.Bp);
+	}
+
+	[Fact]
+	public void PvpHistoryRewardsAndShopPopupsOpenFromThePvpMenu()
+	{
+		Start(a =>
+		{
+			Account novice = GameServer.State.PvpRanking().First(x => x.Nickname == "Novice");
+			Call(GameServer.State, a, "proc", "135", "enemy_id", novice.Id);
+			Call(GameServer.State, a, "proc", "136", "enemy_id", novice.Id, "is_victory", "1");   // the battle's result proc
+		});
+		PvpMenu();
+		Do("click Pvp/Main/Record");
+		Assert.Equal("Novice", Text(P + "PVPRecordPopUp(Clone)/List/item0/Name"));
+		Do("click " + P + "PVPRecordPopUp(Clone)/List/item0");
+		Assert.Equal("Novice", Text(P + "PVPRecordPopUp(Clone)/EnemyDeck/Name"));
+		Do("send MenuBase/PopUp ClosePopUp", "click Pvp/Main/Reward");
+		Assert.Equal("~1000위", Text(P + "PvPRewardPopUp(Clone)/List/item3/Rank"));
+		Do("send MenuBase/PopUp ClosePopUp", "click Pvp/Main/Shop", "wait 1");
+		Assert.True(Shown(P + "PvpStoreShopPopUp(Clone)"));
+	}
+
+	// MainMenu.Rank goes to the home menu (SceneController, MenuLogic.GetMenuLogic): no scene holds RankMenuLogic, so the
+	// leader board is never shown; PVP_MY_RANK_INFO answers what RankLeaderBoardUI reads.
+	[Fact]
+	public void RankGoesHomeAndMyRankInfoFollowsTheFights()
+	{
+		Start();
+		Assert.Same(HomeMenuLogic.Instance, MenuLogic.Instance.GetMenuLogic(MainMenu.Rank));
+		Assert.Null(RankMenuLogic.Instance);
+		Account brawler = GameServer.State.PvpRanking().First();
+		Call(GameServer.State, me, "proc", "135", "enemy_id", brawler.Id);
+		Call(GameServer.State, me, "proc", "136", "enemy_id", brawler.Id, "is_victory", "1");
+		JObject rank = Call(GameServer.State, me, "proc", "134", "rank_target", "1");
+		Assert.Equal(new[] { 4, 1020, 1, 1 }, new[] { (int)rank["rank"], (int)rank["rank_point"], (int)rank["fight_win"], (int)rank["continually_win"] });
+	}
+
+	[Fact]
+	public void MainQuestRewardAndShortcutToTheAct()
+	{
+		Start(a => a.QuestStatus[3000201] = 3);
+		CloseAttendance();
+		Do("click MenuBase/Bottom/Quest", "wait 2", "click Quest/Main/List/StageBar_3", "wait 1", "click CutInDialogController/JsonDialogPrefab(Clone)");
+		Assert.Equal(4, me.QuestStatus[3000201]);
+		Assert.Equal(CommonValue.QuestStatus.Clear, DataController.Instance.Quests[3000201].Status);
+		Assert.Equal(56000, DataController.Instance.Player.Gold);
+		Do("send MenuBase/PopUp ClosePopUp", "click Quest/Main/List/StageBar_8", "click " + P + "QuestPopUp(Clone)/Buttons/Second", "wait 3");
+		Assert.Equal("Green Meadow", Text(P + "StageListPopUp(Clone)/ActName"));
+	}
+
+	[Fact]
+	public void DailyQuestListAndReward()
+	{
+		Start(a => a.DailyQuestProgress[10] = 1);
+		CloseAttendance();
+		Do("click MenuHome/HomeMain/DailyQuest");
+		Assert.Equal("1/1", Text(P + "DailyQuestPopUp(Clone)/List/StageBar_10/Count"));
+		Do("click " + P + "DailyQuestPopUp(Clone)/List/StageBar_10", "wait 1");
+		Assert.True(Shown(P + "DailyQuestRewardPopUp(Clone)"));
+		Assert.Equal(57000, me.Gold);
+		Assert.False(DataController.Instance.DailyQuests[10].HaveReward);
+	}
+
+	[Fact]
+	public void AttendanceOpensAfterLoginWithTheDaysReward()
+	{
+		Start();
+		Assert.Equal(7, PlayerHost.FindObject(P + "AttendancePopUp(Clone)/Days").transform.childCount);
+		Assert.Equal("55,000", Text("MenuBase/TopUI/Gold"));
+		Do("click " + P + "AttendancePopUp(Clone)/Close");
+		Assert.False(Shown(P + "AttendancePopUp(Clone)"));
+		Do("send MenuBase/TopUI OnClickAttendanceButton");
+		Assert.True(Shown(P + "AttendancePopUp(Clone)"));
+	}
+
+	[Fact]
+	public void StageSelectionWithAHelperEntersTheBattle()
+	{
+		Start();
+		CloseAttendance();
+		Do("click MenuBase/Bottom/Battle", "wait 3", "click Battle/Main/Icons/0/Button", "click Battle/Act/Acts/0/Icon",
+			"click " + P + "StageListPopUp(Clone)/Stages/Table/StagePrefab_00/Start", "wait 2");
+		string stranger = BattleHelperUI.Helpers.First(h => h.FriendType == Owner.Stranger).Id;
+		string bar = "Battle/Helper/List/HelperBar_" + (1000 - BattleHelperUI.Helpers.FindIndex(h => h.Id == stranger)).ToString("0000");
+		Do("click " + bar, "wait 2", "click Battle/LastCheck/Start");
+		Until(() => SceneController.Instance.CurrentScene == Scene.Battle);
+		Assert.Equal("2000101", DataController.Instance.CurrentBattleInfo.StageId);
+		Assert.Equal(47, me.Stamina);
+		Assert.Equal(1005, me.SoulPoint);
+		Assert.True(me.HelperFightTimes.ContainsKey(stranger));
+	}
+
+	[Fact]
+	public void TooLittleStaminaIsRefusedBeforeAnyRequest()
+	{
+		Start(a => a.Stamina = 2);
+		CloseAttendance();
+		Do("click MenuBase/Bottom/Battle", "wait 3", "click Battle/Main/Icons/0/Button", "click Battle/Act/Acts/0/Icon",
+			"click " + P + "StageListPopUp(Clone)/Stages/Table/StagePrefab_00/Start", "wait 2", "click Battle/Helper/List/HelperBar_1001", "wait 1", "click Battle/LastCheck/Start");
+		Assert.Equal("StageEnterFail", Text(P + "NormalMessagePopUp(Clone)/Title"));
+		Assert.Equal(0, me.Stage("2000101").TryCount);
+		Assert.Equal(Scene.Menu, SceneController.Instance.CurrentScene);
+	}
+
+	[Fact]
+	public void DailyDungeonTriesAreResetForSoulStones()
+	{
+		Start(a => a.ActTries[1070100] = 1);
+		CloseAttendance();
+		Do("click MenuBase/Bottom/Battle", "wait 3", "click Battle/Main/Icons/3/Button", "click Battle/Act/Acts/0/Icon");
+		Assert.Equal("DailyActResetConfirmTitle", Text(P + "NormalMessagePopUp(Clone)/Title"));
+		Do("click " + P + "NormalMessagePopUp(Clone)/Buttons/First");
+		Assert.Equal(0, me.ActTryCount(1070100));
+		Assert.Equal(290, me.SoulStone);
+		Assert.Equal(290, DataController.Instance.Player.SoulStone);
+		Assert.True(DataController.Instance.Player.StageRestrictInfos[1070100].CanTry());
+	}
+
+	// The refusals the jobs' result codes rest on, straight from the procs.
+	[Fact]
+	public void ServerRefusals()
+	{
+		ServerState state = new ServerState(new GameData(Path.Combine(Dir, "data")));
+		Account a = state.Seed("d1", "A", true), b = state.Seed("d2", "B", true);
+		state.EnsurePvpOpponents();
+		Func<JObject, int> rc = j => (int)j["result_code"];
+		Assert.Equal(9, rc(Call(state, a, "proc", "130")));                                   // PvP under team level 10
+		Assert.Equal(3, rc(Call(state, a, "proc", "135", "enemy_id", b.Id)));
+		a.TeamExperience = b.TeamExperience = 3200;
+		Assert.Equal(2, rc(Call(state, a, "proc", "135", "enemy_id", a.Id)));                 // oneself
+		Assert.Equal(0, rc(Call(state, b, "proc", "135", "enemy_id", state.ByNickname["Novice"].Id)));
+		JObject busy = Call(state, a, "proc", "135", "enemy_id", state.ByNickname["Novice"].Id);
+		Assert.Equal(4, rc(busy));                                                             // B fights Novice
+		Assert.NotNull(busy["pvp_time_info"]["pvp_start_time"]);
+		a.BattlePoint = 0;
+		Assert.Equal(1, rc(Call(state, a, "proc", "135", "enemy_id", b.Id)));
+
+		Assert.Equal(1, rc(Call(state, a, "proc", "601", "quest_id", "1")));                  // no such quest
+		Assert.Equal(2, rc(Call(state, a, "proc", "601", "quest_id", "3000202")));            // not finished
+		a.QuestStatus[3000202] = 3;
+		Assert.Equal(0, rc(Call(state, a, "proc", "601", "quest_id", "3000202")));
+		Assert.Equal(3, rc(Call(state, a, "proc", "601", "quest_id", "3000202")));            // taken
+		Assert.Equal(1, rc(Call(state, a, "proc", "600", "quest_index", "10")));              // not done
+
+		Assert.Equal(1, rc(Call(state, a, "proc", "54", "act_id", "1000100")));               // no try limit
+		Assert.Equal(2, rc(Call(state, a, "proc", "54", "act_id", "1070100")));               // tries left
+		Assert.Equal(0, rc(Call(state, a, "proc", "50", "act_id", "1070100", "stage_id", "2070101", "current_deck_index", "0")));
+		Assert.Equal(10, rc(Call(state, a, "proc", "50", "act_id", "1070100", "stage_id", "2070101", "current_deck_index", "0")));
+		a.SoulStone = 5;
+		Assert.Equal(4, rc(Call(state, a, "proc", "54", "act_id", "1070100")));
+		a.SoulStone = 100;
+		Assert.Equal(0, rc(Call(state, a, "proc", "54", "act_id", "1070100")));
+		a.ActTries[1070100] = 1;
+		Assert.Equal(3, rc(Call(state, a, "proc", "54", "act_id", "1070100")));               // one reset a day without VIP
+		Assert.Equal(8, rc(Call(state, a, "proc", "50", "act_id", "1000100", "stage_id", "2000101", "current_deck_index", "0", "friend_id", "999")));
+	}
+}
