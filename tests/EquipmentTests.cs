@@ -121,7 +121,7 @@ public class EquipmentTests : MenuJobTests
 		GameServer.State.MonsterRandom = new Fixed(0);
 		Start();
 		MenuLogic.Instance.SetMenu(MainMenu.Equipment, 0);
-		Do("wait 4", "click Equipment/Main/Collect", "wait 2", "click MenuBase/PopUp/EquipmentCraftHomePopUp(Clone)/_collectButton", "wait 3");
+		Do("wait 4", "click Equipment/Main/Collect", "wait 2", "click MenuBase/PopUp/EquipmentCraftHomePopUp(Clone)/Collect", "wait 3");
 		Assert.Equal(13, account.EquipmentPieces[1]);   // the first equip_index, 1 piece
 		Assert.Equal(13, Player.GetEquipPieceCount(1));
 		Assert.Equal(1, Player.FreeEquipmentPieceTriedCount);

@@ -126,7 +126,7 @@ public class QuestBarObject : MonoBehaviour
                 gameObject.transform.FindChild("Lock").gameObject.SetActive(false);
                 break;
             case DailyQuestType.QD_PVP:
-                gameObject.transform.FindChild("Lock").GetComponentInChildren<UILabel>().text = string.Format(LangaugeController.Instance.GetText("UnlockAtTeamLevel"), CommonValue.MinimumTeamLevelForPvp);
+                gameObject.transform.FindChild("Lock").GetComponentInChildren<UILabel>(true).text = string.Format(LangaugeController.Instance.GetText("UnlockAtTeamLevel"), CommonValue.MinimumTeamLevelForPvp);
                 gameObject.transform.FindChild("Lock").gameObject.SetActive(CommonValue.MinimumTeamLevelForPvp > DataController.Instance.Player.TeamLevel);
                 break;
             case DailyQuestType.QD_ADVENT:
