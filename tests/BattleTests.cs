@@ -208,7 +208,7 @@ public class BattleTests : IDisposable
 	}
 
 	[Fact] // 4
-	public void TouchAttackMiniGameRunsItsFiveSecondsThenTheCooldownRestarts()
+	public void TouchAttackMiniGameHitsTheTappedEnemyForFiveSecondsThenTheCooldownRestarts()
 	{
 		Enter("1000100", "2000101");
 		MiniGame touch = (MiniGame)Player(0).ActiveSkill;   // Touch Attack (110000000)
@@ -217,10 +217,58 @@ public class BattleTests : IDisposable
 		Do("send PlayerActorButton_0 OnSwipeUpButton", "wait 2");
 		Assert.True(touch.OnMiniGame);
 		Assert.NotEqual("", B.BattleUI.miniGameTimer.text);
-		Do("touch 600 300", "touch", "wait 5");
+		int hp = Enemy(0).CurrentHp;
+		Do("touch 760 480", "touch");   // a tap on EnemyActor_0 (its collider at 120,120; the screen's centre is 0,0)
+		Assert.True(Enemy(0).CurrentHp < hp);
+		Do("wait 5");
 		Assert.False(touch.OnMiniGame);
 		Assert.Equal("", B.BattleUI.miniGameTimer.text);
 		Assert.Equal(touch.SkillInfo.GetCooltime(touch.Level), touch.ElapsedTurn + (B.TotalTurnCount > 7 ? 1 : 0));
+	}
+
+	[Fact] // 4
+	public void DiceAttackRollsAndHitsTheEnemies()
+	{
+		Enter("1000100", "2000101");
+		MiniGame dice = (MiniGame)Player(4).ActiveSkill;   // Leaf Imp's Dice Attack (110100000)
+		Assert.IsType<DiceAttack>(dice);
+		Defend(dice.ElapsedTurn);
+		int hp = B._enemyActors.Sum(e => e.CurrentHp);
+		Do("send PlayerActorButton_4 OnSwipeUpButton", "wait 15");
+		Assert.True(B._enemyActors.Sum(e => e.CurrentHp) < hp);
+		Assert.False(dice.OnMiniGame);
+	}
+
+	[Fact] // 2
+	public void RelationSkillOfTheStarterDeckFiresWhenItsPointsAreFull()
+	{
+		Enter("1000100", "2000101");
+		Assert.Equal(new[] { 1, 2 }, B.PlayerDeck.MatchedRelations);   // Flame Pup + Aqua Sprite, Rookie + Healer
+		Assert.False(B.CanRelationSkill(ActorType.Player));
+		Do("key R");   // +1000 relation points
+		Assert.True(B.CanRelationSkill(ActorType.Player));
+		Do("send Battle/UI/RelationSkillBox ClickSkillButton", "wait 8");
+		Assert.Equal(0, B.PlayerRelationSkillPoint);
+		Assert.True(Enemy(0).CurrentHp < Enemy(0).MaxHp);
+	}
+
+	[Fact] // 6
+	public void GoAndStopCostsBattlePointsGoOnPlaysTheNextRoundStopTakesTheRewards()
+	{
+		Enter("1040100", "2040101");
+		Assert.Equal(5, account.BattlePoint);   // 10 - the stage's 5
+		Assert.Equal(5, DataController.Instance.Player.Bp);
+		FightByTaps(20);
+		Assert.Equal((int)PopUpMenu.GoOrStop, PopUp);
+		Do("click Battle/PopUp/GoOrStopPopUp(Clone)/Buttons/First", "wait 5");   // Go
+		Assert.Equal("ROUND 2", B.BattleUI.round.text);
+		FightByTaps(20);
+		int gold = account.Gold;
+		Do("click Battle/PopUp/GoOrStopPopUp(Clone)/Buttons/Second", "wait 5");   // Stop: STAGE_CLEAR type 3
+		Assert.Null(account.BattleStageId);
+		Assert.Equal(1, account.Stages["2040101"].ClearCount);
+		Assert.True(account.Gold > gold);
+		Assert.Equal(account.Gold, DataController.Instance.Player.Gold);
 	}
 
 	[Fact] // 7

@@ -4,7 +4,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using GameServerStandIn;
@@ -12,10 +11,8 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-public class ChatTests : IDisposable
+public class ChatTests : GameTest
 {
-	static string Dir { get { return Path.GetDirectoryName(new Uri(typeof(ChatTests).Assembly.CodeBase).LocalPath); } }
-	readonly string device = Path.Combine(Path.GetTempPath(), "chat-" + Guid.NewGuid().ToString("N"));
 	TcpClient other;
 	StreamReader otherIn;
 
@@ -23,20 +20,10 @@ public class ChatTests : IDisposable
 
 	public ChatTests()
 	{
-		PlayerHost.Reset();
-		UnityEngine.Debug.consoleWriter = null;
-		int port = FreePort();
-		Environment.SetEnvironmentVariable("UNITY_HOST_REDIRECT", "127.0.0.1:" + port);
-		Environment.SetEnvironmentVariable("CHAT_SERVER_PORT", "0");
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_DIR", Path.Combine(device, "prefs"));
-		GameServer.Start(port, Path.Combine(Dir, "data"));
-		GameServer.State.Seed(SystemInfo.deviceUniqueIdentifier, "Tester", true).LastAttend = DateTime.Now;
+		me.LastAttend = DateTime.Now;
 
 		// From scene 0 to the home menu; the chat logs in when MenuBase starts (MenuLogic.InitScene).
-		PlayerHost.Load(Path.Combine(Dir, "Scenes.txt"));
-		PlayerHost.LoadScene("0");
-		Until(Ready);
-		PlayerHost.Execute("click SceneController/ScreenBlock");
+		Home();
 		Until(() => ChatController.Instance._currentChannel == "1채널");
 
 		other = new TcpClient("127.0.0.1", ChatServer.Port);
@@ -46,47 +33,10 @@ public class ChatTests : IDisposable
 		Assert.Contains("\"result\":\"0\"", otherIn.ReadLine());
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		other.Close();
-		PlayerHost.Reset();
-		GameServer.Stop();
-		Directory.Delete(device, true);
-	}
-
-	static int FreePort()
-	{
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
-	}
-
-	// The chat's answers come over a real connection: run frames (and real time) until the condition holds.
-	static void Until(Func<bool> done)
-	{
-		for (int i = 0; i < 400 && !done(); i++)
-		{
-			PlayerHost.RunSeconds(0.25f);
-			System.Threading.Thread.Sleep(10);
-		}
-		Assert.True(done(), PlayerHost.Show());
-	}
-
-	// Until the start has logged in and shown its banner, whose closing makes the character ready to tap.
-	static bool Ready()
-	{
-		if (IntroLogic.Instance == null || !IntroLogic.Instance.loadComplete.enabled)
-			PlayerHost.Execute("send PlugInManager OnCloseEvent closed");
-		return IntroLogic.Instance != null && IntroLogic.Instance.loadComplete.enabled;
-	}
-
-	static string Do(params string[] commands)
-	{
-		foreach (string c in commands)
-			PlayerHost.Execute(c);
-		return PlayerHost.Show();
+		base.Dispose();
 	}
 
 	void Say(string messageType, JObject datas)
@@ -176,6 +126,6 @@ public class ChatTests : IDisposable
 
 		string screen = Do("wait 1");
 		Assert.Contains("Message  UILabel.text=\"[ffffff]Tester 님이 [ed3232]★5Ancient Dragon[ffffff]을 뽑기로 영입했습니다.!\"", screen);
-		Assert.Contains("_msg  UILabel.text=\"[5879c0]Tester님이 [ed3232]★5Ancient Dragon[5879c0]을 뽑기로 영입했습니다.![-]\"", Do(Open, "send " + Popup + " OnOpenChat"));
+		Assert.Contains("_msg  UILabel.text=\"[5879c0]Tester님이 [ed3232]★5Ancient Dragon[5879c0]을 뽑기로 영입했습니다.![-]\"", Do(Open));
 	}
 }

@@ -44,16 +44,13 @@ public class EquipmentTests : MenuJobTests
 		Do("click Monster/Main/MonsterBox", "wait 2");
 		Tap("3");   // Flame Pup, a Dealer like all the starter's equipment
 		int hp = Mine("3").TotalHp;
-		MonsterDetailLogic.Instance.MonsterDetatilUINew.contents[4].SetActive(true);   // the equipment tab
-		Do("wait 1", "click MonsterDetailRootPrefab(Clone)/Detail/Equip/Armour/Slot/Empty", "wait 2");   // Inventory 16, IsEquipChange
+		Do("click MonsterDetailRootPrefab(Clone)/Detail/MonsterDetail/Tabs/4", "click MonsterDetailRootPrefab(Clone)/Detail/Equip/Armour/Slot/Empty", "wait 2");   // the equipment tab; Inventory 16, IsEquipChange
 		TapEquip(2);   // the armour: popup 35
 		Do("click MenuBase/PopUp/EquipChangeItemPopUp(Clone)/Equip", "wait 3");
 		Assert.Equal("3", account.Equipments.First(e => e.Id == 2).CharacterId);
 		Assert.Same(Mine("3").Equipments[EquipmentType.Armour], Mine("3").Equipments.Values.Single());
 		Assert.False(Player.Equipments.ContainsKey(2));
-		MonsterDetailLogic.Instance.MonsterDetatilUINew.contents[4].SetActive(false);
-		MonsterDetailLogic.Instance.MonsterDetatilUINew.contents[0].SetActive(false);
-		MonsterDetailLogic.Instance.MonsterDetatilUINew.contents[0].SetActive(true);   // the info tab again
+		Do("click MonsterDetailRootPrefab(Clone)/Detail/MonsterDetail/Tabs/0");   // the info tab again
 		Assert.Equal((hp + 100).ToString(), Label("MonsterDetailRootPrefab(Clone)/Detail/Info/hp"));   // +100: the armour's hp
 		Assert.Equal("(+370)", Label("MonsterDetailRootPrefab(Clone)/Detail/Info/plusHp"));
 	}

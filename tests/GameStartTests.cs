@@ -1,71 +1,20 @@
 // The game's start (issue 5), each job from scene 0 through the game's own classes: the player (PlayerHost) runs
 // Scenes.txt, the game-server stand-in runs in-process; every test is a fresh device (its own prefs folder).
 using System;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
-public class GameStartTests : IDisposable
+public class GameStartTests : GameTest
 {
-	static string Dir { get { return Path.GetDirectoryName(new Uri(typeof(GameStartTests).Assembly.CodeBase).LocalPath); } }
-	readonly string device = Path.Combine(Path.GetTempPath(), "game-start-" + Guid.NewGuid().ToString("N"));
-
-	public GameStartTests()
-	{
-		PlayerHost.Reset();
-		UnityEngine.Debug.consoleWriter = null;
-		int port = FreePort();
-		Environment.SetEnvironmentVariable("UNITY_HOST_REDIRECT", "127.0.0.1:" + port);
-		Environment.SetEnvironmentVariable("CHAT_SERVER_PORT", FreePort().ToString());
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_DIR", Path.Combine(device, "prefs"));
-		PlayerHost.Reset();
-		GameServer.Start(port, Path.Combine(Dir, "data"));
-	}
-
-	public void Dispose()
-	{
-		PlayerHost.Reset();
-		GameServer.Stop();
-		Directory.Delete(device, true);
-	}
-
-	static int FreePort()
-	{
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
-	}
+	public GameStartTests() : base(false) { }
 
 	// Boots scene 0 and runs until the start waits for the player (a popup, or the banner after the login); then the commands.
 	static string Boot(params string[] commands)
 	{
-		PlayerHost.Load(Path.Combine(Dir, "Scenes.txt"));
-		PlayerHost.LoadScene("0");
-		Until(() => PopUpLogic.Instance != null && (PopUpLogic.Instance._currentPopUp >= 0 || PlugInManager.Instance.isShowPopUp));
+		Intro(() => PopUpLogic.Instance != null && (PopUpLogic.Instance._currentPopUp >= 0 || PlugInManager.Instance.isShowPopUp));
 		return Do(commands);
-	}
-
-	static string Do(params string[] commands)
-	{
-		foreach (string c in commands)
-			PlayerHost.Execute(c);
-		return PlayerHost.Show();
-	}
-
-	// Frames run in simulated time, but the data files are decrypted on threads in real time: run until it is so.
-	static void Until(Func<bool> condition)
-	{
-		for (int i = 0; i < 400 && !condition(); i++)
-		{
-			PlayerHost.RunSeconds(0.25f);
-			System.Threading.Thread.Sleep(10);
-		}
 	}
 
 	static string Text(string key) { return LangaugeController.Instance.GetText(key); }

@@ -1,89 +1,16 @@
 // Menus, options, language, account links, story dialogs and the daily refresh (issue 13), from scene 0 through the
 // game's own classes: the player (PlayerHost) runs Scenes.txt, the game-server stand-in runs in-process.
 using System;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
-public class MenuTests : IDisposable
+public class MenuTests : GameTest
 {
-	static string Dir { get { return Path.GetDirectoryName(new Uri(typeof(MenuTests).Assembly.CodeBase).LocalPath); } }
-	readonly string device = Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N"));
-	readonly Account me;
-
 	const string Pop = "MenuBase/PopUp/", Option = Pop + "OptionPopUp(Clone)/", Message = Pop + "NormalMessagePopUp(Clone)/";
 
-	public MenuTests()
-	{
-		PlayerHost.Reset();
-		UnityEngine.Debug.consoleWriter = null;
-		int port = FreePort();
-		Environment.SetEnvironmentVariable("UNITY_HOST_REDIRECT", "127.0.0.1:" + port);
-		Environment.SetEnvironmentVariable("CHAT_SERVER_PORT", FreePort().ToString());
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_DIR", Path.Combine(device, "prefs"));
-		GameServer.Start(port, Path.Combine(Dir, "data"));
-		me = GameServer.State.Seed(SystemInfo.deviceUniqueIdentifier, "Tester", true);
-		me.LastAttend = DateTime.Now;   // today's attendance is done: no popup 22 over the home
-	}
-
-	public void Dispose()
-	{
-		PlayerHost.Reset();
-		GameServer.Stop();
-		if (Directory.Exists(device))
-			Directory.Delete(device, true);
-	}
-
-	static int FreePort()
-	{
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
-	}
-
-	// Runs until the condition holds (at most the given seconds).
-	static void Until(Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.5f)
-			PlayerHost.RunSeconds(0.5f);
-		Assert.True(done(), PlayerHost.Show());
-	}
-
-	// Until the start has logged in and shown its banner, whose closing makes the character ready to tap.
-	static bool Ready()
-	{
-		if (IntroLogic.Instance == null || !IntroLogic.Instance.loadComplete.enabled)
-			PlayerHost.Execute("send PlugInManager OnCloseEvent closed");
-		return IntroLogic.Instance != null && IntroLogic.Instance.loadComplete.enabled;
-	}
-
-	// From scene 0 to the tap (the known device is logged in), then to the home menu.
-	static void Intro()
-	{
-		PlayerHost.Load(Path.Combine(Dir, "Scenes.txt"));
-		PlayerHost.LoadScene("0");
-		Until(Ready, 30);
-	}
-
-	static void Home()
-	{
-		Intro();
-		Do("click SceneController/ScreenBlock");
-		Until(() => MenuLogic.Instance != null && MenuLogic.Instance.CurrentMain == MainMenu.Home, 20);
-	}
-
-	static string Do(params string[] commands)
-	{
-		foreach (string c in commands)
-			PlayerHost.Execute(c);
-		return PlayerHost.Show();
-	}
+	public MenuTests() { me.LastAttend = DateTime.Now; }   // today's attendance is done: no popup 22 over the home
 
 	static string Text(string key) { return LangaugeController.Instance.GetText(key); }
 
@@ -190,7 +117,7 @@ public class MenuTests : IDisposable
 		Assert.Contains(Label(Message + "Content", Text("Doyouwanttouseanoldaccount")), PlayerHost.Show());
 		Do("click " + Message + "Buttons/First", "wait 1");
 		Assert.Same(other, GameServer.State.ByDevice[SystemInfo.deviceUniqueIdentifier]);
-		Until(Ready, 30);
+		Until(Ready);
 		Assert.Equal("Other", DataController.Instance.Player.Nickname);
 	}
 
@@ -256,7 +183,7 @@ public class MenuTests : IDisposable
 		DataController.Instance.Player.LoginAt = DateTime.Now.AddDays(-1);
 		Assert.Contains(Label(Message + "Content", Text("RefreshGameData")), Do("wait 3"));
 		Do("click " + Message + "Buttons/First");
-		Until(Ready, 30);
+		Until(Ready);
 		Assert.Null(MenuLogic.Instance);
 		Assert.True(DataController.Instance.Player.LoginAt.Date == DateTime.Now.Date);
 	}
@@ -269,7 +196,7 @@ public class MenuTests : IDisposable
 			schedule.RecentRefreshAt = DateTime.Now.AddDays(-1);   // the last refresh was yesterday
 		int due = DataController.Instance.RefreshSchedules.Where(s => s.IsPossible(DataController.Instance.ServerNow)).Sum(s => (int)s.TargetRefreshDataType);
 		Do("click SceneController/ScreenBlock");
-		Until(() => MenuLogic.Instance != null && MenuLogic.Instance.CurrentMain == MainMenu.Home, 20);
+		Until(() => MenuLogic.Instance != null && MenuLogic.Instance.CurrentMain == MainMenu.Home);
 		Assert.Equal(new[] { 1, 2, 4 }.Count(b => (due & b) != 0), me.Mails.Count(m => m.Title.EndsWith("reward")));
 		Assert.Equal(me.Mails.Count, DataController.Instance.Player.Mails.Count);
 		Assert.False(DataController.Instance.RefreshSchedules.Any(s => s.IsPossible(DataController.Instance.ServerNow)));

@@ -124,6 +124,8 @@ public class MonsterTests : MenuJobTests
 		Assert.Equal(2, Mine("3").Index);
 		Assert.Equal("Thumb_002", PlayerHost.FindObject("MonsterDetailRootPrefab(Clone)/Detail/Thumb/thumb").GetComponent<UISprite>().spriteName);
 	}
+	const string Renewal = "MenuBase/PopUp/MonsterDetailRenewalPopUp(Clone)/";
+
 	[Fact]
 	public void RenewalOfAMaxedMonster()
 	{
@@ -134,9 +136,9 @@ public class MonsterTests : MenuJobTests
 		Do("click Monster/Main/Evolution", "wait 2");
 		Tap(b.Id);   // IsRenewal: MonsterEvolutionUI in Renewal mode fills the ingredients (Player.CanRenewalMonster)
 		Assert.Equal(2, MonsterMenuLogic.Ingredients.Count);
-		// Nothing in the code calls MonsterRenewalObject.Set (popup 62's class is missing): as that popup would.
-		PlayerHost.FindObject("Monster/Evolution/Renewal/Inherit").GetComponent<MonsterRenewalObject>().Set(14, 5000);
-		Do("click Monster/Evolution/Renewal/Inherit/Button", "wait 1");
+		Do("click Monster/Evolution/RenewalButton", "wait 1");   // popup 62 shows the base's renewals
+		Assert.Equal("5,000", Label(Renewal + "Inherit/_needGold"));
+		Do("click " + Renewal + "Inherit/Button", "wait 1");
 		Ok();
 		Do("wait 20");
 		Assert.Equal(14, account.FindMonster(b.Id).Index);
@@ -155,8 +157,7 @@ public class MonsterTests : MenuJobTests
 		Start();
 		Do("click Monster/Main/Evolution", "wait 2");
 		Tap(b.Id);
-		PlayerHost.FindObject("Monster/Evolution/Renewal/NewSkill").GetComponent<MonsterRenewalObject>().Set(15, 8000);
-		Do("click Monster/Evolution/Renewal/NewSkill/Button", "wait 1");
+		Do("click Monster/Evolution/RenewalButton", "wait 1", "click " + Renewal + "NewSkill/Button", "wait 1");
 		Ok();   // CHARACTER_RENEWAL answers 6: short of gold
 		Assert.Equal("NotenoughGold", Label("MenuBase/PopUp/NormalMessagePopUp(Clone)/Content"));
 		Assert.Equal(3, account.FindMonster(b.Id).Index);
@@ -202,8 +203,7 @@ public class MonsterTests : MenuJobTests
 		Do("send MonsterDetailRootPrefab(Clone) OpenSkillLevelUp", "click MonsterDetailRootPrefab(Clone)/SkillUp/Confirm", "wait 3");
 		Assert.Equal(2, account.FindMonster("3").SkillLevel);
 		Assert.Equal(55000 - 1000, account.Gold);
-		MonsterDetailLogic.Instance.MonsterDetatilUINew.contents[1].SetActive(true);   // the skill tab
-		Do("send MonsterDetailRootPrefab(Clone)/Detail/Skill OnLevelButtonClick", "wait 3");
+		Do("click MonsterDetailRootPrefab(Clone)/Detail/MonsterDetail/Tabs/1", "click MonsterDetailRootPrefab(Clone)/Detail/Skill/LevelUp", "wait 3");   // the skill tab
 		Assert.Equal(3, Mine("3").SkillLevel);
 		Assert.Equal(55000 - 1000 - 2000, DataController.Instance.Player.Gold);
 	}
@@ -267,6 +267,10 @@ public class MonsterTests : MenuJobTests
 		Tap(m);
 		Do("click MenuBase/PopUp/SetMonsterCheckPopUp(Clone)/Buttons/FirstButton", "wait 3", "send MenuHome SetTraining 1", "wait 2");
 		Assert.Equal(m, account.TrainingId);
+		Assert.Equal(m, DataController.Instance.Player.TrainingInfo.Id);
+		PlayerHost.Reset();
+		Start();   // a new login: LOGIN gives the running training back
+		Do("click MenuBase/Bottom/Home", "wait 3");
 		Assert.Equal(m, DataController.Instance.Player.TrainingInfo.Id);
 		account.TrainingStart = account.TrainingStart.AddHours(-1.5);   // an hour and a half later
 		DataController.Instance.Player.TrainingInfo.StartAt = DataController.Instance.Player.TrainingInfo.StartAt.AddHours(-1.5);

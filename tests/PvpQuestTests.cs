@@ -4,77 +4,25 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using GameServerStandIn;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-public class PvpQuestTests : IDisposable
+public class PvpQuestTests : GameTest
 {
-	static string Dir { get { return Path.GetDirectoryName(new Uri(typeof(PvpQuestTests).Assembly.CodeBase).LocalPath); } }
-	readonly string device = Path.Combine(Path.GetTempPath(), "pvp-" + Guid.NewGuid().ToString("N"));
 	const string P = "MenuBase/PopUp/";
-	Account me;
 
-	public void Dispose() { PlayerHost.Reset(); GameServer.Stop(); if (Directory.Exists(device)) Directory.Delete(device, true); }
-
-	// The server with a known device at team level 10 (seed changes the account first), then the player to MenuHome.
-	void Start(Action<Account> seed = null)
+	// A known device at team level 10 (a test changes the account before Home).
+	public PvpQuestTests()
 	{
-		PlayerHost.Reset();
-		UnityEngine.Debug.consoleWriter = null;
 		BattlePvpUI.PvpEnemiLeaderDecks.Clear();
-		int port = FreePort();
-		Environment.SetEnvironmentVariable("UNITY_HOST_REDIRECT", "127.0.0.1:" + port);
-		Environment.SetEnvironmentVariable("CHAT_SERVER_PORT", FreePort().ToString());
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_DIR", Path.Combine(device, "prefs"));
-		GameServer.Start(port, Path.Combine(Dir, "data"));
-		me = GameServer.State.Seed(SystemInfo.deviceUniqueIdentifier, "Tester", true);
 		me.TeamExperience = 3200;
-		if (seed != null)
-			seed(me);
-		PlayerHost.Load(Path.Combine(Dir, "Scenes.txt"));
-		PlayerHost.LoadScene("0");
-		Until(() => PlugInManager.Instance != null && PlugInManager.Instance.isShowPopUp);
-		Do("send PlugInManager OnCloseEvent closed", "click SceneController/ScreenBlock");
-		Until(() => HomeMenuLogic.Instance != null && MenuLogic.Instance.CurrentMain == MainMenu.Home && !DataController.Instance.OnWait);
-		Do("wait 1");
-	}
-
-	static int FreePort()
-	{
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
-	}
-
-	static void Until(Func<bool> condition)
-	{
-		for (int i = 0; i < 400 && !condition(); i++)
-		{
-			PlayerHost.RunSeconds(0.25f);
-			System.Threading.Thread.Sleep(10);
-		}
-	}
-
-	static void Do(params string[] commands)
-	{
-		foreach (string c in commands)
-		{
-			PlayerHost.Execute(c);
-			int idle = 0;
-			Until(() => (NetworkController.Instance.OnNetwork ? idle = 0 : ++idle) > 3);
-		}
 	}
 
 	static string Text(string path) { return PlayerHost.FindObject(path).GetComponent<UILabel>().text; }
 	static bool Shown(string path) { GameObject o = PlayerHost.FindObject(path); return o != null && o.activeInHierarchy; }
-	static void CloseAttendance() { if (Shown(P + "AttendancePopUp(Clone)")) Do("click " + P + "AttendancePopUp(Clone)/Close"); }
-	static void PvpMenu() { CloseAttendance(); Do("click MenuBase/Bottom/Battle", "wait 3", "click Battle/Main/Icons/5/Button", "wait 2"); }
+	static void PvpMenu() { Do("click MenuBase/Bottom/Battle", "wait 3", "click Battle/Main/Icons/5/Button", "wait 2"); }
 
 	static JObject Call(ServerState state, Account a, params string[] fields)
 	{
@@ -87,7 +35,7 @@ public class PvpQuestTests : IDisposable
 	[Fact]
 	public void PvpSearchRefreshDeckAndChallengeEnterTheBattle()
 	{
-		Start();
+		Home();
 		PvpMenu();
 		Assert.Equal(me.PvpRank.ToString("N0"), Text("Pvp/Main/_pvpRank"));
 		string[] first = Enumerable.Range(0, 3).Select(i => Text("Pvp/Main/Enemies/" + i + "/Name")).ToArray();
@@ -107,12 +55,10 @@ public class PvpQuestTests : IDisposable
 	[Fact]
 	public void PvpHistoryRewardsAndShopPopupsOpenFromThePvpMenu()
 	{
-		Start(a =>
-		{
-			Account novice = GameServer.State.PvpRanking().First(x => x.Nickname == "Novice");
-			Call(GameServer.State, a, "proc", "135", "enemy_id", novice.Id);
-			Call(GameServer.State, a, "proc", "136", "enemy_id", novice.Id, "is_victory", "1");   // the battle's result proc
-		});
+		Account novice = GameServer.State.PvpRanking().First(x => x.Nickname == "Novice");
+		Call(GameServer.State, me, "proc", "135", "enemy_id", novice.Id);
+		Call(GameServer.State, me, "proc", "136", "enemy_id", novice.Id, "is_victory", "1");   // the battle's result proc
+		Home();
 		PvpMenu();
 		Do("click Pvp/Main/Record");
 		Assert.Equal("Novice", Text(P + "PVPRecordPopUp(Clone)/List/item0/Name"));
@@ -129,7 +75,7 @@ public class PvpQuestTests : IDisposable
 	[Fact]
 	public void RankGoesHomeAndMyRankInfoFollowsTheFights()
 	{
-		Start();
+		Home();
 		Assert.Same(HomeMenuLogic.Instance, MenuLogic.Instance.GetMenuLogic(MainMenu.Rank));
 		Assert.Null(RankMenuLogic.Instance);
 		Account brawler = GameServer.State.PvpRanking().First();
@@ -142,8 +88,8 @@ public class PvpQuestTests : IDisposable
 	[Fact]
 	public void MainQuestRewardAndShortcutToTheAct()
 	{
-		Start(a => a.QuestStatus[3000201] = 3);
-		CloseAttendance();
+		me.QuestStatus[3000201] = 3;
+		Home();
 		Do("click MenuBase/Bottom/Quest", "wait 2", "click Quest/Main/List/StageBar_3", "wait 1", "click CutInDialogController/JsonDialogPrefab(Clone)");
 		Assert.Equal(4, me.QuestStatus[3000201]);
 		Assert.Equal(CommonValue.QuestStatus.Clear, DataController.Instance.Quests[3000201].Status);
@@ -155,8 +101,8 @@ public class PvpQuestTests : IDisposable
 	[Fact]
 	public void DailyQuestListAndReward()
 	{
-		Start(a => a.DailyQuestProgress[10] = 1);
-		CloseAttendance();
+		me.DailyQuestProgress[10] = 1;
+		Home();
 		Do("click MenuHome/HomeMain/DailyQuest");
 		Assert.Equal("1/1", Text(P + "DailyQuestPopUp(Clone)/List/StageBar_10/Count"));
 		Do("click " + P + "DailyQuestPopUp(Clone)/List/StageBar_10", "wait 1");
@@ -168,7 +114,7 @@ public class PvpQuestTests : IDisposable
 	[Fact]
 	public void AttendanceOpensAfterLoginWithTheDaysReward()
 	{
-		Start();
+		Home(true);
 		Assert.Equal(7, PlayerHost.FindObject(P + "AttendancePopUp(Clone)/Days").transform.childCount);
 		Assert.Equal("55,000", Text("MenuBase/TopUI/Gold"));
 		Do("click " + P + "AttendancePopUp(Clone)/Close");
@@ -180,8 +126,7 @@ public class PvpQuestTests : IDisposable
 	[Fact]
 	public void StageSelectionWithAHelperEntersTheBattle()
 	{
-		Start();
-		CloseAttendance();
+		Home();
 		Do("click MenuBase/Bottom/Battle", "wait 3", "click Battle/Main/Icons/0/Button", "click Battle/Act/Acts/0/Icon",
 			"click " + P + "StageListPopUp(Clone)/Stages/Table/StagePrefab_00/Start", "wait 2");
 		string stranger = BattleHelperUI.Helpers.First(h => h.FriendType == Owner.Stranger).Id;
@@ -197,8 +142,8 @@ public class PvpQuestTests : IDisposable
 	[Fact]
 	public void TooLittleStaminaIsRefusedBeforeAnyRequest()
 	{
-		Start(a => a.Stamina = 2);
-		CloseAttendance();
+		me.Stamina = 2;
+		Home();
 		Do("click MenuBase/Bottom/Battle", "wait 3", "click Battle/Main/Icons/0/Button", "click Battle/Act/Acts/0/Icon",
 			"click " + P + "StageListPopUp(Clone)/Stages/Table/StagePrefab_00/Start", "wait 2", "click Battle/Helper/List/HelperBar_1001", "wait 1", "click Battle/LastCheck/Start");
 		Assert.Equal("StageEnterFail", Text(P + "NormalMessagePopUp(Clone)/Title"));
@@ -209,8 +154,8 @@ public class PvpQuestTests : IDisposable
 	[Fact]
 	public void DailyDungeonTriesAreResetForSoulStones()
 	{
-		Start(a => a.ActTries[1070100] = 1);
-		CloseAttendance();
+		me.ActTries[1070100] = 1;
+		Home();
 		Do("click MenuBase/Bottom/Battle", "wait 3", "click Battle/Main/Icons/3/Button", "click Battle/Act/Acts/0/Icon");
 		Assert.Equal("DailyActResetConfirmTitle", Text(P + "NormalMessagePopUp(Clone)/Title"));
 		Do("click " + P + "NormalMessagePopUp(Clone)/Buttons/First");

@@ -2,88 +2,24 @@
 // (PlayerHost) runs Scenes.txt, the game-server stand-in runs in-process.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
-public class ShopTests : IDisposable
+public class ShopTests : GameTest
 {
-	static string Dir { get { return Path.GetDirectoryName(new Uri(typeof(ShopTests).Assembly.CodeBase).LocalPath); } }
-	readonly string device = Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid().ToString("N"));
-	readonly Account me;
-
 	const string Pop = "MenuBase/PopUp/", Message = Pop + "NormalMessagePopUp(Clone)/", First = "click " + Message + "Buttons/First", Second = "click " + Message + "Buttons/Second";
 
-	public ShopTests()
-	{
-		PlayerHost.Reset();
-		UnityEngine.Debug.consoleWriter = null;
-		int port = FreePort();
-		Environment.SetEnvironmentVariable("UNITY_HOST_REDIRECT", "127.0.0.1:" + port);
-		Environment.SetEnvironmentVariable("CHAT_SERVER_PORT", FreePort().ToString());
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_DIR", Path.Combine(device, "prefs"));
-		GameServer.Start(port, Path.Combine(Dir, "data"));
-		me = GameServer.State.Seed(SystemInfo.deviceUniqueIdentifier, "Tester", true);
-		me.LastAttend = DateTime.Now;
-	}
-
-	public void Dispose()
-	{
-		PlayerHost.Reset();
-		GameServer.Stop();
-		if (Directory.Exists(device))
-			Directory.Delete(device, true);
-	}
-
-	static int FreePort()
-	{
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
-	}
-
-	static void Until(Func<bool> done, float seconds = 10)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.25f)
-		{
-			PlayerHost.RunSeconds(0.25f);
-			System.Threading.Thread.Sleep(5);
-		}
-		Assert.True(done(), PlayerHost.Show());
-	}
+	public ShopTests() { me.LastAttend = DateTime.Now; }
 
 	// From scene 0 (the known device) to the home menu, then to the given bottom menu.
 	static void Menu(MainMenu menu)
 	{
-		PlayerHost.Load(Path.Combine(Dir, "Scenes.txt"));
-		PlayerHost.LoadScene("0");
-		Until(() =>
-		{
-			if (IntroLogic.Instance == null || !IntroLogic.Instance.loadComplete.enabled)
-				PlayerHost.Execute("send PlugInManager OnCloseEvent closed");
-			return IntroLogic.Instance != null && IntroLogic.Instance.loadComplete.enabled;
-		}, 30);
-		PlayerHost.Execute("click SceneController/ScreenBlock");
-		Until(() => MenuLogic.Instance != null && MenuLogic.Instance.CurrentMain == MainMenu.Home, 20);
+		Home();
 		if (menu != MainMenu.Home)
 			Do("click MenuBase/Bottom/" + menu);
 		Until(() => MenuLogic.Instance.CurrentMain == menu);
-	}
-
-	// Each command, then frames until no request is under way.
-	static void Do(params string[] commands)
-	{
-		foreach (string c in commands)
-		{
-			PlayerHost.Execute(c);
-			Until(() => !NetworkController.Instance.OnNetwork);
-		}
 	}
 
 	static PlayerInfo Player { get { return DataController.Instance.Player; } }
@@ -108,7 +44,7 @@ public class ShopTests : IDisposable
 		{
 			PlayerHost.Execute("click GachaRootPrefab(Clone)/Root/Door");   // the door opens once it can be touched
 			return PopUpLogic.Instance._currentPopUp == (int)PopUpMenu.MultiGachaResult;
-		}, 30);
+		});
 		Assert.Equal(11, PopUpLogic.Instance.GetSubMenu(PopUpMenu.MultiGachaResult).GetComponent<MultiGachaPopUpUI>().monsterIds.Count);
 
 		Do("click " + Pop + "MultiGachaResultPopUp(Clone)/OK", "click Gacha/Main/PremiumGacha");

@@ -2,71 +2,22 @@
 // classes: the player (PlayerHost) runs Scenes.txt, the game-server stand-in runs in-process.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using GameServerStandIn;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-public class SocialTests : IDisposable
+public class SocialTests : GameTest
 {
-	static string Dir { get { return Path.GetDirectoryName(new Uri(typeof(SocialTests).Assembly.CodeBase).LocalPath); } }
-	readonly string device = Path.Combine(Path.GetTempPath(), "social-" + Guid.NewGuid().ToString("N"));
 	const string P = "MenuBase/PopUp/", Search = P + "GuildSearchPopUp(Clone)/", Manage = P + "GuildMemberManagePopUp(Clone)/", Follow = P + "FollowPopUp(Clone)/";
-	readonly Account me;
 
 	public SocialTests()
 	{
-		PlayerHost.Reset();
-		UnityEngine.Debug.consoleWriter = null;
 		GuildMainUI.RecentUpdateTime = FindGuildPopUpUI.RecentUpdateTime = GuildMemberManagePopUpUI.RecentUpdateTime = DateTime.MinValue;   // a fresh process
-		int port = FreePort();
-		Environment.SetEnvironmentVariable("UNITY_HOST_REDIRECT", "127.0.0.1:" + port);
-		Environment.SetEnvironmentVariable("CHAT_SERVER_PORT", FreePort().ToString());
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_DIR", Path.Combine(device, "prefs"));
-		GameServer.Start(port, Path.Combine(Dir, "data"));
-		me = GameServer.State.Seed(SystemInfo.deviceUniqueIdentifier, "Tester", true);
-		PlayerHost.Load(Path.Combine(Dir, "Scenes.txt"));
-		PlayerHost.LoadScene("0");
-		Until(() => PlugInManager.Instance != null && PlugInManager.Instance.isShowPopUp);
-		Do("send PlugInManager OnCloseEvent closed", "click SceneController/ScreenBlock");
-		Until(() => PopUpLogic.Instance != null && PopUpLogic.Instance._currentPopUp == (int)PopUpMenu.Attendance);
-		Do("click " + P + "AttendancePopUp(Clone)/Close");
+		Home();
 	}
 
-	public void Dispose() { PlayerHost.Reset(); GameServer.Stop(); Directory.Delete(device, true); }
-
-	static int FreePort()
-	{
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
-	}
-
-	static void Until(Func<bool> condition)
-	{
-		for (int i = 0; i < 400 && !condition(); i++)
-		{
-			PlayerHost.RunSeconds(0.25f);
-			System.Threading.Thread.Sleep(10);
-		}
-	}
-
-	// Each command, then frames (in real time too: the requests are real HTTP) until no request has been under way for a while.
-	static void Do(params string[] commands)
-	{
-		foreach (string c in commands)
-		{
-			PlayerHost.Execute(c);
-			int idle = 0;
-			Until(() => (NetworkController.Instance.OnNetwork ? idle = 0 : ++idle) > 3);
-		}
-	}
 	static string Text(string path) { return PlayerHost.FindObject(path).GetComponent<UILabel>().text; }
 	static PlayerInfo Player { get { return DataController.Instance.Player; } }
 	static Guild ServerGuild(string name) { return GameServer.State.Guilds.Values.Single(g => g.Name == name); }
@@ -92,10 +43,11 @@ public class SocialTests : IDisposable
 		Assert.Null(Player.MyGuild);
 		Assert.Equal(-1, PopUpLogic.Instance._currentPopUp);
 		Assert.Empty(GameServer.State.Guilds.Values.Where(g => g.Members.ContainsKey(me.Id)));
-		Do("click Battle/Main/Icons/7/Button", "click " + P + "GuildIntroPopUp(Clone)/Found", "type " + P + "GuildFoundPopUp(Clone)/GuildName Knights", "click " + P + "GuildFoundPopUp(Clone)/Create", "wait 3");
+		Do("click Battle/Main/Icons/7/Button", "click " + P + "GuildIntroPopUp(Clone)/Found", "type " + P + "GuildFoundPopUp(Clone)/GuildName Knights", "click " + P + "GuildFoundPopUp(Clone)/Concepts/1", "click " + P + "GuildFoundPopUp(Clone)/Create", "wait 3");
 		Assert.Equal(MainMenu.Guild, MenuLogic.Instance.CurrentMain);
 		Assert.Equal(GuildGrade.Master, Player.MyGuild.Grade);
 		Assert.Equal(ServerGuild("Knights").Id, Player.MyGuild.GuildId);
+		Assert.Equal(1, ServerGuild("Knights").Concept);   // the concept icon clicked
 		Assert.Equal(55000, me.Gold);
 		Assert.Equal(me.Gold, Player.Gold);
 		Assert.Equal("Knights", Text("Guild/Main/guildName"));
@@ -147,10 +99,12 @@ public class SocialTests : IDisposable
 		Do("click Guild/Main/Notice", "type " + P + "GuildInfoEditPopUp(Clone)/Notice/Text Meet at nine", "click " + P + "GuildInfoEditPopUp(Clone)/Save",
 			"click " + P + "NormalMessagePopUp(Clone)/Buttons/First");
 		Assert.Equal("Meet at nine", Text("Guild/Main/guildExplanation"));
-		Do("click Guild/Main/Info", "click " + P + "GuildInfoEditPopUp(Clone)/Options/CheckJoin", "click " + P + "GuildInfoEditPopUp(Clone)/Save");
+		Do("click Guild/Main/Info", "click " + P + "GuildInfoEditPopUp(Clone)/Options/CheckJoin", "click " + P + "GuildInfoEditPopUp(Clone)/Options/Concepts/2",
+			"click " + P + "GuildInfoEditPopUp(Clone)/Save");
 		Guild knights = ServerGuild("Knights");
 		Assert.Equal("Meet at nine", knights.Notice);
 		Assert.False(knights.IsDirect);
+		Assert.Equal(2, knights.Concept);
 		Do("click " + P + "NormalMessagePopUp(Clone)/Buttons/First", "click Guild/Main/Quit", "click " + P + "NormalMessagePopUp(Clone)/Buttons/First", "wait 3");
 		Assert.Null(Player.MyGuild);
 		Assert.Equal(MainMenu.Battle, MenuLogic.Instance.CurrentMain);

@@ -90,7 +90,7 @@ namespace GameServerStandIn
 			c["formation_box"] = new JArray(a.Formations.Select(f => f.ToJson()));
 			c["character_piece_box"] = new JArray(a.CharacterPieces.Select(p => new JObject { { "character_index", p.Key }, { "have_count", p.Value } }));
 			c["equipment_piece_box"] = new JArray(a.EquipmentPieces.Select(p => new JObject { { "equip_index", p.Key }, { "have_count", p.Value } }));
-			c["training_character"] = "null";
+			c["training_character"] = a.TrainingId == null ? (JToken)"null" : new JObject { { "character_id", a.TrainingId }, { "start_time", Account.Format(a.TrainingStart) }, { "training_time", a.TrainingHours } };
 			c["monthly_product"] = new JObject { { "residual_day", 0 } };
 			c["guild_info"] = r.State.GuildOf(a.Id) != null ? (JToken)MyGuildJson(r, r.State.GuildOf(a.Id), a) : JValue.CreateNull();
 			c["character_book_history"] = new JArray(a.BookHistory.Select(b => new JObject { { "character_index", b.Key }, { "get_count", b.Value } }));
@@ -194,13 +194,17 @@ namespace GameServerStandIn
 			if (actType == "00" && (string)stage["act_id"] != "1000000" && !a.Stages.ContainsKey(stageId))
 				return Result(4);
 			int stamina = (int)stage["stamina"];
-			if (a.Stamina < stamina)
+			bool goAndStop = actType == "04";   // costs battle points (StageThumbObject shows its stamina as "B.POINT")
+			if ((goAndStop ? a.BattlePoint : a.Stamina) < stamina)
 				return Result(2);
 			JObject refused = StageEnterRefusal(r, stage);
 			if (refused != null)
 				return refused;
 
-			a.Stamina = a.Stamina - stamina;
+			if (goAndStop)
+				a.BattlePoint -= stamina;
+			else
+				a.Stamina = a.Stamina - stamina;
 			a.Stage(stageId).TryCount++;
 			a.CurrentDeckIndex = r.Int("current_deck_index", a.CurrentDeckIndex);
 			a.BattleStageId = stageId;
@@ -228,6 +232,7 @@ namespace GameServerStandIn
 
 			JObject c = Result(0);
 			c["next_stamina"] = a.Stamina;
+			c["next_bp"] = a.BattlePoint;
 			c["fixed_base_time"] = Account.Format(a.StaminaBaseTime);
 			c["act_id"] = stage["act_id"];
 			c["stage_id"] = stageId;

@@ -12,7 +12,8 @@
 //                             setter; otherwise the IMGUI text field PATH (TextField#N, or its current text) returns TEXT
 //   key KEYCODE               Input.GetKey/GetKeyDown(KEYCODE) are true for one frame (e.g. key Escape)
 //   tap PATH                  a quick touch on an NGUI object: OnPress(true), OnPress(false), then OnClick, in one frame
-//   touch [X Y]               holds a finger down at X,Y (screen pixels from the bottom left); `touch` alone lifts it
+//   touch [X Y]               holds a finger down at X,Y (screen pixels from the bottom left; phase Began in the first frame,
+//                             then Stationary); `touch` alone lifts it
 //   wait SECONDS              runs that much simulated time
 //   quit                      Application.Quit (OnApplicationQuit, PlayerPrefs saved) and exit
 using System;
@@ -54,7 +55,7 @@ namespace UnityEngine
             SceneFile.current.LoadAssemblies();
         }
         public static void LoadScene(string nameOrIndex) { SceneFile.current.LoadScene(nameOrIndex); }
-        public static void RunFrames(int n) { for (int i = 0; i < n && !Application.quitRequested; i++) { Engine.Step(); Input.keysDown.Clear(); } }
+        public static void RunFrames(int n) { for (int i = 0; i < n && !Application.quitRequested; i++) { Engine.Step(); Input.keysDown.Clear(); Input.touch = Input.touch.HasValue ? new Touch { position = Input.touch.Value.position, phase = TouchPhase.Stationary } : Input.touch; } }
         public static void RunSeconds(float seconds) { RunFrames((int)Math.Ceiling(seconds / Engine.FrameStep - 1e-4)); }
 
         // Destroys everything and clears the engine's statics, so that a test can start afresh.
@@ -150,7 +151,7 @@ namespace UnityEngine
         {
             if (rest == "") return null;
             string[] xy = rest.Split(' ');
-            return new Touch { position = new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)), phase = TouchPhase.Stationary };
+            return new Touch { position = new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)), phase = TouchPhase.Began };   // Stationary after its first frame
         }
 
         static void Type(string rest, StringBuilder o)
