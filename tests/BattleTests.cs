@@ -2,34 +2,20 @@
 // player (PlayerHost) runs the scene file, the game-server stand-in runs in-process.
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
-public class BattleTests : IDisposable
+public class BattleTests : GameTest
 {
-	static readonly int Port = 5600 + System.Diagnostics.Process.GetCurrentProcess().Id % 300;   // another run may hold a fixed port
-	static string Dir { get { return Path.GetDirectoryName(new Uri(typeof(BattleTests).Assembly.CodeBase).LocalPath); } }
-	Account account;
+	public BattleTests() { Load(); }
 
-	public BattleTests()
-	{
-		PlayerHost.Reset();
-		UnityEngine.Debug.consoleWriter = Console.Out;
-		Environment.SetEnvironmentVariable("UNITY_HOST_REDIRECT", "127.0.0.1:" + Port);
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_DIR", Path.Combine(Path.GetTempPath(), "battle-tests-prefs-" + Guid.NewGuid()));
-		GameServer.Start(Port, Path.Combine(Dir, "data"));
-		account = GameServer.State.Seed(SystemInfo.deviceUniqueIdentifier, "Tester", true);
-		PlayerHost.Load(Path.Combine(Dir, "Scenes.txt"));
-		PlayerHost.LoadScene("0");
-		PlayerHost.RunSeconds(20);
-	}
+	// Scene 0 until the start shows its banner after the login (not closed, no tap); the developer panel enters the battles.
+	static void Load() { Intro(() => PlugInManager.Instance != null && PlugInManager.Instance.isShowPopUp); }
 
-	public void Dispose() { PlayerHost.Reset(); GameServer.Stop(); }
-
-	static string Do(params string[] commands) { return string.Concat(commands.Select(PlayerHost.Execute)); }
+	// In battle the frames are counted (turns, timers): each command runs only its own frames, not GameTest's wait for the network.
+	static new string Do(params string[] commands) { return string.Concat(commands.Select(PlayerHost.Execute)); }
 
 	// STAGE_ENTER through the developer panel (DevelopController.EnterBattle), then the battle's first turn.
 	static void Enter(string actId, string stageId)
@@ -79,10 +65,10 @@ public class BattleTests : IDisposable
 		FightByTaps(30);
 		Assert.Equal((int)PopUpMenu.StageClear, PopUp);
 		Do("wait 10");
-		Assert.Equal(account.Gold, DataController.Instance.Player.Gold);
-		Assert.Equal(account.TeamExperience, DataController.Instance.Player.Experience);
-		Assert.Equal(1, account.Stages["2000101"].ClearCount);
-		Assert.True(account.Stages.ContainsKey("2000102") && account.BattleStageId == null);
+		Assert.Equal(me.Gold, DataController.Instance.Player.Gold);
+		Assert.Equal(me.TeamExperience, DataController.Instance.Player.Experience);
+		Assert.Equal(1, me.Stages["2000101"].ClearCount);
+		Assert.True(me.Stages.ContainsKey("2000102") && me.BattleStageId == null);
 		for (int i = 0; i < 20 && PlayerHost.FindObject("Battle/PopUp/StageClearPopUp(Clone)/Next") == null; i++) Do("click Battle/PopUp/StageClearPopUp(Clone)/Touch");
 		Do("click Battle/PopUp/StageClearPopUp(Clone)/Next", "wait 10");
 		Assert.Equal(Scene.Menu, SceneController.Instance.CurrentScene);
@@ -163,10 +149,8 @@ public class BattleTests : IDisposable
 	public void AutoButtonPlaysTheBattleFromTeamLevelFive()
 	{
 		PlayerHost.Reset();
-		account.TeamExperience = 10000;
-		PlayerHost.Load(Path.Combine(Dir, "Scenes.txt"));
-		PlayerHost.LoadScene("0");
-		PlayerHost.RunSeconds(20);
+		me.TeamExperience = 10000;
+		Load();
 		Enter("1000100", "2000101");
 		Assert.False(B.autoButton.lockIcon.gameObject.activeSelf);
 		Do("click Battle/UI/AutoButton");
@@ -182,15 +166,15 @@ public class BattleTests : IDisposable
 		foreach (BaseActorObject a in B._playerActors.Where(a => a.MonsterInfo != null)) a.CurrentHp = 1;
 		for (int i = 0; i < 30 && PopUp < 0; i++) Defend(1);
 		Assert.Equal((int)PopUpMenu.StageContinue, PopUp);
-		int stones = account.SoulStone;
+		int stones = me.SoulStone;
 		Do("click Battle/PopUp/StageContinuePopUp(Clone)/Continue", "wait 3");
-		Assert.Equal(stones - 10, account.SoulStone);
-		Assert.Equal(account.SoulStone, DataController.Instance.Player.SoulStone);
+		Assert.Equal(stones - 10, me.SoulStone);
+		Assert.Equal(me.SoulStone, DataController.Instance.Player.SoulStone);
 		Assert.True(B._playerActors.Where(a => a.MonsterInfo != null).All(a => a.CurrentHp == a.MaxHp));
 		foreach (BaseActorObject a in B._playerActors.Where(a => a.MonsterInfo != null)) a.CurrentHp = 1;
 		for (int i = 0; i < 30 && PopUp < 0; i++) Defend(1);
 		Do("click Battle/PopUp/StageContinuePopUp(Clone)/Leave", "wait 10");
-		Assert.Null(account.BattleStageId);
+		Assert.Null(me.BattleStageId);
 		Assert.Equal(Scene.Menu, SceneController.Instance.CurrentScene);
 	}
 
@@ -256,19 +240,19 @@ public class BattleTests : IDisposable
 	public void GoAndStopCostsBattlePointsGoOnPlaysTheNextRoundStopTakesTheRewards()
 	{
 		Enter("1040100", "2040101");
-		Assert.Equal(5, account.BattlePoint);   // 10 - the stage's 5
+		Assert.Equal(5, me.BattlePoint);   // 10 - the stage's 5
 		Assert.Equal(5, DataController.Instance.Player.Bp);
 		FightByTaps(20);
 		Assert.Equal((int)PopUpMenu.GoOrStop, PopUp);
 		Do("click Battle/PopUp/GoOrStopPopUp(Clone)/Buttons/First", "wait 5");   // Go
 		Assert.Equal("ROUND 2", B.BattleUI.round.text);
 		FightByTaps(20);
-		int gold = account.Gold;
+		int gold = me.Gold;
 		Do("click Battle/PopUp/GoOrStopPopUp(Clone)/Buttons/Second", "wait 5");   // Stop: STAGE_CLEAR type 3
-		Assert.Null(account.BattleStageId);
-		Assert.Equal(1, account.Stages["2040101"].ClearCount);
-		Assert.True(account.Gold > gold);
-		Assert.Equal(account.Gold, DataController.Instance.Player.Gold);
+		Assert.Null(me.BattleStageId);
+		Assert.Equal(1, me.Stages["2040101"].ClearCount);
+		Assert.True(me.Gold > gold);
+		Assert.Equal(me.Gold, DataController.Instance.Player.Gold);
 	}
 
 	[Fact] // 7
@@ -279,7 +263,7 @@ public class BattleTests : IDisposable
 		Assert.False(B.autoButton.gameObject.activeSelf);
 		FightByTaps(40);
 		for (int i = 0; i < 15 && BattleLogic.Instance != null; i++) Do("wait 1");
-		Assert.Null(account.BattleStageId);
+		Assert.Null(me.BattleStageId);
 		Assert.Equal(Scene.Menu, SceneController.Instance.CurrentScene);
 	}
 
@@ -287,18 +271,16 @@ public class BattleTests : IDisposable
 	public void PvpBattlePlaysItselfToItsResultFromTheDeveloperPanel()
 	{
 		PlayerHost.Reset();
-		account.TeamExperience = 100000;
+		me.TeamExperience = 100000;
 		Account rival = GameServer.State.Seed("rival-device", "Rival", true);
-		PlayerHost.Load(Path.Combine(Dir, "Scenes.txt"));
-		PlayerHost.LoadScene("0");
-		PlayerHost.RunSeconds(20);
+		Load();
 		Do("type DevelopController/pvpId " + rival.Id, "send DevelopController EnterPvpBattle", "wait 10");
 		Assert.Equal(PlayType.AutoForPvp, B.CurrentPlayType);
 		Assert.Equal("00:04:5", B.BattleUI.round.text.Substring(0, 7));   // the 5-minute timer
 		for (int i = 0; i < 330 && PopUp < 0; i++) Do("wait 1");   // won, lost, or out of time
 		if (PopUp == (int)PopUpMenu.PvpLose) Do("click Battle/PopUp/PvpLosePopUp(Clone)/Buttons/First", "wait 2");
-		Assert.Equal(1, account.PvpWins + account.PvpLosses);
-		Assert.Equal(account.PvpPoint, DataController.Instance.Player.PvpPoint);
+		Assert.Equal(1, me.PvpWins + me.PvpLosses);
+		Assert.Equal(me.PvpPoint, DataController.Instance.Player.PvpPoint);
 	}
 
 	[Fact] // 8
@@ -309,21 +291,21 @@ public class BattleTests : IDisposable
 		Assert.Equal(2, B.TotalTurnCount);
 		Do("key V", "wait 10");
 		Assert.Equal((int)PopUpMenu.StageClear, PopUp);
-		Assert.Equal(1, account.Stages["2000101"].ClearCount);
+		Assert.Equal(1, me.Stages["2000101"].ClearCount);
 	}
 
 	[Fact] // server
 	public void StageClearAndContinueRefuseWithoutABattleAndContinueNeedsTenSoulStones()
 	{
 		Func<string, string> post = form => Procs.Answer(form.Split('&').Select(kv => kv.Split('=')).ToDictionary(kv => kv[0], kv => kv[1]), GameServer.State, GameServer.Data);
-		Assert.Contains("\"result_code\":2", post("proc=51&type=0&stage_round=0&user_id=" + account.Id));
-		Assert.Contains("\"result_code\":2", post("proc=53&stage_round=0&user_id=" + account.Id));
-		account.BattleStageId = "2000101";
-		account.SoulStone = 9;
-		Assert.Contains("\"result_code\":1", post("proc=53&stage_round=0&user_id=" + account.Id));
-		Assert.Equal(9, account.SoulStone);
-		Assert.Contains("\"result_code\":0", post("proc=51&type=1&stage_round=1&user_id=" + account.Id));
-		Assert.Equal(1, account.BattleRound);
-		Assert.Contains("\"stage_grade\":5", post("proc=51&type=3&stage_round=0&progress_turn=3&alive_all=0&user_id=" + account.Id));
+		Assert.Contains("\"result_code\":2", post("proc=51&type=0&stage_round=0&user_id=" + me.Id));
+		Assert.Contains("\"result_code\":2", post("proc=53&stage_round=0&user_id=" + me.Id));
+		me.BattleStageId = "2000101";
+		me.SoulStone = 9;
+		Assert.Contains("\"result_code\":1", post("proc=53&stage_round=0&user_id=" + me.Id));
+		Assert.Equal(9, me.SoulStone);
+		Assert.Contains("\"result_code\":0", post("proc=51&type=1&stage_round=1&user_id=" + me.Id));
+		Assert.Equal(1, me.BattleRound);
+		Assert.Contains("\"stage_grade\":5", post("proc=51&type=3&stage_round=0&progress_turn=3&alive_all=0&user_id=" + me.Id));
 	}
 }

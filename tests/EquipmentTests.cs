@@ -47,7 +47,7 @@ public class EquipmentTests : MenuJobTests
 		Do("click MonsterDetailRootPrefab(Clone)/Detail/MonsterDetail/Tabs/4", "click MonsterDetailRootPrefab(Clone)/Detail/Equip/Armour/Slot/Empty", "wait 2");   // the equipment tab; Inventory 16, IsEquipChange
 		TapEquip(2);   // the armour: popup 35
 		Do("click MenuBase/PopUp/EquipChangeItemPopUp(Clone)/Equip", "wait 3");
-		Assert.Equal("3", account.Equipments.First(e => e.Id == 2).CharacterId);
+		Assert.Equal("3", me.Equipments.First(e => e.Id == 2).CharacterId);
 		Assert.Same(Mine("3").Equipments[EquipmentType.Armour], Mine("3").Equipments.Values.Single());
 		Assert.False(Player.Equipments.ContainsKey(2));
 		Do("click MonsterDetailRootPrefab(Clone)/Detail/MonsterDetail/Tabs/0");   // the info tab again
@@ -58,22 +58,22 @@ public class EquipmentTests : MenuJobTests
 	[Fact]
 	public void MakeFromPiecesThenUpgrade()
 	{
-		account.EquipmentPieces[1] = 20;
+		me.EquipmentPieces[1] = 20;
 		Start();
 		Do("click Monster/Main/SetEquip", "wait 2", "click Inventory/FormationBox/Tabs/SetEquipPiece", "wait 2");
 		EquipPieceBoxThumbObject sword = Items<EquipPieceBoxThumbObject>(Pieces).First(p => p.equipIndex == 1);
 		Do("tap " + Pieces + "/" + sword.name, "wait 2", "click MenuBase/PopUp/EquipItemInfoPopUp(Clone)/Make", "wait 1");
 		Ok();   // EquipMentMake: equip_index
-		Equipment made = account.Equipments.Last();
+		Equipment made = me.Equipments.Last();
 		Assert.Equal(1, made.Index);
-		Assert.Equal(15, account.EquipmentPieces[1]);
+		Assert.Equal(15, me.EquipmentPieces[1]);
 		Assert.Equal(15, Player.GetEquipPieceCount(1));
 		Assert.True(Player.Equipments.ContainsKey(made.Id));
 		Do("click Inventory/FormationBox/Tabs/SetEquip", "wait 2");
 		TapEquip(made.Id);   // popup 34 (Equip): Upgrade sends equip_id
 		Do("click MenuBase/PopUp/EquipItemInfoPopUp(Clone)/Upgrade", "wait 3");
 		Assert.Equal(2, made.Rating);
-		Assert.Equal(5, account.EquipmentPieces[1]);
+		Assert.Equal(5, me.EquipmentPieces[1]);
 		Assert.Equal(2, Player.Equipments[made.Id].Raiting);
 		Do("click MenuBase/PopUp/EquipItemInfoPopUp(Clone)/Upgrade", "wait 3");   // 5 pieces < 15: refused by the client
 		Assert.Equal(2, made.Rating);
@@ -82,7 +82,7 @@ public class EquipmentTests : MenuJobTests
 	[Fact]
 	public void SellThenCompose()
 	{
-		account.AddEquipment(1, 1);
+		me.AddEquipment(1, 1);
 		Start();
 		Do("click Monster/Main/SetEquip", "wait 2");
 		MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SellEquip);   // keeps the equipment list
@@ -90,8 +90,8 @@ public class EquipmentTests : MenuJobTests
 		TapEquip(4);
 		Do("click Inventory/FormationBox/Bottom/Right", "wait 1");
 		Ok();
-		Assert.Equal(55000 + 200, account.Gold);
-		Assert.Equal(account.Gold, Player.Gold);
+		Assert.Equal(55000 + 200, me.Gold);
+		Assert.Equal(me.Gold, Player.Gold);
 		Assert.False(Player.Equipments.ContainsKey(4));
 
 		GameServer.State.MonsterRandom = new Fixed(0);
@@ -99,15 +99,15 @@ public class EquipmentTests : MenuJobTests
 		TapEquip(1);   // popup 34: Compose takes it to the equipment menu, which opens popup 56
 		Do("click MenuBase/PopUp/EquipItemInfoPopUp(Clone)/Compose", "wait 4");
 		Do("click MenuBase/PopUp/EquipmentCraftComposePopUp(Clone)/Compose", "wait 2");   // one piece: the button is off
-		Assert.Equal(3, account.Equipments.Count);
+		Assert.Equal(3, me.Equipments.Count);
 		// A slot: Inventory 21 under the still open popup, which must be closed first (reopening it would clear the choice).
 		Do("send MenuBase/PopUp/EquipmentCraftComposePopUp(Clone)/Slots/1 EquipComposeClick", "wait 4", "send MenuBase/PopUp/EquipmentCraftComposePopUp(Clone) ClosePopUp");
 		TapEquip(1); TapEquip(2);
 		Do("click Inventory/FormationBox/Bottom/Right", "wait 4");   // back to the equipment menu and popup 56
 		Do("click MenuBase/PopUp/EquipmentCraftComposePopUp(Clone)/Compose", "wait 8");
-		Equipment made = account.Equipments.Single(e => e.Id > 4);
+		Equipment made = me.Equipments.Single(e => e.Id > 4);
 		Assert.Equal(2, made.Rating);   // mean rating 1, +1 (draw 0 < 20)
-		Assert.Equal(new uint[] { 3, made.Id }, account.Equipments.Select(e => e.Id));
+		Assert.Equal(new uint[] { 3, made.Id }, me.Equipments.Select(e => e.Id));
 		Assert.True(Player.Equipments.ContainsKey(made.Id));
 		Assert.False(Player.Equipments.ContainsKey(1));
 	}
@@ -119,7 +119,7 @@ public class EquipmentTests : MenuJobTests
 		Start();
 		MenuLogic.Instance.SetMenu(MainMenu.Equipment, 0);
 		Do("wait 4", "click Equipment/Main/Collect", "wait 2", "click MenuBase/PopUp/EquipmentCraftHomePopUp(Clone)/Collect", "wait 3");
-		Assert.Equal(13, account.EquipmentPieces[1]);   // the first equip_index, 1 piece
+		Assert.Equal(13, me.EquipmentPieces[1]);   // the first equip_index, 1 piece
 		Assert.Equal(13, Player.GetEquipPieceCount(1));
 		Assert.Equal(1, Player.FreeEquipmentPieceTriedCount);
 		Assert.False(Player.CanTakeFreeEquipmentPiece());   // an hour apart

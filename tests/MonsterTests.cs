@@ -1,64 +1,23 @@
 // Monster management's jobs (issue 6), each from the game's start (a known device past the tutorial, MenuHome) through
 // the game's own classes: the player (PlayerHost) runs the scene file, the game-server stand-in runs in-process.
 using System;
-using System.IO;
 using System.Linq;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
 
-// The start both test classes share: a known device past the tutorial, the server in-process on a free port.
-public abstract class MenuJobTests : IDisposable
+// The start both test classes share (GameTest: a known device past the tutorial, the server in-process on a free port).
+public abstract class MenuJobTests : GameTest
 {
-	static string Dir { get { return Path.GetDirectoryName(new Uri(typeof(MenuJobTests).Assembly.CodeBase).LocalPath); } }
-	protected Account account;
-
 	// Draws that always give this value (0: a reinforce succeeds, 99: it fails).
 	protected class Fixed : System.Random { readonly int v; public Fixed(int v) { this.v = v; } public override int Next(int max) { return Math.Min(v, max - 1); } }
 
-	protected MenuJobTests()
+	// From the device's start to MenuHome (today's attendance popup left as it is), then the bottom Monster button.
+	protected static void Start()
 	{
-		PlayerHost.Reset();
-		string prefs = Path.Combine(Path.GetTempPath(), "monster-tests-" + Guid.NewGuid().ToString("N"));
-		int port = FreePort();
-		UnityEngine.Debug.consoleWriter = null;
-		Environment.SetEnvironmentVariable("UNITY_HOST_REDIRECT", "127.0.0.1:" + port);
-		Environment.SetEnvironmentVariable("CHAT_SERVER_PORT", FreePort().ToString());
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_DIR", Path.Combine(prefs, "prefs"));
-		GameServer.Start(port, Path.Combine(Dir, "data"));
-		account = GameServer.State.Seed(SystemInfo.deviceUniqueIdentifier, "Tester", true);
-	}
-
-	public void Dispose() { PlayerHost.Reset(); GameServer.Stop(); }
-
-	static int FreePort()
-	{
-		var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
-	}
-
-	// From the device's start to MenuHome, then the bottom Monster button.
-	protected void Start()
-	{
-		PlayerHost.Load(Path.Combine(Dir, "Scenes.txt"));
-		PlayerHost.LoadScene("0");
-		Until(() => PlugInManager.Instance != null && PlugInManager.Instance.isShowPopUp);
-		Do("send PlugInManager OnCloseEvent closed", "wait 2", "click SceneController/ScreenBlock");
-		Until(() => MenuLogic.Instance != null && MenuLogic.Instance.CurrentMain == MainMenu.Home);
+		Home(true);
 		Do("click MenuBase/Bottom/Monster", "wait 2");
 	}
-
-	protected static void Until(Func<bool> done)
-	{
-		for (int i = 0; i < 60 && !done(); i++)
-			PlayerHost.RunSeconds(0.5f);
-		Assert.True(done());
-	}
-
-	protected static string Do(params string[] commands) { return string.Concat(commands.Select(PlayerHost.Execute)); }
 
 	// Taps the list item (under listPath) that shows this monster.
 	protected static void Tap(string id, string listPath = "Inventory/MonsterBox/Monster/List")
@@ -70,7 +29,6 @@ public abstract class MenuJobTests : IDisposable
 	protected static PlayerMonsterInfo Mine(string id) { return DataController.Instance.Player.Monsters[id]; }
 	protected static string Label(string path) { return PlayerHost.FindObject(path).GetComponent<UILabel>().text; }
 	protected static string Ok(string popup = "NormalMessagePopUp") { return Do("click MenuBase/PopUp/" + popup + "(Clone)/Buttons/First", "wait 3"); }
-
 }
 
 public class MonsterTests : MenuJobTests
@@ -81,7 +39,7 @@ public class MonsterTests : MenuJobTests
 		Start();
 		Do("click Monster/Main/MonsterBox", "wait 2", "send Inventory/MonsterBox SortMonsterBox Level");
 		PlayerMonsterInfo first = DataController.Instance.Player.Monsters.Values.First();
-		Assert.Equal(account.Monsters.Where(m => account.OnDeck(m.Id)).Max(m => account.LevelOf(m)), first.Level);
+		Assert.Equal(me.Monsters.Where(m => me.OnDeck(m.Id)).Max(m => me.LevelOf(m)), first.Level);
 		Do("tap Inventory/MonsterBox/Monster/List/item0", "wait 2");
 		Assert.Equal(first.Level.ToString(), Label("MonsterDetailRootPrefab(Clone)/Detail/Info/level"));
 	}
@@ -89,19 +47,19 @@ public class MonsterTests : MenuJobTests
 	[Fact]
 	public void LevelUpWithIngredients()
 	{
-		string b = account.AddMonster(2, 1).Id, i1 = account.AddMonster(1, 1).Id, i2 = account.AddMonster(1, 1).Id;
+		string b = me.AddMonster(2, 1).Id, i1 = me.AddMonster(1, 1).Id, i2 = me.AddMonster(1, 1).Id;
 		Start();
 		Do("click Monster/Main/LevelUp", "wait 2");
 		Tap(b);
 		Do("click Monster/LevelUp/LevelUp", "wait 2");   // no ingredient: LevelUpMonster sends nothing
-		Assert.Equal(55000, account.Gold);
+		Assert.Equal(55000, me.Gold);
 		Do("tap Monster/LevelUp/Ingredients/0", "wait 2");
 		Tap(i1); Tap(i2);
 		Do("click Inventory/MonsterBox/Bottom/Right", "wait 2", "click Monster/LevelUp/LevelUp", "wait 12");
-		Assert.Equal(150, account.FindMonster(b).Experience);   // 2 x 50 x 1.5 (same attribute)
-		Assert.Null(account.FindMonster(i1));
-		Assert.Equal(55000 - 100, account.Gold);                // level 1 x 2 x 50
-		Assert.Equal(account.Gold, DataController.Instance.Player.Gold);
+		Assert.Equal(150, me.FindMonster(b).Experience);   // 2 x 50 x 1.5 (same attribute)
+		Assert.Null(me.FindMonster(i1));
+		Assert.Equal(55000 - 100, me.Gold);                // level 1 x 2 x 50
+		Assert.Equal(me.Gold, DataController.Instance.Player.Gold);
 		Assert.Equal(Mine(b).Level.ToString(), Label("Monster/LevelUp/level"));
 		Assert.False(DataController.Instance.Player.Monsters.ContainsKey(i1));
 	}
@@ -118,9 +76,9 @@ public class MonsterTests : MenuJobTests
 		Do("tap Monster/Evolution/Ingredients/0", "wait 2");
 		Tap("6");
 		Do("click Inventory/MonsterBox/Bottom/Right", "wait 2", "click Monster/Evolution/EvolveButton", "wait 20");
-		Assert.Equal(2, account.FindMonster("3").Index);
-		Assert.Equal(0, account.FindMonster("3").ReinforcedLevel);
-		Assert.Equal(54000, account.Gold);
+		Assert.Equal(2, me.FindMonster("3").Index);
+		Assert.Equal(0, me.FindMonster("3").ReinforcedLevel);
+		Assert.Equal(54000, me.Gold);
 		Assert.Equal(2, Mine("3").Index);
 		Assert.Equal("Thumb_002", PlayerHost.FindObject("MonsterDetailRootPrefab(Clone)/Detail/Thumb/thumb").GetComponent<UISprite>().spriteName);
 	}
@@ -129,9 +87,9 @@ public class MonsterTests : MenuJobTests
 	[Fact]
 	public void RenewalOfAMaxedMonster()
 	{
-		Monster b = account.AddMonster(3, 40);
+		Monster b = me.AddMonster(3, 40);
 		b.ReinforcedLevel = 5;
-		account.AddMonster(4, 1);
+		me.AddMonster(4, 1);
 		Start();
 		Do("click Monster/Main/Evolution", "wait 2");
 		Tap(b.Id);   // IsRenewal: MonsterEvolutionUI in Renewal mode fills the ingredients (Player.CanRenewalMonster)
@@ -141,8 +99,8 @@ public class MonsterTests : MenuJobTests
 		Do("click " + Renewal + "Inherit/Button", "wait 1");
 		Ok();
 		Do("wait 20");
-		Assert.Equal(14, account.FindMonster(b.Id).Index);
-		Assert.Equal(50000, account.Gold);
+		Assert.Equal(14, me.FindMonster(b.Id).Index);
+		Assert.Equal(50000, me.Gold);
 		Assert.Equal(50000, DataController.Instance.Player.Gold);   // CHARACTER_RENEWAL's gold is what is left
 		Assert.Equal(14, Mine(b.Id).Index);
 	}
@@ -150,17 +108,17 @@ public class MonsterTests : MenuJobTests
 	[Fact]
 	public void RenewalShortOfGoldShowsItsResultCode()
 	{
-		Monster b = account.AddMonster(3, 40);
+		Monster b = me.AddMonster(3, 40);
 		b.ReinforcedLevel = 5;
-		account.AddMonster(4, 1);
-		account.Gold = 1000;
+		me.AddMonster(4, 1);
+		me.Gold = 1000;
 		Start();
 		Do("click Monster/Main/Evolution", "wait 2");
 		Tap(b.Id);
 		Do("click Monster/Evolution/RenewalButton", "wait 1", "click " + Renewal + "NewSkill/Button", "wait 1");
 		Ok();   // CHARACTER_RENEWAL answers 6: short of gold
 		Assert.Equal("NotenoughGold", Label("MenuBase/PopUp/NormalMessagePopUp(Clone)/Content"));
-		Assert.Equal(3, account.FindMonster(b.Id).Index);
+		Assert.Equal(3, me.FindMonster(b.Id).Index);
 		Assert.Equal(6000, DataController.Instance.Player.Gold);   // 1000 + the day's attendance gold
 	}
 
@@ -178,19 +136,19 @@ public class MonsterTests : MenuJobTests
 	[Fact]
 	public void ReinforceAndTranscend()
 	{
-		string m1 = account.AddMonster(16, 1).Id, m2 = account.AddMonster(16, 1).Id, same = account.AddMonster(8, 1).Id;
+		string m1 = me.AddMonster(16, 1).Id, m2 = me.AddMonster(16, 1).Id, same = me.AddMonster(8, 1).Id;
 		Start();
 		Reinforce("1", m1, 0);     // Rookie (rating 2) with a rating-1 material: 50 in 100
-		Assert.Equal(1, account.FindMonster("1").ReinforcedLevel);
-		Assert.Equal(55000 - 200, account.Gold);
+		Assert.Equal(1, me.FindMonster("1").ReinforcedLevel);
+		Assert.Equal(55000 - 200, me.Gold);
 		Assert.Equal(1, Mine("1").ReinforceLevel);
 		Reinforce("1", m2, 99);    // fails: the bonus grows
-		Assert.Equal(1, account.FindMonster("1").ReinforcedLevel);
+		Assert.Equal(1, me.FindMonster("1").ReinforcedLevel);
 		Assert.Equal(5, Mine("1").AdditionalReinforceProbability);
-		Assert.Null(account.FindMonster(m2));
+		Assert.Null(me.FindMonster(m2));
 		Reinforce("1", same, 0);   // the same monster: transcendence, grade 0 of rating 2
-		Assert.Equal("000000010000000000000000000000000000", account.FindMonster("1").Transcendence);
-		Assert.Equal(account.FindMonster("1").Transcendence, Mine("1").Transcedence);
+		Assert.Equal("000000010000000000000000000000000000", me.FindMonster("1").Transcendence);
+		Assert.Equal(me.FindMonster("1").Transcendence, Mine("1").Transcedence);
 		Assert.Equal(55000 - 200 - 800 - 10000, DataController.Instance.Player.Gold);
 	}
 
@@ -201,8 +159,8 @@ public class MonsterTests : MenuJobTests
 		Do("click Monster/Main/MonsterBox", "wait 2");
 		Tap("3");
 		Do("send MonsterDetailRootPrefab(Clone) OpenSkillLevelUp", "click MonsterDetailRootPrefab(Clone)/SkillUp/Confirm", "wait 3");
-		Assert.Equal(2, account.FindMonster("3").SkillLevel);
-		Assert.Equal(55000 - 1000, account.Gold);
+		Assert.Equal(2, me.FindMonster("3").SkillLevel);
+		Assert.Equal(55000 - 1000, me.Gold);
 		Do("click MonsterDetailRootPrefab(Clone)/Detail/MonsterDetail/Tabs/1", "click MonsterDetailRootPrefab(Clone)/Detail/Skill/LevelUp", "wait 3");   // the skill tab
 		Assert.Equal(3, Mine("3").SkillLevel);
 		Assert.Equal(55000 - 1000 - 2000, DataController.Instance.Player.Gold);
@@ -211,7 +169,7 @@ public class MonsterTests : MenuJobTests
 	[Fact]
 	public void SellMonsters()
 	{
-		string a = account.AddMonster(16, 1).Id, b = account.AddMonster(2, 3).Id;
+		string a = me.AddMonster(16, 1).Id, b = me.AddMonster(2, 3).Id;
 		Start();
 		MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.SellMonster);   // the full-box popup's Sell button
 		Do("wait 2");
@@ -219,76 +177,76 @@ public class MonsterTests : MenuJobTests
 		Tap(a); Tap(b);
 		Assert.Equal(new[] { a, b }, MonsterMenuLogic.Ingredients);
 		Do("click Inventory/MonsterBox/Bottom/Right", "wait 3");
-		Assert.Equal(55000 + 100 + 200 * 3, account.Gold);
-		Assert.Null(account.FindMonster(b));
-		Assert.Equal(account.Gold, DataController.Instance.Player.Gold);
+		Assert.Equal(55000 + 100 + 200 * 3, me.Gold);
+		Assert.Null(me.FindMonster(b));
+		Assert.Equal(me.Gold, DataController.Instance.Player.Gold);
 		Assert.False(DataController.Instance.Player.Monsters.ContainsKey(a));
 	}
 
 	[Fact]
 	public void DeckSlotLeaderAndLeaving()
 	{
-		string m = account.AddMonster(2, 1).Id;
+		string m = me.AddMonster(2, 1).Id;
 		Start();
 		Do("click Monster/Main/Deck", "wait 2", "tap Monster/Deck/Decks/Deck_0/Slots/4", "wait 2");
 		Tap(m);
 		Do("click MenuBase/PopUp/SetMonsterCheckPopUp(Clone)/Buttons/FirstButton", "wait 2");
 		Assert.Equal(m, DataController.Instance.Player.Decks[0].Monsters[4]);
 		Do("click Monster/Deck/LeaderChange", "tap Monster/Deck/Decks/Deck_0/Slots/2", "wait 1");
-		Assert.Equal("5", account.Decks[0].Positions[4]);   // nothing sent yet
+		Assert.Equal("5", me.Decks[0].Positions[4]);   // nothing sent yet
 		Do("click MenuBase/Bottom/Home", "wait 4");          // CHARACTER_SET_DECK after leaving the screen
-		Assert.Equal(m, account.Decks[0].Positions[4]);
-		Assert.Equal(2, account.Decks[0].LeaderPosition);
+		Assert.Equal(m, me.Decks[0].Positions[4]);
+		Assert.Equal(2, me.Decks[0].LeaderPosition);
 	}
 
 	[Fact]
 	public void FormationLevelUpAndSell()
 	{
-		account.Decks[0].Formations[0] = account.Formations[0].Id;
+		me.Decks[0].Formations[0] = me.Formations[0].Id;
 		Start();
 		Do("click Monster/Main/Deck", "wait 2", "tap Monster/Deck/Decks/Deck_0/Slots/0/Formation", "wait 1", "click Monster/Deck/FormationLevelUp/LevelUp", "wait 3");
-		Assert.Equal(2, account.Formations[0].Level);
-		Assert.Equal(2, DataController.Instance.Player.Formations[account.Formations[0].Id].Level);
+		Assert.Equal(2, me.Formations[0].Level);
+		Assert.Equal(2, DataController.Instance.Player.Formations[me.Formations[0].Id].Level);
 		Assert.Equal(55000 - 1000, DataController.Instance.Player.Gold);
 		MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.FormationBox);
 		Do("wait 2", "click Inventory/FormationBox/Bottom/Right", "wait 2");   // FormationBox -> SellFormation
 		Do("tap Inventory/FormationBox/Formation/List/item1", "click Inventory/FormationBox/Bottom/Right", "wait 3");
-		Assert.Single(account.Formations);
-		Assert.Equal(55000 - 1000 + 1000, account.Gold);
+		Assert.Single(me.Formations);
+		Assert.Equal(55000 - 1000 + 1000, me.Gold);
 	}
 
 	[Fact]
 	public void TrainingStartEndAndExp()
 	{
-		account.TeamExperience = (int)((Newtonsoft.Json.Linq.JArray)GameServer.Data.Server["team_level_exp"])[11];   // team level 12
-		string m = account.AddMonster(2, 1).Id;
+		me.TeamExperience = (int)((Newtonsoft.Json.Linq.JArray)GameServer.Data.Server["team_level_exp"])[11];   // team level 12
+		string m = me.AddMonster(2, 1).Id;
 		Start();
 		Do("click MenuBase/Bottom/Home", "wait 3", "send MenuHome/HomeMain/TrainingRoom SetTrainingTarget", "wait 3");
 		Tap(m);
 		Do("click MenuBase/PopUp/SetMonsterCheckPopUp(Clone)/Buttons/FirstButton", "wait 3", "send MenuHome SetTraining 1", "wait 2");
-		Assert.Equal(m, account.TrainingId);
+		Assert.Equal(m, me.TrainingId);
 		Assert.Equal(m, DataController.Instance.Player.TrainingInfo.Id);
 		PlayerHost.Reset();
 		Start();   // a new login: LOGIN gives the running training back
 		Do("click MenuBase/Bottom/Home", "wait 3");
 		Assert.Equal(m, DataController.Instance.Player.TrainingInfo.Id);
-		account.TrainingStart = account.TrainingStart.AddHours(-1.5);   // an hour and a half later
+		me.TrainingStart = me.TrainingStart.AddHours(-1.5);   // an hour and a half later
 		DataController.Instance.Player.TrainingInfo.StartAt = DataController.Instance.Player.TrainingInfo.StartAt.AddHours(-1.5);
 		Do("send MenuHome CheckWantToEndTraining", "wait 10");
-		Assert.Null(account.TrainingId);
-		Assert.Equal(200, account.FindMonster(m).Experience);
+		Assert.Null(me.TrainingId);
+		Assert.Equal(200, me.FindMonster(m).Experience);
 		Assert.Equal(200, Mine(m).CurrentExperience);
 	}
 
 	[Fact]
 	public void PuzzleCompletesAMonster()
 	{
-		account.CharacterPieces[10] = 10;
+		me.CharacterPieces[10] = 10;
 		Start();
 		Do("click Monster/Main/MonsterPuzzleBox", "wait 2", "tap Inventory/MonsterPuzzleBox/List/item0", "wait 1");
 		Ok();
-		Assert.Equal(0, account.CharacterPieces[10]);
-		Assert.Contains(account.Monsters, x => x.Index == 10);
+		Assert.Equal(0, me.CharacterPieces[10]);
+		Assert.Contains(me.Monsters, x => x.Index == 10);
 		Assert.Equal(0, DataController.Instance.Player.MonsterPuzzles[10].HowManyHave);
 		Assert.Contains(DataController.Instance.Player.Monsters.Values, x => x.Index == 10);
 	}
