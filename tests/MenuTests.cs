@@ -12,6 +12,15 @@ public class MenuTests : GameTest
 
 	public MenuTests() { me.LastAttend = DateTime.Now; }   // today's attendance is done: no popup 22 over the home
 
+	public override void Dispose()
+	{
+		Environment.SetEnvironmentVariable("FACEBOOK_USER_ID", null);
+		Environment.SetEnvironmentVariable("GOOGLE_PLAYER_ID", null);
+		FB.Logout();
+		PlayGameServices.signOut();
+		base.Dispose();
+	}
+
 	static string Text(string key) { return LangaugeController.Instance.GetText(key); }
 
 	static string Label(string path, string text) { return path + "  UILabel.text=\"" + text + "\""; }
@@ -106,9 +115,9 @@ public class MenuTests : GameTest
 	{
 		Account other = GameServer.State.CreateAccount("Other", "other-device");
 		other.FacebookAccount = "fb-42";
+		Environment.SetEnvironmentVariable("FACEBOOK_USER_ID", "fb-42");   // the Facebook stand-in signs in as fb-42
 		Home();
-		SocialNetwork.SendToServerAccountLogin("fb-42", 1);   // what OptionLogic sends once Facebook has signed in
-		string screen = Do("wait 1");
+		string screen = Do("click MenuBase/TopUI/preferencesButton", "wait 1", "click " + Option + "Facebook", "wait 1");
 		Assert.Equal((int)PopUpMenu.ChangeAcount, PopUpLogic.Instance.CurrentPopUpIndex);
 		Assert.Contains(Label(Pop + "ChangeAcountPopUp(Clone)/Last/TeamName", Text("TeamName") + " :Other"), screen);
 		Assert.Contains(Label(Pop + "ChangeAcountPopUp(Clone)/Past/TeamName", Text("TeamName") + " :Tester"), screen);
@@ -126,9 +135,9 @@ public class MenuTests : GameTest
 	{
 		Account other = GameServer.State.CreateAccount("Other", "other-device");
 		other.GoogleAccount = "g-7";
+		Environment.SetEnvironmentVariable("GOOGLE_PLAYER_ID", "g-7");
 		Home();
-		SocialNetwork.SendToServerAccountLogin("g-7", 2);
-		Do("wait 1", "click " + Pop + "ChangeAcountPopUp(Clone)/OK", "wait 1", "click " + Message + "Buttons/First", "wait 1");
+		Do("click MenuBase/TopUI/preferencesButton", "wait 1", "click " + Option + "Google", "wait 1", "click " + Pop + "ChangeAcountPopUp(Clone)/OK", "wait 1", "click " + Message + "Buttons/First", "wait 1");
 		Assert.Equal("g-7", me.GoogleAccount);
 		Assert.Equal("", other.GoogleAccount);
 		Assert.Equal(-1, PopUpLogic.Instance.CurrentPopUpIndex);

@@ -135,7 +135,7 @@ public class PvpQuestTests : GameTest
 		Until(() => SceneController.Instance.CurrentScene == Scene.Battle);
 		Assert.Equal("2000101", DataController.Instance.CurrentBattleInfo.StageId);
 		Assert.Equal(47, me.Stamina);
-		Assert.Equal(1005, me.SoulPoint);
+		Assert.Equal(2005, me.SoulPoint);
 		Assert.True(me.HelperFightTimes.ContainsKey(stranger));
 	}
 

@@ -62,14 +62,14 @@ public class ShopTests : GameTest
 	{
 		Menu(MainMenu.Gacha);
 		Do("click Gacha/Main/SoulPointGacha", First);
-		Assert.Equal(1000, me.SoulPoint);
+		Assert.Equal(2000, me.SoulPoint);
 		Assert.Equal(3, me.QuestStatus[3000110]);
 		Assert.Equal(CommonValue.QuestStatus.HaveReward, DataController.Instance.Quests[3000110].Status);
 		Assert.Equal(9, me.Monsters.Last().Index);
 
 		Do("click Gacha/Main/SoulPointGacha", First);
-		Assert.Equal(800, me.SoulPoint);
-		Assert.Equal(800, Player.SoulPoint);
+		Assert.Equal(1800, me.SoulPoint);
+		Assert.Equal(1800, Player.SoulPoint);
 
 		Do("click Gacha/Main/GoldGacha", "click " + Pop + "GoldGachaPopUp(Clone)/One");
 		Assert.Equal(40000, me.Gold);
@@ -81,10 +81,14 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void PremiumDrawWhileQuest3000114IsOpenGivesItsMonster()
+	public void ClaimingQuest3000110OpensQuest3000114WhosePremiumDrawGivesItsMonster()
 	{
-		me.QuestStatus[3000114] = 1;
-		Menu(MainMenu.Gacha);
+		me.QuestStatus[3000110] = 3;
+		Menu(MainMenu.Quest);
+		Do("click Quest/Main/List/StageBar_1", "wait 1", "click CutInDialogController/JsonDialogPrefab(Clone)");
+		Assert.Equal(CommonValue.QuestStatus.New, DataController.Instance.Quests[3000114].Status);
+		Do("click MenuBase/Bottom/Gacha");
+		Until(() => MenuLogic.Instance.CurrentMain == MainMenu.Gacha);
 		Do("click Gacha/Main/PremiumGacha", First);
 		Assert.Equal(270, me.SoulStone);
 		Assert.Equal(14, me.Monsters.Last().Index);

@@ -1,4 +1,6 @@
-// Stands in for the Facebook Unity SDK's FB and FBResult: there is no Facebook here, so no one is ever logged in.
+// Stands in for the Facebook Unity SDK's FB and FBResult: there is no Facebook here; a login signs in as the Facebook
+// user id that the setting FACEBOOK_USER_ID names (none by default: the login is cancelled).
+using System;
 using UnityEngine;
 
 public delegate void InitDelegate();
@@ -21,6 +23,7 @@ public class FBResult
 public static class FB
 {
 	static bool isInitCalled;
+	static string userId = string.Empty;
 
 	// The SDK has nothing to start here: init completes at once.
 	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity, string authResponse)
@@ -34,12 +37,12 @@ public static class FB
 
 	public static bool IsLoggedIn
 	{
-		get { return false; }
+		get { return userId.Length > 0; }
 	}
 
 	public static string UserId
 	{
-		get { return string.Empty; }
+		get { return userId; }
 	}
 
 	public static string AccessToken
@@ -47,20 +50,22 @@ public static class FB
 		get { return string.Empty; }
 	}
 
-	// No Facebook account can sign in here: the callback gets a cancelled login.
+	// Signs in as FACEBOOK_USER_ID; with none set, the callback gets a cancelled login.
 	public static void Login(string scope, FacebookDelegate callback)
 	{
 		if (!isInitCalled)
 		{
 			Debug.LogError("FB.Login() called before FB.Init()");
 		}
+		userId = Environment.GetEnvironmentVariable("FACEBOOK_USER_ID") ?? string.Empty;
 		if (callback != null)
 		{
-			callback(new FBResult("{\"is_logged_in\":false,\"cancelled\":true}"));
+			callback(new FBResult(IsLoggedIn ? "{\"is_logged_in\":true,\"user_id\":\"" + userId + "\"}" : "{\"is_logged_in\":false,\"cancelled\":true}"));
 		}
 	}
 
 	public static void Logout()
 	{
+		userId = string.Empty;
 	}
 }

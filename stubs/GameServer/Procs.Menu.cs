@@ -1,5 +1,6 @@
 // The game-server stand-in: the menu procs: linking a Facebook (type 1) or Google (type 2) account and choosing between
-// two accounts (800-804, SocialNetwork / AuthSignPopupUI / ChangeAccountPopUI), and the push switch (810, HomeNetwork).
+// two accounts (800-804, SocialNetwork / AuthSignPopupUI / ChangeAccountPopUI), the push switch (810, HomeNetwork) and
+// DevelopController's account tools (9998, 9999).
 using System;
 using Newtonsoft.Json.Linq;
 
@@ -89,6 +90,37 @@ namespace GameServerStandIn
 			if (r.State.ByDevice.TryGetValue(a.DeviceId ?? string.Empty, out onDevice) && onDevice == a)
 				r.State.ByDevice.Remove(a.DeviceId);
 			a.DeviceId = string.Empty;
+			return Result(0);
+		}
+
+		// DevelopController.RemoveId: user_id. The player and all its data are gone, so the device starts as a new one.
+		// The callback reads nothing.
+		[Proc(9999)]
+		static JObject DevelopRemoveId(ProcRequest r)
+		{
+			Account a = r.Account;
+			r.State.ById.Remove(a.Id);
+			r.State.ByNickname.Remove(a.Nickname);
+			Account onDevice;
+			if (r.State.ByDevice.TryGetValue(a.DeviceId ?? string.Empty, out onDevice) && onDevice == a)
+				r.State.ByDevice.Remove(a.DeviceId);
+			return Result(0);
+		}
+
+		// DevelopController.ResetId: new_user_id, deviceid. This device plays new_user_id from now on; 1 no such player.
+		// The callback reads nothing.
+		[Proc(9998, needsAccount: false)]
+		static JObject DevelopResetId(ProcRequest r)
+		{
+			Account to = r.State.Find(r.Str("new_user_id"));
+			if (to == null)
+				return Result(1);
+			string device = r.Str("deviceid") ?? string.Empty;
+			Account from;
+			if (r.State.ByDevice.TryGetValue(device, out from))
+				from.DeviceId = string.Empty;
+			to.DeviceId = device;
+			r.State.ByDevice[device] = to;
 			return Result(0);
 		}
 

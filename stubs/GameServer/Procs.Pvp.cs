@@ -95,7 +95,8 @@ namespace GameServerStandIn
 		}
 
 		// QuestMenuLogic.GetMainQuestReward: quest_id. 1 no such quest; 2 not finished; 3 reward already taken;
-		// 0 gives the quest's rewards (rewards[]), the quest is Clear (4); completed_quests and opened_quests are empty.
+		// 0 gives the quest's rewards (rewards[]), the quest is Clear (4); completed_quests is empty; opened_quests holds
+		// the quest after it in the quest table when that one is not open yet (3000110's claim opens 3000114).
 		[Proc(601)]
 		static JObject QuestReward(ProcRequest r)
 		{
@@ -113,7 +114,14 @@ namespace GameServerStandIn
 			JArray rewards = new JArray();
 			foreach (JObject reward in quest["rewards"])
 				rewards.Add(Reward(a, reward));
-			return new JObject { { "result_code", 0 }, { "rewards", rewards }, { "completed_quests", new JArray() }, { "opened_quests", new JArray() } };
+			JArray opened = new JArray();
+			JToken next = r.Data.Tables[1]["quest"].SkipWhile(q => (int)q["quest_id"] != id).Skip(1).FirstOrDefault();
+			if (next != null && !a.QuestStatus.ContainsKey((int)next["quest_id"]))
+			{
+				a.QuestStatus[(int)next["quest_id"]] = 1;
+				opened.Add(next["quest_id"]);
+			}
+			return new JObject { { "result_code", 0 }, { "rewards", rewards }, { "completed_quests", new JArray() }, { "opened_quests", opened } };
 		}
 
 		// QuestNetwork.GetDailyQuestReward: quest_index. 1 not finished or already taken today; 0 gives the rewards

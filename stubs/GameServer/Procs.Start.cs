@@ -51,8 +51,8 @@ namespace GameServerStandIn
 
 			c["server_gmt"] = (int)TimeZoneInfo.Local.GetUtcOffset(now).TotalHours;
 			c["check_daily"] = new JArray(
-				new JObject { { "check_index", 1 }, { "check_complete_condition", 1 }, { "check_progress", 0 }, { "check_datetime", "" } },
-				new JObject { { "check_index", 2 }, { "check_complete_condition", 5 }, { "check_progress", 0 }, { "check_datetime", "" } });
+				new JObject { { "check_index", 1 }, { "check_complete_condition", r.Data.Shop["free_soul_point_gacha"]["per_day"] }, { "check_progress", a.FreeGachaCount }, { "check_datetime", Account.Format(a.FreeGachaAt) } },
+				new JObject { { "check_index", 2 }, { "check_complete_condition", 5 }, { "check_progress", a.FreeMineCount }, { "check_datetime", Account.Format(a.LastFreeMine) } });
 			c["quest_daily"] = new JArray(r.Data.Tables[1]["quest_daily"].Select(q =>
 			{
 				int index = (int)q["quest_index"];

@@ -1,4 +1,4 @@
-// Stands in for Prime31's Google Play Game Services plugin (PlayGameServices, GPGManager, GPGPlayerInfo, GPGLeaderboardTimeScope): there is no Google Play here, so no one is ever signed in.
+// Stands in for Prime31's Google Play Game Services plugin (PlayGameServices, GPGManager, GPGPlayerInfo, GPGLeaderboardTimeScope): there is no Google Play here; a sign-in signs in as the player id that the setting GOOGLE_PLAYER_ID names (none by default: it fails).
 using System;
 using UnityEngine;
 
@@ -21,8 +21,10 @@ public class GPGManager : MonoBehaviour
 
 	static GPGManager instance;
 	string pendingFailure;
+	string pendingSuccess;
 
-	internal static void AuthenticationFailedNextFrame(string error)
+	// A sign-in's answer: the player id it succeeded with, or the error it failed with.
+	internal static void AuthenticationAnswerNextFrame(string playerId, string error)
 	{
 		if (instance == null)
 		{
@@ -30,18 +32,21 @@ public class GPGManager : MonoBehaviour
 			DontDestroyOnLoad(go);
 			instance = go.AddComponent<GPGManager>();
 		}
+		instance.pendingSuccess = playerId;
 		instance.pendingFailure = error;
 	}
 
 	void Update()
 	{
-		if (pendingFailure == null)
-		{
-			return;
-		}
+		string playerId = pendingSuccess;
 		string error = pendingFailure;
+		pendingSuccess = null;
 		pendingFailure = null;
-		if (authenticationFailedEvent != null)
+		if (playerId != null && authenticationSucceededEvent != null)
+		{
+			authenticationSucceededEvent(playerId);
+		}
+		if (error != null && authenticationFailedEvent != null)
 		{
 			authenticationFailedEvent(error);
 		}
@@ -50,41 +55,52 @@ public class GPGManager : MonoBehaviour
 
 public static class PlayGameServices
 {
+	static GPGPlayerInfo player;
+
 	public static bool isSignedIn()
 	{
-		return false;
+		return player != null;
 	}
 
-	// Sign-in can't succeed here: authenticationFailedEvent fires on the next frame.
+	// Signs in as GOOGLE_PLAYER_ID: authenticationSucceededEvent fires on the next frame; with none set,
+	// authenticationFailedEvent does.
 	public static void authenticate()
 	{
-		GPGManager.AuthenticationFailedNextFrame("Google Play Game Services are not available");
+		string playerId = Environment.GetEnvironmentVariable("GOOGLE_PLAYER_ID");
+		if (string.IsNullOrEmpty(playerId))
+		{
+			GPGManager.AuthenticationAnswerNextFrame(null, "Google Play Game Services are not available");
+			return;
+		}
+		player = new GPGPlayerInfo { playerId = playerId };
+		GPGManager.AuthenticationAnswerNextFrame(playerId, null);
 	}
 
 	public static void signOut()
 	{
+		player = null;
 	}
 
-	// Nobody is signed in, so there is no local player.
+	// The signed-in player, or null.
 	public static GPGPlayerInfo getLocalPlayerInfo()
 	{
-		return null;
+		return player;
 	}
 
-	// The Google Play screens and records need a signed-in player; with none, nothing is shown or kept.
+	// There are no Google Play screens or records here: nothing is shown or kept.
 	public static void showQuestList()
 	{
-		Debug.Log("PlayGameServices: not signed in, no quest list");
+		Debug.Log("PlayGameServices: no Google Play here, no quest list");
 	}
 
 	public static void showAchievements()
 	{
-		Debug.Log("PlayGameServices: not signed in, no achievements");
+		Debug.Log("PlayGameServices: no Google Play here, no achievements");
 	}
 
 	public static void showLeaderboard(string leaderboardId, GPGLeaderboardTimeScope timeScope)
 	{
-		Debug.Log("PlayGameServices: not signed in, no leaderboard " + leaderboardId);
+		Debug.Log("PlayGameServices: no Google Play here, no leaderboard " + leaderboardId);
 	}
 
 	public static void unlockAchievement(string achievementId, bool showsCompletionNotification)
