@@ -70,7 +70,7 @@ public class MonsterTests : MenuJobTests
 		Start();   // the starter's Flame Pup "3" is level 20 (max) with reinforce 5; "6" is a level-1 Flame Pup
 		Do("click Monster/Main/Evolution", "wait 2");
 		Tap("6");   // not at max level: refused with a popup
-		Assert.Equal("EolveNotReinforceAndLevel", Label("MenuBase/PopUp/NormalMessagePopUp(Clone)/Content"));
+		Assert.Equal(LangaugeController.Instance.GetText("EolveNotReinforceAndLevel"), Label("MenuBase/PopUp/NormalMessagePopUp(Clone)/Content"));
 		Ok();
 		Tap("3");
 		Do("tap Monster/Evolution/Ingredients/0", "wait 2");
@@ -117,7 +117,7 @@ public class MonsterTests : MenuJobTests
 		Tap(b.Id);
 		Do("click Monster/Evolution/RenewalButton", "wait 1", "click " + Renewal + "NewSkill/Button", "wait 1");
 		Ok();   // CHARACTER_RENEWAL answers 6: short of gold
-		Assert.Equal("NotenoughGold", Label("MenuBase/PopUp/NormalMessagePopUp(Clone)/Content"));
+		Assert.Equal(LangaugeController.Instance.GetText("NotenoughGold"), Label("MenuBase/PopUp/NormalMessagePopUp(Clone)/Content"));
 		Assert.Equal(3, me.FindMonster(b.Id).Index);
 		Assert.Equal(6000, DataController.Instance.Player.Gold);   // 1000 + the day's attendance gold
 	}

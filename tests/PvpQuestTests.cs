@@ -146,7 +146,7 @@ public class PvpQuestTests : GameTest
 		Home();
 		Do("click MenuBase/Bottom/Battle", "wait 3", "click Battle/Main/Icons/0/Button", "click Battle/Act/Acts/0/Icon",
 			"click " + P + "StageListPopUp(Clone)/Stages/Table/StagePrefab_00/Start", "wait 2", "click Battle/Helper/List/HelperBar_1001", "wait 1", "click Battle/LastCheck/Start");
-		Assert.Equal("StageEnterFail", Text(P + "NormalMessagePopUp(Clone)/Title"));
+		Assert.Equal(LangaugeController.Instance.GetText("StageEnterFail"), Text(P + "NormalMessagePopUp(Clone)/Title"));
 		Assert.Equal(0, me.Stage("2000101").TryCount);
 		Assert.Equal(Scene.Menu, SceneController.Instance.CurrentScene);
 	}
@@ -157,7 +157,7 @@ public class PvpQuestTests : GameTest
 		me.ActTries[1070100] = 1;
 		Home();
 		Do("click MenuBase/Bottom/Battle", "wait 3", "click Battle/Main/Icons/3/Button", "click Battle/Act/Acts/0/Icon");
-		Assert.Equal("DailyActResetConfirmTitle", Text(P + "NormalMessagePopUp(Clone)/Title"));
+		Assert.Equal(LangaugeController.Instance.GetText("DailyActResetConfirmTitle"), Text(P + "NormalMessagePopUp(Clone)/Title"));
 		Do("click " + P + "NormalMessagePopUp(Clone)/Buttons/First");
 		Assert.Equal(0, me.ActTryCount(1070100));
 		Assert.Equal(290, me.SoulStone);

@@ -67,7 +67,7 @@ public class SocialTests : GameTest
 		Do("click Guild/Main/Quit", "click " + P + "NormalMessagePopUp(Clone)/Buttons/First", "wait 3");
 		GuildIntro("Search");
 		Do("click " + Search + "Tabs/Find", "type " + Search + "Find/Name Wolves", "click " + Search + "Find/Search");
-		Assert.Equal("RequestToJoinGuild", Text(Search + "Mini/firstButtonText"));
+		Assert.Equal(LangaugeController.Instance.GetText("RequestToJoinGuild"), Text(Search + "Mini/firstButtonText"));
 		Do("click " + Search + "Mini/Join");
 		Assert.Null(Player.MyGuild);
 		Assert.Equal("Successfully request to join guild", Text(P + "NormalMessagePopUp(Clone)/Title"));
@@ -88,7 +88,7 @@ public class SocialTests : GameTest
 		Assert.Equal(new Dictionary<string, int> { { me.Id, 1 }, { Id("Pell"), 2 } }, knights.Members);
 		Assert.Empty(knights.Requests);
 		Assert.Equal(GuildGrade.Manager, Player.MyGuild.Grade);
-		Assert.Equal("GuildMaster : Pell", Text("Guild/Main/guildMaster"));
+		Assert.Equal(LangaugeController.Instance.GetText("GuildMaster") + " : Pell", Text("Guild/Main/guildMaster"));
 		Assert.Equal(new[] { "Tester", "Pell" }, Player.MyGuild.GuildMembers.Values.Select(m => m.NickName));
 	}
 
@@ -133,7 +133,7 @@ public class SocialTests : GameTest
 		Assert.Equal(new[] { Id("Rival") }, me.Following().Select(a => a.Id));
 		Assert.True(Player.Follows.ContainsKey(Id("Rival")));
 		Do("click " + Follow + "Tabs/Search", "type " + Follow + "Search/Nickname Pell", "click " + Follow + "Search/Find");   // unfollowed today: wait 3 days
-		Assert.Equal("FollowContent8", Text(P + "NormalMessagePopUp(Clone)/Content"));
+		Assert.Equal(LangaugeController.Instance.GetText("FollowContent8"), Text(P + "NormalMessagePopUp(Clone)/Content"));
 	}
 
 	[Fact] // 5
@@ -161,10 +161,10 @@ public class SocialTests : GameTest
 		Do("click MenuHome/HomeMain/Mail");
 		Assert.Equal(new[] { "Welcome!", "Notice", "Guild fund" }, new[] { 0, 1, 2 }.Select(i => Text(P + "MailListPopUp(Clone)/List/MailBar_" + i + "/title")));
 		Do("click " + P + "MailListPopUp(Clone)/List/MailBar_2");
-		Assert.Equal("Receive", Text(P + "MailPopUp(Clone)/First/Label"));
+		Assert.Equal(LangaugeController.Instance.GetText("Receive"), Text(P + "MailPopUp(Clone)/First/Label"));
 		int gold = Player.Gold;
 		Do("click " + P + "MailPopUp(Clone)/First", "click " + P + "MailListPopUp(Clone)/List/MailBar_1");
-		Assert.Equal("Delete", Text(P + "MailPopUp(Clone)/First/Label"));
+		Assert.Equal(LangaugeController.Instance.GetText("Delete"), Text(P + "MailPopUp(Clone)/First/Label"));
 		Do("click " + P + "MailPopUp(Clone)/First");
 		Assert.Equal(gold + 100000, Player.Gold);
 		Assert.Equal(me.Gold, Player.Gold);
