@@ -60,7 +60,7 @@ public class ChatTests : GameTest
 	[Fact]
 	public void AMessageToTheChannelComesBackAsAChatItemAndAnEmptyOneIsNotSent()
 	{
-		Do(Open, "type " + Popup + "/Input Hello \"all\"", "send " + Popup + " ChatOnSubmit");
+		Do(Open, "type " + Popup + "/Input Hello \"all\"", "send " + Popup + "/Input Submit");
 		Until(() => Items().Length == 1);
 		Assert.Equal("|[36393d] Hello \"all\"[-]", Items()[0]);
 		Assert.Equal("", DataController.Instance.chat._chatInput.value);
@@ -68,7 +68,7 @@ public class ChatTests : GameTest
 		Assert.Equal("Tester Hello \"all\" 0 8", string.Join(" ", relayed["nickname"], relayed["sendmessage"], relayed["destination"], relayed["character_index"]));
 
 		// Empty: ChatOnSubmit sends nothing; the other player's next line is their own message, shown with their name.
-		Do("send " + Popup + " ChatOnSubmit");
+		Do("send " + Popup + "/Input Submit");
 		SayTo(0, "Hi Tester");
 		Assert.Contains("Hi Tester", otherIn.ReadLine());
 		Until(() => Items().Length == 2);
@@ -79,7 +79,7 @@ public class ChatTests : GameTest
 	[Fact]
 	public void MovingToAnotherRoomTakesThePlayerOutOfTheFirstRoomsTalk()
 	{
-		string screen = Do(Open, "type " + Popup + "/Channel 7", "send " + Popup + " RoomOnSubmit");
+		string screen = Do(Open, "type " + Popup + "/Channel 7", "send " + Popup + "/Channel Submit");
 		Until(() => ChatController.Instance._currentChannel == "7채널");
 		Assert.Contains(Popup + "/Channel/Label  UILabel.text=\"7채널\"", screen = PlayerHost.Show());
 		Assert.Contains("_msg  UILabel.text=\"[5879c0]7채널에 입장하였습니다.[-]\"", screen);
@@ -101,7 +101,7 @@ public class ChatTests : GameTest
 		Until(() => ChatServer.Sessions.Any(s => s.Guild == "Dragons"));
 		Say("guildLogin", new JObject { { "guildName", "Dragons" } });
 		Until(() => ChatServer.Sessions.Count(s => s.Guild == "Dragons") == 2);
-		Do(Open, "click " + Popup + "/Tabs/Guild", "type " + Popup + "/Input Guild hello", "send " + Popup + " ChatOnSubmit");
+		Do(Open, "click " + Popup + "/Tabs/Guild", "type " + Popup + "/Input Guild hello", "send " + Popup + "/Input Submit");
 		Until(() => Items(true).Length == 1);
 		Assert.Empty(Items());
 		Assert.Contains("\"destination\":1", otherIn.ReadLine());

@@ -163,6 +163,19 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void AQuestWaitingForItsRewardGuidesTheFingerToTheQuestMenuThenToTheQuest()
+	{
+		me.QuestStatus[3000110] = 3;   // a tutorial quest with its reward waiting: HowToGetQuestReward at the home
+		Home();
+		Until(() => PlayerHost.FindObject("MenuBase/Bottom/Quest/FingerGuide_0(Clone)") != null);
+		Do("touch 900 40", "click SceneController/ScreenBlock", "touch", "wait 3");   // on the Quest button (at 260,-320)
+		Until(() => PlayerHost.FindObject("Quest/Main/MainQuestsRoot/Root/StageBar_1/FingerGuide_0(Clone)") != null);
+		Do("touch 640 460", "click SceneController/ScreenBlock", "touch");   // on the quest's row (at 0,100)
+		Assert.False(TutorialController.Instance.OnTutorial);
+		Assert.Null(PlayerHost.FindObject("Quest/Main/MainQuestsRoot/Root/StageBar_1/FingerGuide_0(Clone)"));
+	}
+
+	[Fact]
 	public void AJsonDialogShowsItsLinesOneTouchEachThenCallsBack()
 	{
 		Home();

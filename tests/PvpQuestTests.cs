@@ -90,11 +90,11 @@ public class PvpQuestTests : GameTest
 	{
 		me.QuestStatus[3000201] = 3;
 		Home();
-		Do("click MenuBase/Bottom/Quest", "wait 2", "click Quest/Main/List/StageBar_3", "wait 1", "click CutInDialogController/JsonDialogPrefab(Clone)");
+		Do("click MenuBase/Bottom/Quest", "wait 2", "click Quest/Main/MainQuestsRoot/Root/StageBar_3", "wait 1", "click CutInDialogController/JsonDialogPrefab(Clone)");
 		Assert.Equal(4, me.QuestStatus[3000201]);
 		Assert.Equal(CommonValue.QuestStatus.Clear, DataController.Instance.Quests[3000201].Status);
 		Assert.Equal(56000, DataController.Instance.Player.Gold);
-		Do("send MenuBase/PopUp ClosePopUp", "click Quest/Main/List/StageBar_8", "click " + P + "QuestPopUp(Clone)/Buttons/Second", "wait 3");
+		Do("send MenuBase/PopUp ClosePopUp", "click Quest/Main/MainQuestsRoot/Root/StageBar_8", "click " + P + "QuestPopUp(Clone)/Buttons/Second", "wait 3");
 		Assert.Equal("Green Meadow", Text(P + "StageListPopUp(Clone)/ActName"));
 	}
 
@@ -137,6 +137,19 @@ public class PvpQuestTests : GameTest
 		Assert.Equal(47, me.Stamina);
 		Assert.Equal(1005, me.SoulPoint);
 		Assert.True(me.HelperFightTimes.ContainsKey(stranger));
+	}
+
+	[Fact]
+	public void TheWorldMapsGoAndStopTipAndEquipmentIcons()
+	{
+		Home();
+		Do("click MenuBase/Bottom/Battle", "wait 3", "click Battle/Main/Icons/4/Button", "wait 2");
+		Assert.Equal("Go and Stop", Text(P + "StageListPopUp(Clone)/ActName"));
+		Do("send MenuBase/PopUp ClosePopUp", "click Battle/Main/Icons/4/Tip/Button");
+		Assert.Equal(ContentsCategory.GoAndStop, PlayerHost.FindObject("Battle/Main/TipPopUp").GetComponent<TipPopUpUI>().targetCategory);
+		Do("click Battle/Main/TipPopUp/Close", "wait 1", "click Battle/Main/Icons/6/Button", "wait 3");
+		Assert.False(Shown("Battle/Main/TipPopUp"));
+		Assert.Equal(MainMenu.Equipment, MenuLogic.Instance.CurrentMain);
 	}
 
 	[Fact]

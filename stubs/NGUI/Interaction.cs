@@ -32,6 +32,12 @@ public class UICamera : MonoBehaviour
 	{
 		list.Remove(this);
 	}
+
+	// The finger the player holds down (`touch X Y`) is the touch whose events NGUI is sending.
+	void Update()
+	{
+		currentTouch = Input.touchCount > 0 ? new MouseOrTouch { pos = Input.GetTouch(0).position } : null;
+	}
 }
 
 public class UIButtonMessage : MonoBehaviour
