@@ -140,6 +140,20 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
+	public void RandomStoreMonsterPieceShowsItsDetailOutsideTheMonsterMenuAndItsBuyButtonBuysIt()
+	{
+		Menu(MainMenu.Shop);
+		Do("click Shop/Main/RandomShop");
+		StoreInfo piece = DataController.Instance.RandomStoreInfos.First(s => s.rewardType == RewardType.MonsterPuzzle);
+		Do("click " + Pop + "InGame_MysteryShopPopUp(Clone)/Items/" + piece.num + "/Buy");
+		Assert.Equal("Thumb_010", PlayerHost.FindObject("MonsterDetailRootPrefab(Clone)/Detail/Thumb/thumb").GetComponent<UISprite>().spriteName);
+		Do("click MonsterDetailRootPrefab(Clone)/Buy");
+		Assert.Equal(50000 - 3000, me.Gold);
+		Assert.Equal(1, piece.isSoldOut);
+		Assert.Equal(PopUpMenu.InGame_MysteryShop.ToString(), Shown());
+	}
+
+	[Fact]
 	public void CouponLeavesAMailOnceAndCandyCostsSoulStones()
 	{
 		Menu(MainMenu.Shop);
