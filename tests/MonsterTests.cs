@@ -259,6 +259,6 @@ public class MonsterTests : MenuJobTests
 		int book = DataController.Instance.Monsters.Values.Count(x => x.OrderIndex > 0 && x.IsTrash == 0);
 		Assert.Equal(book, PlayerHost.FindObject("Inventory/MonsterBook/List").GetComponentsInChildren<MonsterBookThumbObject>().Length);
 		Do("click MenuBase/Bottom/Monster", "wait 2", "click Monster/Main/Relation", "wait 2");
-		Assert.Equal(DataController.Instance.Relations.Count, PlayerHost.FindObject("Monster/Relation/List").GetComponentsInChildren<RelationBarObject>().Length);
+		Assert.Equal(DataController.Instance.Relations.Count, PlayerHost.FindObject("Monster/Relation/List").GetComponentsInChildren<RelationBarObject>().Count(b => b.explanation.text != ""));
 	}
 }
