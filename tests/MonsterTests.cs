@@ -37,7 +37,7 @@ public class MonsterTests : MenuJobTests
 	public void BoxSortAndDetail()
 	{
 		Start();
-		Do("click Monster/Main/MonsterBox", "wait 2", "send Inventory/MonsterBox SortMonsterBox Level");
+		Do("click Monster/Main/MonsterBox", "wait 2", "click MenuBase/TopUI/Sort", "click MenuBase/TopUI/SortingPanel/Level_Level");
 		PlayerMonsterInfo first = DataController.Instance.Player.Monsters.Values.First();
 		Assert.Equal(me.Monsters.Where(m => me.OnDeck(m.Id)).Max(m => me.LevelOf(m)), first.Level);
 		Do("tap Inventory/MonsterBox/Monster/List/item0", "wait 2");
@@ -161,7 +161,8 @@ public class MonsterTests : MenuJobTests
 		Do("send MonsterDetailRootPrefab(Clone) OpenSkillLevelUp", "click MonsterDetailRootPrefab(Clone)/SkillUp/Confirm", "wait 3");
 		Assert.Equal(2, me.FindMonster("3").SkillLevel);
 		Assert.Equal(55000 - 1000, me.Gold);
-		Do("click MonsterDetailRootPrefab(Clone)/Detail/MonsterDetail/Tabs/1", "click MonsterDetailRootPrefab(Clone)/Detail/Skill/LevelUp", "wait 3");   // the skill tab
+		Assert.Equal("LEVEL.2", Label("MonsterDetailRootPrefab(Clone)/SkillUp/currentLevel"));   // SkillLevelUpUI shows the new level
+		Do("click MonsterDetailRootPrefab(Clone)/SkillUp/Close", "click MonsterDetailRootPrefab(Clone)/Detail/MonsterDetail/Tabs/1", "click MonsterDetailRootPrefab(Clone)/Detail/Skill/LevelUp", "wait 3");   // the skill tab
 		Assert.Equal(3, Mine("3").SkillLevel);
 		Assert.Equal(55000 - 1000 - 2000, DataController.Instance.Player.Gold);
 	}
