@@ -201,6 +201,17 @@ public class MonsterTests : MenuJobTests
 	}
 
 	[Fact]
+	public void AttackOrderSwapIsSentWithTheDeck()
+	{
+		const string popup = "MenuBase/PopUp/ChangeAttackOrderPopUp(Clone)/";
+		Start();
+		Do("click Monster/Main/Deck", "wait 2", "click Monster/Deck/AttackOrder", "tap " + popup + "Slots/0", "tap " + popup + "Slots/2", "click " + popup + "OK", "wait 1");
+		Assert.Equal("3", Label("Monster/Deck/Decks/Deck_0/Monsters/0/attackOrder"));
+		Do("click MenuBase/Bottom/Home", "wait 4");          // CHARACTER_SET_DECK after leaving the screen
+		Assert.Equal("210345", me.Decks[0].AttackOrder);
+	}
+
+	[Fact]
 	public void FormationLevelUpAndSell()
 	{
 		me.Decks[0].Formations[0] = me.Formations[0].Id;
