@@ -37,7 +37,7 @@ public class MonsterTests : MenuJobTests
 	public void BoxSortAndDetail()
 	{
 		Start();
-		Do("click Monster/Main/MonsterBox", "wait 2", "send Inventory/MonsterBox SortMonsterBox Level");
+		Do("click Monster/Main/MonsterBox", "wait 2", "click MenuBase/TopUI/Sort", "click MenuBase/TopUI/SortingPanel/Level_Level");
 		PlayerMonsterInfo first = DataController.Instance.Player.Monsters.Values.First();
 		Assert.Equal(me.Monsters.Where(m => me.OnDeck(m.Id)).Max(m => me.LevelOf(m)), first.Level);
 		Do("tap Inventory/MonsterBox/Monster/List/item0", "wait 2");
@@ -161,7 +161,8 @@ public class MonsterTests : MenuJobTests
 		Do("send MonsterDetailRootPrefab(Clone) OpenSkillLevelUp", "click MonsterDetailRootPrefab(Clone)/SkillUp/Confirm", "wait 3");
 		Assert.Equal(2, me.FindMonster("3").SkillLevel);
 		Assert.Equal(55000 - 1000, me.Gold);
-		Do("click MonsterDetailRootPrefab(Clone)/Detail/MonsterDetail/Tabs/1", "click MonsterDetailRootPrefab(Clone)/Detail/Skill/LevelUp", "wait 3");   // the skill tab
+		Assert.Equal("LEVEL.2", Label("MonsterDetailRootPrefab(Clone)/SkillUp/currentLevel"));   // SkillLevelUpUI shows the new level
+		Do("click MonsterDetailRootPrefab(Clone)/SkillUp/Close", "click MonsterDetailRootPrefab(Clone)/Detail/MonsterDetail/Tabs/1", "click MonsterDetailRootPrefab(Clone)/Detail/Skill/LevelUp", "wait 3");   // the skill tab
 		Assert.Equal(3, Mine("3").SkillLevel);
 		Assert.Equal(55000 - 1000 - 2000, DataController.Instance.Player.Gold);
 	}
@@ -197,6 +198,17 @@ public class MonsterTests : MenuJobTests
 		Do("click MenuBase/Bottom/Home", "wait 4");          // CHARACTER_SET_DECK after leaving the screen
 		Assert.Equal(m, me.Decks[0].Positions[4]);
 		Assert.Equal(2, me.Decks[0].LeaderPosition);
+	}
+
+	[Fact]
+	public void AttackOrderSwapIsSentWithTheDeck()
+	{
+		const string popup = "MenuBase/PopUp/ChangeAttackOrderPopUp(Clone)/";
+		Start();
+		Do("click Monster/Main/Deck", "wait 2", "click Monster/Deck/AttackOrder", "tap " + popup + "Slots/0", "tap " + popup + "Slots/2", "click " + popup + "OK", "wait 1");
+		Assert.Equal("3", Label("Monster/Deck/Decks/Deck_0/Monsters/0/attackOrder"));
+		Do("click MenuBase/Bottom/Home", "wait 4");          // CHARACTER_SET_DECK after leaving the screen
+		Assert.Equal("210345", me.Decks[0].AttackOrder);
 	}
 
 	[Fact]
@@ -259,6 +271,6 @@ public class MonsterTests : MenuJobTests
 		int book = DataController.Instance.Monsters.Values.Count(x => x.OrderIndex > 0 && x.IsTrash == 0);
 		Assert.Equal(book, PlayerHost.FindObject("Inventory/MonsterBook/List").GetComponentsInChildren<MonsterBookThumbObject>().Length);
 		Do("click MenuBase/Bottom/Monster", "wait 2", "click Monster/Main/Relation", "wait 2");
-		Assert.Equal(DataController.Instance.Relations.Count, PlayerHost.FindObject("Monster/Relation/List").GetComponentsInChildren<RelationBarObject>().Length);
+		Assert.Equal(DataController.Instance.Relations.Count, PlayerHost.FindObject("Monster/Relation/List").GetComponentsInChildren<RelationBarObject>().Count(b => b.explanation.text != ""));
 	}
 }
