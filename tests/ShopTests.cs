@@ -85,7 +85,7 @@ public class ShopTests : GameTest
 	{
 		me.QuestStatus[3000110] = 3;
 		Menu(MainMenu.Quest);
-		Do("click Quest/Main/List/StageBar_1", "wait 1", "click CutInDialogController/JsonDialogPrefab(Clone)");
+		Do("click Quest/Main/MainQuestsRoot/Root/StageBar_1", "wait 1", "click CutInDialogController/JsonDialogPrefab(Clone)");
 		Assert.Equal(CommonValue.QuestStatus.New, DataController.Instance.Quests[3000114].Status);
 		Do("click MenuBase/Bottom/Gacha");
 		Until(() => MenuLogic.Instance.CurrentMain == MainMenu.Gacha);
