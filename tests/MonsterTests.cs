@@ -200,11 +200,11 @@ public class MonsterTests : MenuJobTests
 	}
 
 	[Fact]
-	public void FormationLevelUpAndSell()
+	public void FormationSetLevelUpAndSell()
 	{
-		me.Decks[0].Formations[0] = me.Formations[0].Id;
-		Start();
-		Do("click Monster/Main/Deck", "wait 2", "tap Monster/Deck/Decks/Deck_0/Slots/0/Formation", "wait 1", "click Monster/Deck/FormationLevelUp/LevelUp", "wait 3");
+		Start();   // an empty formation slot opens the formation box (InventoryLogic.subMenus[3]); Second equips
+		Do("click Monster/Main/Deck", "wait 2", "tap Monster/Deck/Decks/Deck_0/Slots/0/Formation", "wait 2", "tap Inventory/FormationBox/Formation/List/item0", "click MenuBase/PopUp/FormationInfoPopUp(Clone)/Second", "wait 2");
+		Do("tap Monster/Deck/Decks/Deck_0/Slots/0/Formation", "wait 1", "click Monster/Deck/FormationLevelUp/LevelUp", "wait 3");
 		Assert.Equal(2, me.Formations[0].Level);
 		Assert.Equal(2, DataController.Instance.Player.Formations[me.Formations[0].Id].Level);
 		Assert.Equal(55000 - 1000, DataController.Instance.Player.Gold);

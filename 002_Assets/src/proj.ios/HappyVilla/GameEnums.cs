@@ -422,9 +422,9 @@ public enum InstantiateType
 public enum InventoryMenu
 {
 	MonsterBox = 0,
-	FormationBox = 1,
-	MonsterBook = 2,
-	SellFormation = 3,
+	FormationBox = 3,
+	MonsterBook = 1,
+	SellFormation = 2,
 	SetMonsterOnDeck = 4,
 	SetFormationOnDeck = 5,
 	SetLevelUpBase = 6,

@@ -140,7 +140,7 @@ public class FormationBoxUI : BaseMenuUI
 
     public void SetFormationBoxType()
     {
-        MenuLogic.Instance.SetMenu(MainMenu.Inventory, 1);
+        MenuLogic.Instance.SetMenu(MainMenu.Inventory, 3);
     }
 
 
