@@ -94,11 +94,12 @@ public class QuadaRaTests : IDisposable
     public void LogDataExportsAsJsonAndXmlAndKeepsItsContext()
     {
         var go = new GameObject("ctx");
-        var data = new MLogData("msg", MLogLevel.ERROR, LogCategory.Default, go);
+        var data = new MLogData("say \"hi\" & <b>\\", MLogLevel.ERROR, LogCategory.Default, go);
         Assert.Same(go, data.context);
         Assert.StartsWith("{ \"index\":\"3\", \"level\":\"ERROR\"", data.ToJSONString(3));
-        Assert.Contains("\"message\":\"msg\", \"stack\":\"", data.ToJSONString(3));
-        Assert.Matches(@"^<log index=""3"" level=""ERROR"" time=""[0-9:.]+"" category=""Default"">msg\t<stack>.* Line:\d+ - \w+\(\)</stack>\n", data.ToXMLString(3));
+        Assert.Equal("say \"hi\" & <b>\\", (string)Newtonsoft.Json.Linq.JObject.Parse(data.ToJSONString(3))["message"]);
+        Assert.Matches(@"^<log index=""3"" level=""ERROR"" time=""[0-9:.]+"" category=""Default"">.*\t<stack>.* Line:\d+ - \w+\(\)</stack>\n", data.ToXMLString(3));
+        Assert.Equal("say \"hi\" & <b>\\\t", ((System.Xml.Linq.XText)System.Xml.Linq.XElement.Parse(data.ToXMLString(3)).FirstNode).Value);
         Assert.Contains("\"processorCount\":\"" + SystemInfo.processorCount + "\"", MLogSystemInfoData.ToJSON());
     }
 

@@ -90,11 +90,11 @@ namespace QuadaRa
         {
             System.Text.StringBuilder builder = new System.Text.StringBuilder();
             builder.AppendFormat("{{ \"index\":\"{0}\", \"level\":\"{1}\", \"time\":\"{2}\", \"category\":\"{3}\", \"message\":\"{4}\", \"stack\":\"",
-                index, level.ToString(), date.ToString("HH:mm:ss.ffff"), category.ToString(), message);
+                index, level.ToString(), date.ToString("HH:mm:ss.ffff"), category.ToString(), EscapeJSON(message));
             string index2 = string.Empty;
             foreach (var data in stackDataList)
             {                
-                builder.AppendFormat("{0}{1} Line:{2} - {3}\\n", index2, data.filePath.Replace("\\", "\\\\"), data.line.ToString(), data.fullMethodName);
+                builder.AppendFormat("{0}{1} Line:{2} - {3}\\n", index2, EscapeJSON(data.filePath), data.line.ToString(), EscapeJSON(data.fullMethodName));
                 index2 += "-";
             }
             builder.Append("\" }");
@@ -106,16 +106,21 @@ namespace QuadaRa
         {
             System.Text.StringBuilder builder = new System.Text.StringBuilder();
             builder.AppendFormat("<log index=\"{0}\" level=\"{1}\" time=\"{2}\" category=\"{3}\">{4}",                
-                index, level.ToString(), date.ToString("HH:mm:ss.ffff"), category.ToString(), message);
+                index, level.ToString(), date.ToString("HH:mm:ss.ffff"), category.ToString(), System.Security.SecurityElement.Escape(message));
             string index2 = string.Empty;
             foreach (var data in stackDataList)
             {
-                builder.AppendFormat("\t<stack>{0}{1} Line:{2} - {3}</stack>\n", index2, data.filePath, data.line.ToString(), data.fullMethodName);
+                builder.AppendFormat("\t<stack>{0}{1} Line:{2} - {3}</stack>\n", index2, System.Security.SecurityElement.Escape(data.filePath), data.line.ToString(), System.Security.SecurityElement.Escape(data.fullMethodName));
                 index2 += "-";
             }
             builder.Append("</log>");
 
             return builder.ToString();
+        }
+
+        static string EscapeJSON(string text)
+        {
+            return text.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t");
         }
     }
 }
