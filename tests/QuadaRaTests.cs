@@ -170,10 +170,7 @@ public class QuadaRaTests : IDisposable
         picker.SetRect(new Rect(0, 0, 200, 40));
         var picked = new List<Color>();
         picker.ChangeColorAction += picked.Add;
-        Event.current = new Event { type = EventType.MouseDown, mousePosition = new Vector2(60, 20) };
-        picker.OnGUI();
-        Event.current = new Event { type = EventType.Repaint, mousePosition = new Vector2(60, 20) };
-        picker.OnGUI();
+        Gui(picker.OnGUI, "touch 60 " + (Screen.height - 20), "touch");   // the GUI point 60,20
         Assert.Equal(new[] { new Color(0, 1, 1) }, picked);
         Assert.Equal(new Color(0, 1, 0), MUtilColor.ToColor(new MHsvColor(120, 1, 1)));
     }
@@ -185,11 +182,12 @@ public class QuadaRaTests : IDisposable
         var cliping = new MClipingVerticalScrollView(20, Color.gray);
         cliping.itemList.Add(new Row());
         new GameObject("pointer").AddComponent<MTouchPointer>();
-        string shown = Gui(() => { popup.OnGUI(); cliping.OnGUI(); }, "click Button#0", "click Button#3", "touch 100 700");
+        string shown = Gui(() => { popup.OnGUI(); cliping.OnGUI(); }, "click Button#0", "click Button#3", "touch 100 700", "touch 100 680");
         Assert.Equal(2, popup.selectedNum);
         Assert.Contains("Label: C", shown);
         Assert.Contains("Label: row", shown);
-        Assert.Contains("Texture: circle at 90,10", shown);
+        Assert.Contains("Texture: circle at 90,30", shown);
+        Assert.True(cliping.isDrag);   // the touch dragged 20 points
     }
 
     [Fact] // 10

@@ -18,7 +18,6 @@ public class QuadaRaExample : MonoBehaviour
     private bool _isPaused;
 
     private int _tab;
-    private Vector2? _touch;
     private string _exportText = string.Empty;
     private MWatchGUI _watchGUI;
     private MColorPicker _colorPicker = new MColorPicker();
@@ -46,8 +45,7 @@ public class QuadaRaExample : MonoBehaviour
         _colorPicker.SetRect(new Rect(10, 60, 200, 60));
         _colorPicker.ChangeColorAction = color => pickedColor = color;
         _popupList.list = new[] { "Easy", "Normal", "Hard" };
-        _clipingView.itemList.Add(new Row { text = "first row" });
-        _clipingView.itemList.Add(new Row { text = "second row" });
+        for (int i = 0; i < 40; i++) _clipingView.itemList.Add(new Row { text = "row " + i });
         gameObject.AddComponent<MTouchPointer>();
     }
 
@@ -60,8 +58,6 @@ public class QuadaRaExample : MonoBehaviour
         try { throw new System.InvalidOperationException(text); }
         catch (System.Exception e) { UnityEngine.Debug.LogException(e); }
     }
-    // send QuadaRaExample Touch X,Y: a touch at that GUI point, given to the colour picker (the player has no pointer)
-    private void Touch(string point) { string[] xy = point.Split(','); _touch = new Vector2(float.Parse(xy[0]), float.Parse(xy[1])); }
     private void LevelUp() { score++; UnityEngine.Debug.Log("level up: score " + score); }
 
     private void OnGUI()
@@ -88,12 +84,6 @@ public class QuadaRaExample : MonoBehaviour
                 foreach (MCommandItem command in QuadaRa.Debug.commandItemList) command.OnGUI();
                 break;
             case 3:
-                if (_touch.HasValue)
-                {
-                    Event.current.type = EventType.MouseDown;
-                    Event.current.mousePosition = _touch.Value;
-                    _touch = null;
-                }
                 _colorPicker.OnGUI();
                 GUILayout.Label("picked " + pickedColor);
                 break;

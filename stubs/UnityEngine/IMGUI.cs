@@ -23,6 +23,9 @@ namespace UnityEngine
         static List<string> recording;
         static readonly Dictionary<string, int> counters = new Dictionary<string, int>();
         static bool clickPass, matchedType;
+        // The first touch is IMGUI's mouse, as in Unity: its GUI point (y from the top) in the last frame, and this pass's.
+        static Vector2? touched;
+        static Vector2 mouse, delta;
         public static List<string> lastDrawn { get; private set; } = new List<string>();
         public static string pendingClick { get; set; }
         public static string pendingTypeTarget { get; set; }
@@ -33,7 +36,13 @@ namespace UnityEngine
             List<MonoBehaviour> gui = live.FindAll(mb => Engine.HasMethod(mb, "OnGUI"));
             List<string> drawn = new List<string>();
             matchedType = false;
+            Vector2? now = Input.touch.HasValue ? new Vector2(Input.touch.Value.position.x, Screen.height - Input.touch.Value.position.y) : (Vector2?)null;
+            delta = now.HasValue && touched.HasValue ? now.Value - touched.Value : Vector2.zero;
+            mouse = now ?? touched ?? mouse;
             Pass(gui, EventType.Layout, null);
+            if (now.HasValue != touched.HasValue || delta != Vector2.zero) Pass(gui, !touched.HasValue ? EventType.MouseDown : !now.HasValue ? EventType.MouseUp : EventType.MouseDrag, null);
+            touched = now;
+            delta = Vector2.zero;
             if (pendingClick != null) { clickPass = true; Pass(gui, EventType.MouseUp, null); clickPass = false; }
             Pass(gui, EventType.Repaint, drawn);
             if (matchedType) pendingTypeTarget = pendingTypeText = null;
@@ -41,7 +50,7 @@ namespace UnityEngine
         }
         static void Pass(List<MonoBehaviour> gui, EventType type, List<string> record)
         {
-            Event.current = new Event { type = type };
+            Event.current = new Event { type = type, mousePosition = mouse, delta = delta };
             recording = record;
             counters.Clear();
             GUI.ResetState();
@@ -51,7 +60,7 @@ namespace UnityEngine
             recording = null;
             Event.current = null;
         }
-        internal static void Reset() { pendingClick = pendingTypeTarget = pendingTypeText = null; lastDrawn = new List<string>(); recording = null; }
+        internal static void Reset() { pendingClick = pendingTypeTarget = pendingTypeText = null; lastDrawn = new List<string>(); recording = null; touched = null; mouse = Vector2.zero; }
 
         static string Next(string kind) { int n; counters.TryGetValue(kind, out n); counters[kind] = n + 1; return kind + "#" + n; }
         internal static void Show(string kind, string text) { if (recording != null && !string.IsNullOrEmpty(text)) recording.Add(kind + ": " + text); }
