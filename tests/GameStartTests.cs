@@ -20,7 +20,7 @@ public class GameStartTests : GameTest
 	static string Text(string key) { return LangaugeController.Instance.GetText(key); }
 
 	const string Join = "click UI/PopUp/LoginPopUp(Clone)/Guest";
-	const string Banner = "send PlugInManager OnCloseEvent closed", Tap = "click SceneController/ScreenBlock";
+	const string Banner = "send PlugInManager OnCloseEvent closed", Tap = "click UI/Character";
 
 	[Fact]
 	public void StartChecksTheServerDownloadsTheDataAndWaitsForTheTap()

@@ -90,7 +90,7 @@ public abstract class GameTest : IDisposable
 	protected static void Home(bool attendance = false)
 	{
 		Intro();
-		Do("click SceneController/ScreenBlock");
+		Do("click UI/Character");
 		Until(() => HomeMenuLogic.Instance != null && MenuLogic.Instance.CurrentMain == MainMenu.Home && !DataController.Instance.OnWait);
 		Do("wait 1");
 		GameObject popup = PlayerHost.FindObject("MenuBase/PopUp/AttendancePopUp(Clone)");

@@ -195,7 +195,7 @@ public class MenuTests : GameTest
 		foreach (RefreshScheduleInfo schedule in DataController.Instance.RefreshSchedules)
 			schedule.RecentRefreshAt = DateTime.Now.AddDays(-1);   // the last refresh was yesterday
 		int due = DataController.Instance.RefreshSchedules.Where(s => s.IsPossible(DataController.Instance.ServerNow)).Sum(s => (int)s.TargetRefreshDataType);
-		Do("click SceneController/ScreenBlock");
+		Do("click UI/Character");
 		Until(() => MenuLogic.Instance != null && MenuLogic.Instance.CurrentMain == MainMenu.Home);
 		Assert.Equal(new[] { 1, 2, 4 }.Count(b => (due & b) != 0), me.Mails.Count(m => m.Title.EndsWith("reward")));
 		Assert.Equal(me.Mails.Count, DataController.Instance.Player.Mails.Count);

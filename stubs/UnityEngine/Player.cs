@@ -5,15 +5,17 @@
 // Commands (one a line on stdin; each is echoed as "> command", then its result; all but show/quit then run 1 s of frames):
 //   show                      every active object by hierarchy path, with the text/value/spriteName of its components
 //                             (NGUI's UILabel, UIInput, UISprite), then what IMGUI drew in the last OnGUI pass
-//   click PATH                an active object (full path or name): SendMessage("OnClick"), as NGUI's UICamera does;
+//   click PATH                an active object (full path or name): SendMessage("OnClick"), as NGUI's UICamera does (not to
+//                             one whose colliders are all disabled: UICamera touches only enabled colliders);
 //                             otherwise an IMGUI control (its text, or Button#N / Toggle#N as `show` lists it): it returns true once
 //   send PATH METHOD [ARG]    SendMessage(METHOD, ARG) to that object; ARG is converted to the method's parameter type
 //   type PATH TEXT            sets `value` (or `text`) of the object's component that has one (NGUI's UIInput), through its
 //                             setter; otherwise the IMGUI text field PATH (TextField#N, or its current text) returns TEXT
 //   key KEYCODE               Input.GetKey/GetKeyDown(KEYCODE) are true for one frame (e.g. key Escape)
 //   tap PATH                  a quick touch on an NGUI object: OnPress(true), OnPress(false), then OnClick, in one frame
+//                             (not through a disabled collider either)
 //   touch [X Y]               holds a finger down at X,Y (screen pixels from the bottom left; phase Began in the first frame,
-//                             then Stationary); `touch` alone lifts it
+//                             then Stationary); `touch` alone lifts it. IMGUI gets it as the mouse (IMGUI.RunPasses)
 //   wait SECONDS              runs that much simulated time
 //   quit                      Application.Quit (OnApplicationQuit, PlayerPrefs saved) and exit
 using System;
@@ -118,6 +120,7 @@ namespace UnityEngine
         static void Click(string path, StringBuilder o)
         {
             GameObject go = FindObject(path);
+            if (go != null && Locked(go, o)) return;
             if (go != null) { go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); o.Append("clicked ").Append(Engine.PathOf(go)).Append('\n'); }
             else { IMGUI.pendingClick = path; o.Append("clicking IMGUI control '").Append(path).Append("'\n"); }
         }
@@ -125,10 +128,18 @@ namespace UnityEngine
         {
             GameObject go = FindObject(path);
             if (go == null) { o.Append("no active object '").Append(path).Append("'\n"); return; }
+            if (Locked(go, o)) return;
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             o.Append("tapped ").Append(Engine.PathOf(go)).Append('\n');
+        }
+        static bool Locked(GameObject go, StringBuilder o)
+        {
+            Collider[] colliders = go.GetComponents<Collider>();
+            if (colliders.Length == 0 || Array.Exists(colliders, c => c.enabled)) return false;
+            o.Append("not touchable (its collider is disabled): ").Append(Engine.PathOf(go)).Append('\n');
+            return true;
         }
         // send PATH METHOD [ARG]: PATH may hold spaces, so METHOD is the first word after an existing object's path.
         static void Send(string rest, StringBuilder o)
