@@ -94,11 +94,12 @@ public class QuadaRaTests : IDisposable
     public void LogDataExportsAsJsonAndXmlAndKeepsItsContext()
     {
         var go = new GameObject("ctx");
-        var data = new MLogData("msg", MLogLevel.ERROR, LogCategory.Default, go);
+        var data = new MLogData("say \"hi\" & <b>\\", MLogLevel.ERROR, LogCategory.Default, go);
         Assert.Same(go, data.context);
         Assert.StartsWith("{ \"index\":\"3\", \"level\":\"ERROR\"", data.ToJSONString(3));
-        Assert.Contains("\"message\":\"msg\", \"stack\":\"", data.ToJSONString(3));
-        Assert.Matches(@"^<log index=""3"" level=""ERROR"" time=""[0-9:.]+"" category=""Default"">msg\t<stack>.* Line:\d+ - \w+\(\)</stack>\n", data.ToXMLString(3));
+        Assert.Equal("say \"hi\" & <b>\\", (string)Newtonsoft.Json.Linq.JObject.Parse(data.ToJSONString(3))["message"]);
+        Assert.Matches(@"^<log index=""3"" level=""ERROR"" time=""[0-9:.]+"" category=""Default"">.*\t<stack>.* Line:\d+ - \w+\(\)</stack>\n", data.ToXMLString(3));
+        Assert.Equal("say \"hi\" & <b>\\\t", ((System.Xml.Linq.XText)System.Xml.Linq.XElement.Parse(data.ToXMLString(3)).FirstNode).Value);
         Assert.Contains("\"processorCount\":\"" + SystemInfo.processorCount + "\"", MLogSystemInfoData.ToJSON());
     }
 
@@ -169,10 +170,7 @@ public class QuadaRaTests : IDisposable
         picker.SetRect(new Rect(0, 0, 200, 40));
         var picked = new List<Color>();
         picker.ChangeColorAction += picked.Add;
-        Event.current = new Event { type = EventType.MouseDown, mousePosition = new Vector2(60, 20) };
-        picker.OnGUI();
-        Event.current = new Event { type = EventType.Repaint, mousePosition = new Vector2(60, 20) };
-        picker.OnGUI();
+        Gui(picker.OnGUI, "touch 60 " + (Screen.height - 20), "touch");   // the GUI point 60,20
         Assert.Equal(new[] { new Color(0, 1, 1) }, picked);
         Assert.Equal(new Color(0, 1, 0), MUtilColor.ToColor(new MHsvColor(120, 1, 1)));
     }
@@ -184,11 +182,12 @@ public class QuadaRaTests : IDisposable
         var cliping = new MClipingVerticalScrollView(20, Color.gray);
         cliping.itemList.Add(new Row());
         new GameObject("pointer").AddComponent<MTouchPointer>();
-        string shown = Gui(() => { popup.OnGUI(); cliping.OnGUI(); }, "click Button#0", "click Button#3", "touch 100 700");
+        string shown = Gui(() => { popup.OnGUI(); cliping.OnGUI(); }, "click Button#0", "click Button#3", "touch 100 700", "touch 100 680");
         Assert.Equal(2, popup.selectedNum);
         Assert.Contains("Label: C", shown);
         Assert.Contains("Label: row", shown);
-        Assert.Contains("Texture: circle at 90,10", shown);
+        Assert.Contains("Texture: circle at 90,30", shown);
+        Assert.True(cliping.isDrag);   // the touch dragged 20 points
     }
 
     [Fact] // 10
