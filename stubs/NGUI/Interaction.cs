@@ -32,6 +32,12 @@ public class UICamera : MonoBehaviour
 	{
 		list.Remove(this);
 	}
+
+	// The touch being handled: the finger the player holds down (`touch X Y`).
+	void Update()
+	{
+		if (Input.touchCount > 0) currentTouch = new MouseOrTouch { pos = Input.GetTouch(0).position };
+	}
 }
 
 public class UIButtonMessage : MonoBehaviour
