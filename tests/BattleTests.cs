@@ -27,6 +27,7 @@ public class BattleTests : GameTest
 	static BaseActorObject Enemy(int i) { return BattleLogic.Instance._enemyActors[i]; }
 
 	static BattleLogic B { get { return BattleLogic.Instance; } }
+	static string Label(string path) { return PlayerHost.FindObject(path).GetComponent<UILabel>().text; }
 	static int PopUp { get { return PopUpLogic.Instance == null ? -2 : PopUpLogic.Instance._currentPopUp; } }
 
 	// Taps every ready monster's button each player turn (after aiming at the first living enemy) until a popup opens.
@@ -237,18 +238,20 @@ public class BattleTests : GameTest
 	}
 
 	[Fact] // 6
-	public void GoAndStopCostsBattlePointsGoOnPlaysTheNextRoundStopTakesTheRewards()
+	public void GoAndStopCostsBattlePointsGoesOnByItselfAfterFiveSecondsStopTakesTheRewards()
 	{
 		Enter("1040100", "2040101");
 		Assert.Equal(5, me.BattlePoint);   // 10 - the stage's 5
 		Assert.Equal(5, DataController.Instance.Player.Bp);
 		FightByTaps(20);
 		Assert.Equal((int)PopUpMenu.GoOrStop, PopUp);
-		Do("click Battle/PopUp/GoOrStopPopUp(Clone)/Buttons/First", "wait 5");   // Go
+		Assert.Equal("100", Label("Battle/PopUp/GoOrStopPopUp(Clone)/Gold"));   // round 1's set 2 (50 a set code)
+		Assert.Equal("200", Label("Battle/PopUp/GoOrStopPopUp(Clone)/ExpectedGold"));   // round 2's set 4
+		Do("wait 6");   // no touch: Go after 5 seconds
 		Assert.Equal("ROUND 2", B.BattleUI.round.text);
 		FightByTaps(20);
 		int gold = me.Gold;
-		Do("click Battle/PopUp/GoOrStopPopUp(Clone)/Buttons/Second", "wait 5");   // Stop: STAGE_CLEAR type 3
+		Do("click Battle/PopUp/GoOrStopPopUp(Clone)/Stop", "wait 5");   // Stop: STAGE_CLEAR type 3
 		Assert.Null(me.BattleStageId);
 		Assert.Equal(1, me.Stages["2040101"].ClearCount);
 		Assert.True(me.Gold > gold);
@@ -278,9 +281,66 @@ public class BattleTests : GameTest
 		Assert.Equal(PlayType.AutoForPvp, B.CurrentPlayType);
 		Assert.Equal("00:04:5", B.BattleUI.round.text.Substring(0, 7));   // the 5-minute timer
 		for (int i = 0; i < 330 && PopUp < 0; i++) Do("wait 1");   // won, lost, or out of time
-		if (PopUp == (int)PopUpMenu.PvpLose) Do("click Battle/PopUp/PvpLosePopUp(Clone)/Buttons/First", "wait 2");
+		Do("wait 2");
 		Assert.Equal(1, me.PvpWins + me.PvpLosses);
 		Assert.Equal(me.PvpPoint, DataController.Instance.Player.PvpPoint);
+	}
+
+	[Fact] // issue 16
+	public void PvpDefeatSendsTheResultAndLeaveGoesBackToThePvpMenu()
+	{
+		PlayerHost.Reset();
+		me.TeamExperience = 3200;
+		Account rival = GameServer.State.Seed("rival-device", "Rival", true);
+		Load();
+		Do("type DevelopController/pvpId " + rival.Id, "send DevelopController EnterPvpBattle", "wait 10");
+		foreach (BaseActorObject a in B._playerActors.Where(a => a.MonsterInfo != null)) a.CurrentHp = 1;
+		for (int i = 0; i < 60 && PopUp < 0; i++) Do("wait 1");
+		Assert.Equal((int)PopUpMenu.PvpLose, PopUp);
+		Assert.IsType<PvpLosePopUpUI>(PopUpLogic.Instance.GetSubMenu(PopUpMenu.PvpLose));
+		Do("wait 2");
+		Assert.Equal(1, me.PvpLosses);
+		Do("click Battle/PopUp/PvpLosePopUp(Clone)/Leave", "wait 10");
+		Assert.Equal(Scene.Menu, SceneController.Instance.CurrentScene);
+		Assert.Equal(MainMenu.Pvp, MenuLogic.Instance.CurrentMain);
+	}
+
+	[Fact] // issue 16
+	public void PvpVictoryShowsBothDecksSwapsTheRanksAndConfirmGoesBackToThePvpMenu()
+	{
+		PlayerHost.Reset();
+		me.TeamExperience = 3200;
+		Home();
+		Do("click MenuBase/Bottom/Battle", "wait 3", "click Battle/Main/Icons/5/Button", "wait 2", "click Pvp/Main/Enemies/0/Info", "wait 1", "click MenuBase/PopUp/PvpEnemyDeckPopUp(Clone)/Challenge");
+		Until(() => B != null && B.CurrentPlayType == PlayType.AutoForPvp);
+		Do("wait 10");
+		EnemyPlayerInfo enemy = DataController.Instance.EnemyLeaderDeck;
+		foreach (BaseActorObject e in B._enemyActors.Where(e => e.MonsterInfo != null)) e.CurrentHp = 1;
+		for (int i = 0; i < 60 && PopUp < 0; i++) Do("wait 1");
+		Assert.Equal((int)PopUpMenu.PvpResult, PopUp);
+		Assert.IsType<PvpVictoryPopUpUI>(PopUpLogic.Instance.GetSubMenu(PopUpMenu.PvpResult));
+		Assert.Equal(1, me.PvpWins);
+		Assert.Equal(enemy.Nickname, Label("Battle/PopUp/PvpResultPopUp(Clone)/EnemyDeck/Name"));
+		Do("wait 4");
+		Assert.Equal(enemy.PvpRank.ToString(), Label("Battle/PopUp/PvpResultPopUp(Clone)/MyDeck/Rank"));
+		Do("click Battle/PopUp/PvpResultPopUp(Clone)/Confirm", "wait 10");
+		Assert.Equal(MainMenu.Pvp, MenuLogic.Instance.CurrentMain);
+	}
+
+	[Fact] // issues 17.5, 18.1
+	public void ANewPlayersFirstTutorialBattleTalksGuidesTheTouchAndGoesOnToTheStory()
+	{
+		PlayerHost.Reset();
+		GameServer.State.Seed(SystemInfo.deviceUniqueIdentifier, "Novice", false);   // this device, before the tutorial
+		Load();
+		Do("send PlugInManager OnCloseEvent closed", "click SceneController/ScreenBlock");
+		Until(() => B != null && PopUp == (int)PopUpMenu.TutorialTalk);
+		Assert.Equal(new[] { 3, 6, 12, 31, 18, 47 }, B._playerActors.Select(a => a.MonsterInfo.Index));   // the fixed deck
+		Assert.Equal("BattleTutorialSpeech_0", Label("Battle/PopUp/TutorialTalkPopUp(Clone)/Panels/0/Content"));
+		Do("click Battle/PopUp/TutorialTalkPopUp(Clone)/Next", "click Battle/PopUp/TutorialBattlePopUp(Clone)/Close", "wait 1");
+		Assert.True(TutorialController.Instance.OnTutorial);
+		Do("touch 1140 60", "tap SceneController/ScreenBlock", "touch");   // the finger on PlayerActorButton_5, through the screen block
+		Until(() => DataController.Instance.CurrentBattleInfo.StageId == "2000002");   // STAGE_LOSE, the story 165, the next tutorial battle
 	}
 
 	[Fact] // 8
