@@ -331,7 +331,7 @@ public class BattleTests : GameTest
 	public void ANewPlayersFirstTutorialBattleTalksGuidesTheTouchAndGoesOnToTheStory()
 	{
 		PlayerHost.Reset();
-		GameServer.State.Seed(SystemInfo.deviceUniqueIdentifier, "Novice", false);   // this device, before the tutorial
+		GameServer.State.Seed(SystemInfo.deviceUniqueIdentifier, "Hero", false);   // this device, before the tutorial
 		Load();
 		Do("send PlugInManager OnCloseEvent closed", "click SceneController/ScreenBlock");
 		Until(() => B != null && PopUp == (int)PopUpMenu.TutorialTalk);
