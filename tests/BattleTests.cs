@@ -333,10 +333,10 @@ public class BattleTests : GameTest
 		PlayerHost.Reset();
 		GameServer.State.Seed(SystemInfo.deviceUniqueIdentifier, "Hero", false);   // this device, before the tutorial
 		Load();
-		Do("send PlugInManager OnCloseEvent closed", "click SceneController/ScreenBlock");
+		Do("send PlugInManager OnCloseEvent closed", "click UI/Character");
 		Until(() => B != null && PopUp == (int)PopUpMenu.TutorialTalk);
 		Assert.Equal(new[] { 3, 6, 12, 31, 18, 47 }, B._playerActors.Select(a => a.MonsterInfo.Index));   // the fixed deck
-		Assert.Equal("BattleTutorialSpeech_0", Label("Battle/PopUp/TutorialTalkPopUp(Clone)/Panels/0/Content"));
+		Assert.Equal(LangaugeController.Instance.GetText("BattleTutorialSpeech_0"), Label("Battle/PopUp/TutorialTalkPopUp(Clone)/Panels/0/Content"));
 		Do("click Battle/PopUp/TutorialTalkPopUp(Clone)/Next", "click Battle/PopUp/TutorialBattlePopUp(Clone)/Close", "wait 1");
 		Assert.True(TutorialController.Instance.OnTutorial);
 		Do("touch 1140 60", "tap SceneController/ScreenBlock", "touch");   // the finger on PlayerActorButton_5, through the screen block
