@@ -23,6 +23,16 @@ public class BattleTests : GameTest
 		Do("type DevelopController/StageTest/ActId " + actId, "type DevelopController/StageTest/StageId " + stageId, "send DevelopController EnterBattle", "wait 10");
 	}
 
+	// A PvP battle against a seeded rival through the developer panel (DevelopController.EnterPvpBattle), at that team experience.
+	void EnterPvp(int teamExperience)
+	{
+		PlayerHost.Reset();
+		me.TeamExperience = teamExperience;
+		Account rival = GameServer.State.Seed("rival-device", "Rival", true);
+		Load();
+		Do("type DevelopController/pvpId " + rival.Id, "send DevelopController EnterPvpBattle", "wait 10");
+	}
+
 	static BaseActorObject Player(int i) { return BattleLogic.Instance._playerActors[i]; }
 	static BaseActorObject Enemy(int i) { return BattleLogic.Instance._enemyActors[i]; }
 
@@ -273,11 +283,7 @@ public class BattleTests : GameTest
 	[Fact] // 7, 8
 	public void PvpBattlePlaysItselfToItsResultFromTheDeveloperPanel()
 	{
-		PlayerHost.Reset();
-		me.TeamExperience = 100000;
-		Account rival = GameServer.State.Seed("rival-device", "Rival", true);
-		Load();
-		Do("type DevelopController/pvpId " + rival.Id, "send DevelopController EnterPvpBattle", "wait 10");
+		EnterPvp(100000);
 		Assert.Equal(PlayType.AutoForPvp, B.CurrentPlayType);
 		Assert.Equal("00:04:5", B.BattleUI.round.text.Substring(0, 7));   // the 5-minute timer
 		for (int i = 0; i < 330 && PopUp < 0; i++) Do("wait 1");   // won, lost, or out of time
@@ -289,11 +295,7 @@ public class BattleTests : GameTest
 	[Fact] // issue 16
 	public void PvpDefeatSendsTheResultAndLeaveGoesBackToThePvpMenu()
 	{
-		PlayerHost.Reset();
-		me.TeamExperience = 3200;
-		Account rival = GameServer.State.Seed("rival-device", "Rival", true);
-		Load();
-		Do("type DevelopController/pvpId " + rival.Id, "send DevelopController EnterPvpBattle", "wait 10");
+		EnterPvp(3200);
 		foreach (BaseActorObject a in B._playerActors.Where(a => a.MonsterInfo != null)) a.CurrentHp = 1;
 		for (int i = 0; i < 60 && PopUp < 0; i++) Do("wait 1");
 		Assert.Equal((int)PopUpMenu.PvpLose, PopUp);
