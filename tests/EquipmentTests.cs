@@ -56,6 +56,19 @@ public class EquipmentTests : MenuJobTests
 	}
 
 	[Fact]
+	public void EquipFromTheEquipmentBoxOnAMonsterInTheBox()
+	{
+		Start();
+		Do("click Monster/Main/SetEquip", "wait 2");
+		TapEquip(1);   // popup 34: Equip chooses the monster in the box (Inventory 15)
+		Do("click MenuBase/PopUp/EquipItemInfoPopUp(Clone)/EquipButtons/Equip", "wait 2");
+		Tap("3");   // Flame Pup: "... 장착하시겠습니까?"
+		Ok();   // 161
+		Assert.Equal("3", me.Equipments.First(e => e.Id == 1).CharacterId);
+		Assert.Same(Mine("3").Equipments[EquipmentType.Weapon], Mine("3").Equipments.Values.Single());
+	}
+
+	[Fact]
 	public void MakeFromPiecesThenUpgrade()
 	{
 		me.EquipmentPieces[1] = 20;

@@ -182,6 +182,8 @@ public class MenuTests : GameTest
 		Do("touch 640 460", "click SceneController/ScreenBlock", "touch");   // on the quest's row (at 0,100)
 		Assert.False(TutorialController.Instance.OnTutorial);
 		Assert.Null(PlayerHost.FindObject("Quest/Main/MainQuestsRoot/Root/StageBar_1/FingerGuide_0(Clone)"));
+		Do("wait 1", "click CutInDialogController/JsonDialogPrefab(Clone)");   // the touch opened the quest's after-dialog
+		Assert.Equal(4, me.QuestStatus[3000110]);   // and its reward was taken (601)
 	}
 
 	[Fact]
