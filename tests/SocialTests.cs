@@ -155,6 +155,21 @@ public class SocialTests : GameTest
 		Assert.Equal(Owner.Friend, Player.Follows[rival.Id].FriendType);
 	}
 
+	[Fact] // issue 23
+	public void AfterTheFollowListAStagesHelperListShowsItsBarsAndTheBattleStartsWithAHelper()
+	{
+		Do("click MenuHome/HomeMain/Friend", "click " + Follow + "Close");   // the players of social.json are made
+		Do("click MenuBase/Bottom/Battle", "wait 3", "click Battle/Main/Icons/0/Button", "click Battle/Act/Acts/0/Icon",
+			"click " + P + "StageListPopUp(Clone)/Stages/Table/StagePrefab_00/Start", "wait 2");
+		Assert.All(Player.Strangers.Values, s => Assert.NotNull(s.LeaderMonster.LeaderSkill));   // each bar reads its leader's
+		FollowInfo helper = BattleHelperUI.Helpers.Last();   // a stranger (no follows)
+		string bar = "Battle/Helper/List/HelperBar_" + (1001 - BattleHelperUI.Helpers.Count).ToString("0000");
+		Assert.Equal(helper.LeaderMonster.LeaderSkill.Name, Text(bar + "/leaderSkillName"));
+		Do("click " + bar, "wait 2", "click Battle/LastCheck/Start");
+		Until(() => SceneController.Instance.CurrentScene == Scene.Battle);
+		Assert.True(me.HelperFightTimes.ContainsKey(helper.Id));   // STAGE_ENTER's friend_id
+	}
+
 	[Fact] // 6
 	public void MailRewardsReachThePlayerAndAMailWithoutRewardsIsDeleted()
 	{
