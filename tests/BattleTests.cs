@@ -327,6 +327,9 @@ public class BattleTests : GameTest
 		Assert.Equal(enemy.PvpRank.ToString(), Label("Battle/PopUp/PvpResultPopUp(Clone)/MyDeck/Rank"));
 		Do("click Battle/PopUp/PvpResultPopUp(Clone)/Confirm", "wait 10");
 		Assert.Equal(MainMenu.Pvp, MenuLogic.Instance.CurrentMain);
+		Assert.Equal("1", Label("Pvp/Main/_pvpRank"));   // Brawler's rank, as the popup showed; 4 was the player's
+		Do("click Pvp/Main/Record", "wait 2");
+		Assert.Equal("+3", Label("MenuBase/PopUp/PVPRecordPopUp(Clone)/List/item0/Variation"));
 	}
 
 	[Fact] // issues 17.5, 18.1

@@ -82,7 +82,7 @@ public class PvpQuestTests : GameTest
 		Call(GameServer.State, me, "proc", "135", "enemy_id", brawler.Id);
 		Call(GameServer.State, me, "proc", "136", "enemy_id", brawler.Id, "is_victory", "1");
 		JObject rank = Call(GameServer.State, me, "proc", "134", "rank_target", "1");
-		Assert.Equal(new[] { 4, 1020, 1, 1 }, new[] { (int)rank["rank"], (int)rank["rank_point"], (int)rank["fight_win"], (int)rank["continually_win"] });
+		Assert.Equal(new[] { 1, 1200, 1, 1 }, new[] { (int)rank["rank"], (int)rank["rank_point"], (int)rank["fight_win"], (int)rank["continually_win"] });
 	}
 
 	[Fact]

@@ -158,30 +158,30 @@ namespace GameServerStandIn
 			return new JObject { { "result_code", 0 }, { "soul_stone", a.SoulStone } };
 		}
 
-		// PVP_RESULT_CLI (BattleLogic.HandlePvpResult): enemy_id, is_victory. The winner takes 20 rank points from the
-		// loser; pvp_point +50 for a win, +25 for a loss (CommonValue.PvpVictory/LoseBattlePointReward); myrank, is_victory.
+		// PVP_RESULT_CLI (BattleLogic.HandlePvpResult): enemy_id, is_victory. A win over a better-ranked enemy swaps the
+		// two rank points, so the two ranks (as PvpVictoryPopUpUI.SwitchRankInfo shows them); otherwise the ranks stay;
+		// pvp_point +50 for a win, +25 for a loss (CommonValue.PvpVictory/LoseBattlePointReward); myrank, is_victory.
 		[Proc(136)]
 		static JObject PvpResultCli(ProcRequest r)
 		{
 			Account a = r.Account;
 			Account enemy = r.State.Find(r.Str("enemy_id"));
 			bool victory = r.Int("is_victory") == 1;
-			int points = 20;
 			if (victory)
 			{
-				a.RankPoint += points;
+				if (enemy != null && enemy.PvpRank < a.PvpRank)
+				{
+					int points = a.RankPoint;
+					a.RankPoint = enemy.RankPoint;
+					enemy.RankPoint = points;
+				}
 				a.PvpPoint += 50;
 				a.PvpWins++;
-				if (enemy != null)
-					enemy.RankPoint = Math.Max(0, enemy.RankPoint - points);
 			}
 			else
 			{
-				a.RankPoint = Math.Max(0, a.RankPoint - points);
 				a.PvpPoint += 25;
 				a.PvpLosses++;
-				if (enemy != null)
-					enemy.RankPoint += points;
 			}
 			a.EndBattle();
 			return new JObject { { "result_code", 0 }, { "is_victory", victory ? 1 : 0 }, { "myrank", a.PvpRank }, { "rank_point", a.RankPoint }, { "pvp_point", a.PvpPoint } };

@@ -103,7 +103,7 @@ namespace GameServerStandIn
 			ContinuallyWin = victory ? ContinuallyWin + 1 : 0;
 			DateTime now = DateTime.Now;
 			PvpHistory.Insert(0, new PvpHistoryEntry { Date = now, IsVictory = victory, RankModify = _pvpRankBefore - PvpRank, Enemy = PvpEnemy.PvpJson() });
-			PvpEnemy.PvpHistory.Insert(0, new PvpHistoryEntry { Date = now, IsVictory = !victory, RankModify = 0, Enemy = PvpJson() });
+			PvpEnemy.PvpHistory.Insert(0, new PvpHistoryEntry { Date = now, IsVictory = !victory, RankModify = PvpRank - _pvpRankBefore, Enemy = PvpJson() });
 			PvpEnemy = null;
 		}
 
