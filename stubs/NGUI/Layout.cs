@@ -12,6 +12,9 @@ public class UIGrid : MonoBehaviour
 	public float cellHeight = 200f;
 	public bool hideInactive = true;
 
+	// As NGUI's: the first layout (BattleLastCheckUI sends it again to lay out the decks anew).
+	void Start() { Reposition(); }
+
 	// Places the children cell by cell, in their transform order.
 	public void Reposition()
 	{
