@@ -12,19 +12,25 @@ namespace UnityEngine
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
-        static LogCallback registeredCallback;
+        static LogCallback registeredCallback, registeredThreadedCallback;
         public static void RegisterLogCallback(LogCallback handler) { registeredCallback = handler; }
-        public static void RegisterLogCallbackThreaded(LogCallback handler) { registeredCallback = handler; }
-        internal static void ResetCallbacks() { logMessageReceived = null; registeredCallback = null; }
+        public static void RegisterLogCallbackThreaded(LogCallback handler) { registeredThreadedCallback = handler; }
+        internal static void ResetCallbacks() { logMessageReceived = null; registeredCallback = registeredThreadedCallback = null; }
         [ThreadStatic] static bool inLogCallback;
+        // As Unity's: logMessageReceived and RegisterLogCallback get only what the main thread (the one that runs the frames)
+        // logs; RegisterLogCallbackThreaded gets every thread's.
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             if (inLogCallback) return;   // a handler that logs does not call itself again
             inLogCallback = true;
             try
             {
-                if (logMessageReceived != null) logMessageReceived(condition, stackTrace, type);
-                if (registeredCallback != null) registeredCallback(condition, stackTrace, type);
+                if (Engine.mainThread == null || Engine.mainThread == System.Threading.Thread.CurrentThread)
+                {
+                    if (logMessageReceived != null) logMessageReceived(condition, stackTrace, type);
+                    if (registeredCallback != null) registeredCallback(condition, stackTrace, type);
+                }
+                if (registeredThreadedCallback != null) registeredThreadedCallback(condition, stackTrace, type);
             }
             finally { inLogCallback = false; }
         }

@@ -53,6 +53,7 @@ namespace UnityEngine
 
         public static void Load(string sceneFilePath)
         {
+            Engine.mainThread = System.Threading.Thread.CurrentThread;
             SceneFile.current = new SceneFile(sceneFilePath);
             SceneFile.current.LoadAssemblies();
         }
