@@ -335,7 +335,7 @@ namespace QuadaRa
 				case ObjectType.MONO_BEHAVIOUR:
 					instanceType = instance.GetType();
 					name = instanceType.ToString();
-					if (checkCurrentInstanceIsNullOrDestroyed()) { return; }
+					if (instance.IsNullOrDestroyed()) { isDestroyed = true; return; }
 					_gameObject = ((MonoBehaviour)instance).gameObject;
 					_instanceID = _gameObject.GetInstanceID();
 					break;
@@ -343,7 +343,7 @@ namespace QuadaRa
 				// GameObject
 				case ObjectType.GAME_OBJECT:
 					instanceType = instance.GetType();
-					if (checkCurrentInstanceIsNullOrDestroyed()) { return; }
+					if (instance.IsNullOrDestroyed()) { isDestroyed = true; return; }
 					_gameObject = (GameObject)instance;
 					name = _gameObject.name;
 					_instanceID = _gameObject.GetInstanceID();
@@ -455,7 +455,7 @@ namespace QuadaRa
 			}
 
 			// Update handle instance type
-			if (instanceItemType.isHandle())
+			if (instanceItemType.isHandle() && handleInstance != null)
 			{
 				handleInstanceType = handleInstance.GetType();
 				handleObjectType = getObjectType(handleInstance);
