@@ -171,7 +171,7 @@ public class QuadaRaTests : IDisposable
         var picked = new List<Color>();
         picker.ChangeColorAction += picked.Add;
         Gui(picker.OnGUI, "touch 60 " + (Screen.height - 20), "touch");   // the GUI point 60,20
-        Assert.Equal(new[] { new Color(0, 1, 1) }, picked);
+        Assert.Equal(new[] { new Color(0.5f, 1, 1) }, picked);
         Assert.Equal(new Color(0, 1, 0), MUtilColor.ToColor(new MHsvColor(120, 1, 1)));
     }
 

@@ -51,7 +51,7 @@ namespace M
             {
                 for (int j = 0; j < textureHeight; j++)
                 {
-                    hsv = new MHsvColor(360f / textureWidth * i, 1f / j * textureHeight, 1);
+                    hsv = new MHsvColor(360f / textureWidth * i, 1f / textureHeight * j, 1);
                     colorPicker.SetPixel(i, j, MUtilColor.ToColor(hsv));
                 }
             }
@@ -116,11 +116,13 @@ namespace M
             {
                 int x = (int)Event.current.mousePosition.x;
                 int y = (int)Event.current.mousePosition.y;
-                setColor = displayPicker.GetPixel((int)(x - rect.x), (textureHeight - (int)(y - rect.y)));
+                setColor = displayPicker.GetPixel((int)(x - rect.x), (textureHeight - (int)(y - rect.y))) + new Color(saturationSlider, saturationSlider, saturationSlider, 0);
             }
 
+            float prevSaturationSlider = saturationSlider;
             saturationSlider = GUI.VerticalSlider(new Rect(rect.x + textureWidth + 3, rect.y, 10, textureHeight), saturationSlider, 1.0f, -1.0f);
-            setColor = setColor + new Color(saturationSlider, saturationSlider, saturationSlider, 0);
+            float saturationDelta = saturationSlider - prevSaturationSlider;
+            setColor = setColor + new Color(saturationDelta, saturationDelta, saturationDelta, 0);
             GUI.Box(new Rect(rect.x + textureWidth + 20, rect.y, 20, textureHeight), saturationTexture);
 
             GUIStyle styleSetColor = new GUIStyle();
