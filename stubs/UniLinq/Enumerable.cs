@@ -64,6 +64,11 @@ namespace UniLinq
 			return Linq.Intersect(first, second);
 		}
 
+		public static IEnumerable<TSource> Take<TSource>(this IEnumerable<TSource> source, int count)
+		{
+			return Linq.Take(source, count);
+		}
+
 		public static bool Contains<TSource>(this IEnumerable<TSource> source, TSource value)
 		{
 			return Linq.Contains(source, value);

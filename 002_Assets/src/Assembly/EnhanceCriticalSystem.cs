@@ -100,10 +100,10 @@ public class EnhanceCriticalSystem : BaseSkill
                 switch ((ActorType)Caster.ActorType)
                 {
                     case ActorType.Player:
-                        targets.Add(BattleLogic.Instance._playerActors.Where(l => l.MonsterInfo != null && l.CurrentHp > 0).OrderBy(l => rnd.Next()).ToList()[0]);
+                        targets.AddRange(BattleLogic.Instance._playerActors.Where(l => l.MonsterInfo != null && l.CurrentHp > 0).OrderBy(l => rnd.Next()).Take(HowManyTargets));
                         break;
                     case ActorType.Enemy:
-                        targets.Add(BattleLogic.Instance._enemyActors.Where(l => l.MonsterInfo != null && l.CurrentHp > 0).OrderBy(l => rnd.Next()).ToList()[0]);
+                        targets.AddRange(BattleLogic.Instance._enemyActors.Where(l => l.MonsterInfo != null && l.CurrentHp > 0).OrderBy(l => rnd.Next()).Take(HowManyTargets));
                         break;
                 }
                 break;
