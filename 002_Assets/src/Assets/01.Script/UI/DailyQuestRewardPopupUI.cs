@@ -97,7 +97,7 @@ public class DailyQuestRewardPopupUI : BasePopUpUI
                     continue;
 
                 
-                clonedPrefab[i].SetRewardThumb(info.CurrentRewardInfo.Rewards[i]);
+                clonedPrefab[flag].SetRewardThumb(info.CurrentRewardInfo.Rewards[i]);
 
                 flag++;
             }
