@@ -269,7 +269,7 @@ public class InventoryLogic : BaseMenuLogic
 				if(MonsterMenuLogic.Ingredients.Count > 0)
 				{
 					MonsterMenuLogic.Ingredients = new List<string>();
-					subMenus[6].GetComponent<FormationBoxUI>().UpdateBottomPanel();
+					subMenus[3].GetComponent<FormationBoxUI>().UpdateBottomPanel();
 				}
 				else
 				{
