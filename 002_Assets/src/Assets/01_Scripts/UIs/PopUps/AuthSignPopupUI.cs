@@ -30,12 +30,17 @@ public class AuthSignPopupUI : BasePopUpUI
 	{
 		Debug.Log("OnGoogleClick");
 		PlayGameServices.authenticate();
+		GPGManager.authenticationSucceededEvent -= GoogleAuthSucceed;
 		GPGManager.authenticationSucceededEvent += GoogleAuthSucceed;
 	}
 
 	private void CallBackFaceBookLogin(FBResult result)
 	{
 		Debug.Log("CallBackFaceBookLogin " + result.Text);
+		if (!FB.IsLoggedIn || string.IsNullOrEmpty(FB.UserId))
+		{
+			return;
+		}
 		SendToServerAccountLogin(FB.UserId, 1);
 	}
 
