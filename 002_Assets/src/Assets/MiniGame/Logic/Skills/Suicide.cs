@@ -163,8 +163,11 @@ public class Suicide : BaseSkill
         
         buff.Target.CheckStatus();
 
-        buff.Target.ActorUI.monsterTextures.gameObject.SetActive(false);
-        buff.Target.ActorUI.uiRoot.SetActive(false);
+        if (!isSurvive)
+        {
+            buff.Target.ActorUI.monsterTextures.gameObject.SetActive(false);
+            buff.Target.ActorUI.uiRoot.SetActive(false);
+        }
     }
 
     public void OnBuffCycle(BaseBuff buff)
