@@ -135,7 +135,7 @@ public class StoryInfo
 
 		public string MakeElementText()
 		{
-			return "<Touch Count=\"1\"/>";
+			return string.Format("<Touch Count=\"{0}\"/>", Count);
 		}
 
 		public IStoryData MakeClone()
