@@ -2000,7 +2000,7 @@ public class TutorialController : MonoBehaviour
                 switch (int.Parse(result["contents"]["result_code"].ToString()))
                 {
                     case 0:           //Sucess
-                        DataController.Instance.GetActInfo(CommonValue.TutorialActId).Stages[CommonDataTypeExtension.ToInt(index == 0 ? CommonValue.FirstTutorialStageId : CommonValue.SecondTutorialStageId) % 100 - 1].StageStatus = Status.Visited;
+                        DataController.Instance.GetActInfo(CommonValue.TutorialActId).Stages[CommonDataTypeExtension.ToInt(stageId) % 100 - 1].StageStatus = Status.Visited;
                         DataController.Instance.Player.CurrentStamina = int.Parse(result["contents"]["next_stamina"].ToString());
                         DataController.Instance.Player.StaminaBaseTime = DateTime.Parse(result["contents"]["fixed_base_time"].ToString());
                         DataController.Instance.CurrentBattleInfo = new BattleInfo(result["contents"]);
