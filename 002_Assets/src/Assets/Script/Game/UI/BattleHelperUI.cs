@@ -69,6 +69,12 @@ public class BattleHelperUI : BaseMenuUI
 		
 		//helperBars를 삽입한다.
 		var d = Helpers.Count;
+		if(_clonedHelperBars.Count > 0 && _clonedHelperBars.Last().name == "HelperBar_1001")
+		{
+			var prevEmpty = _clonedHelperBars.Last();
+			_clonedHelperBars.Remove(prevEmpty);
+			GameObject.DestroyImmediate(prevEmpty.gameObject);
+		}
 		var c = _clonedHelperBars.Count;
 		
 		//동적으로 friendBar를 add/remove 한다.
