@@ -99,6 +99,12 @@ public class ActBarObjectNew : MonoBehaviour
 		}
 		else
 		{
+			if (CachedScheduleTime_0 - ElaspedTime <= 0)
+			{
+				ElaspedTime = 0;
+				SetActInfo(Id);
+				return;
+			}
 			TimeSpan time = TimeSpan.FromSeconds(CachedScheduleTime_0 - ElaspedTime);
             if (time.Days > 0)
             {
