@@ -231,6 +231,8 @@ public class BaseBuff : MonoBehaviour
 
     public virtual void NextTurn()
     {
+        if (EndAfterThisTurn == 0 && DestroyAfterThisTurn > 0)
+            ElapsedTurn++;
         if (EndAfterThisTurn == 0 || ElapsedTurn++ < EndAfterThisTurn)
         {
             if (OnBuffCycle != null)
