@@ -76,18 +76,19 @@ public class BaseScheduleInfo
         if (time.Ticks > EndDateTime.Ticks)
             return -1;
         
+        DateTime from = time.Ticks < StartDateTime.Ticks ? StartDateTime : time;
         for (int i = 0; i < 8; i++)
         {
-            DayOfWeek future = (DayOfWeek)(((int)time.DayOfWeek + i) % 7);
+            DayOfWeek future = (DayOfWeek)(((int)from.DayOfWeek + i) % 7);
             if ((CheckDay & days[future]) != 0)
             {
-                DateTime target = new DateTime(time.Year, time.Month, time.Day).AddDays(i).AddMinutes(StartDayTime.Hour * 60 + StartDayTime.Minute);
+                DateTime target = new DateTime(from.Year, from.Month, from.Day).AddDays(i).AddMinutes(StartDayTime.Hour * 60 + StartDayTime.Minute);
 
                 DateTime nextOpen = StartDateTime.Ticks < target.Ticks ? target : StartDateTime;
                 if (nextOpen.Ticks > EndDateTime.Ticks)
                     return -1;
 
-                if (nextOpen.Ticks >= time.Ticks)
+                if (nextOpen.Ticks >= time.Ticks && (nextOpen == target || IsPossible(nextOpen.AddMinutes(CorrectionMins))))
                     return (int)(nextOpen - time).TotalSeconds;
             }
         }
