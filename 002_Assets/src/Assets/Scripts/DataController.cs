@@ -610,7 +610,7 @@ public class DataController : MonoBehaviour
 			{
 				if(current.Value.Id == actId)
 				{
-					return current.Next.Value.Id;
+					return current.Next != null ? current.Next.Value.Id : null;
 				}
 				
 				current = current.Next;
@@ -1342,8 +1342,18 @@ public class DataController : MonoBehaviour
 	{
 		string first = "DATA_KEY_PART_1";
 		string second = "DATA_KEY_PART_2";
-		_threadText = Encoding.UTF8.GetString(EncDec.Decrypt(File.ReadAllBytes(filePath), first+second));
-		_playingThread = false;
+		try
+		{
+			_threadText = Encoding.UTF8.GetString(EncDec.Decrypt(File.ReadAllBytes(filePath), first+second));
+		}
+		catch (Exception e)
+		{
+			Debug.LogException(e);
+		}
+		finally
+		{
+			_playingThread = false;
+		}
 	}
 	
 	//read GameData
@@ -1361,6 +1371,12 @@ public class DataController : MonoBehaviour
 			while (_playingThread)
 			{
 				yield return null;
+			}
+			if (_threadText == null)
+			{
+				S2PlayerPrefs.DeleteKey("data_" + i);
+				NetworkController.Instance.OpenCommonNetworkErrorPopUp();
+				yield break;
 			}
 			
 			LoadGameData((GameDataType)i, _threadText);
