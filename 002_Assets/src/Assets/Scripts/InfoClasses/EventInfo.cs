@@ -183,7 +183,7 @@ public class EventInfo {
 			break;
 		case ScheduleType.DayOfWeekAndTime:
 			int weekOrder = now.DayOfWeek == 0 ? 6 : (int) now.DayOfWeek - 1;
-			if ((weekOrder & _scheduleValue) > 0) 
+			if (((1 << weekOrder) & _scheduleValue) > 0) 
 			{
 				if (_openAt.TimeOfDay <= now.TimeOfDay && now.TimeOfDay <= _closeAt.TimeOfDay) 
 				{
@@ -199,7 +199,7 @@ public class EventInfo {
 			else
 			{
 				for (int i = 1; i < 7; i++) {
-					if((weekOrder + i & _scheduleValue) > 0)
+					if(((1 << ((weekOrder + i) % 7)) & _scheduleValue) > 0)
 					{
 						_eventStatus = EventStatus.Wait;
 						_remainTime = new TimeSpan(i, 0, 0, 0) + _openAt.TimeOfDay - now.TimeOfDay ;
