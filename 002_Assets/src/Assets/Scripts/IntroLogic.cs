@@ -312,12 +312,19 @@ public class IntroLogic : MonoBehaviour
 
 	void SaveFile(byte[] bytes, string folder)
 	{
-		Stream s = new MemoryStream(bytes);
-		UnzipFromStream(
-			s,
-			Path.Combine(ResourceController.TexturePath, folder),
-			bytes.Length
-		);
+		try
+		{
+			Stream s = new MemoryStream(bytes);
+			UnzipFromStream(
+				s,
+				Path.Combine(ResourceController.TexturePath, folder),
+				bytes.Length
+			);
+		}
+		catch (Exception e)
+		{
+			Debug.LogException(e);
+		}
 
 		_isDownloadingTexture = false;
 	}
@@ -335,12 +342,14 @@ public class IntroLogic : MonoBehaviour
 
 			string fullZipToPath = Path.Combine(outFolder, entryFileName);
 			string directoryName = Path.GetDirectoryName(fullZipToPath);
+			bool isInside = Path.GetFullPath(fullZipToPath).StartsWith(Path.GetFullPath(outFolder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.Ordinal);
 
-			if (directoryName.Length > 0)
+			if (isInside && directoryName.Length > 0)
 				Directory.CreateDirectory(directoryName);
 
-			using (FileStream fileStream = File.Create(fullZipToPath))
-				zipInputStream.CopyTo(fileStream);
+			if (isInside && zipEntry.IsFile)
+				using (FileStream fileStream = File.Create(fullZipToPath))
+					zipInputStream.CopyTo(fileStream);
 
 			zipEntry = zipInputStream.GetNextEntry();
 
