@@ -20,7 +20,7 @@ public class RestoreShield : BaseSkill
             case ActorType.Player:
                 randomIndex = Enumerable.Range(0, BattleLogic.Instance._playerActors.Count).OrderBy(l => rnd.Next()).ToArray();
 
-                for (int i = targets.Count; i < count; i++)
+                for (int i = 0; i < randomIndex.Length && targets.Count < count; i++)
                 {
                     if (targets.Contains(BattleLogic.Instance._playerActors[randomIndex[i]]))
                         continue;
@@ -36,7 +36,7 @@ public class RestoreShield : BaseSkill
 
                 randomIndex = Enumerable.Range(0, BattleLogic.Instance._enemyActors.Count).OrderBy(l => rnd.Next()).ToArray();
 
-                for (int i = targets.Count; i < count; i++)
+                for (int i = 0; i < randomIndex.Length && targets.Count < count; i++)
                 {
                     if (targets.Contains(BattleLogic.Instance._enemyActors[randomIndex[i]]))
                         continue;
