@@ -472,7 +472,7 @@ public class PlayerMonsterInfo : MonsterInfo
             targetMonsterIds.Remove(DataController.Instance.Player.TrainingInfo.Id);
         }
 
-        _matchedIdsForEvolve = IngredientsForEvolve == targetMonsterIds.Count;
+        _matchedIdsForEvolve = IngredientsForEvolve <= targetMonsterIds.Count;
     }
 
 	public bool IsGetRecently
