@@ -61,12 +61,12 @@ public class RefreshScheduleInfo : BaseScheduleInfo
                     return timeDesignDateTime.Date == time.Date;
                 }
                 
-                return timeDesignDateTime.Date <= time.Date && time.Date <= timeDesignDateTime.Date.AddDays(1);
+                return false;
             }
 
             if (time.Hour < 12) // 현재 시간이 오전
             {
-                return (timeDesignDateTime.Date.AddDays(-1) <= time.Date) && (time.Date <= timeDesignDateTime.Date);
+                return time.Date == timeDesignDateTime.Date.AddDays(1);
             }
 
             return timeDesignDateTime.Date == time.Date;
@@ -86,7 +86,11 @@ public class RefreshScheduleInfo : BaseScheduleInfo
 		var endTime = EndDayTime.Hour * 60 + EndDayTime.Minute;
 
 		if (StartDayTime >= EndDayTime)
+		{
 			endTime += 60 * 24;
+			if (currentTime < startTime)
+				currentTime += 60 * 24;
+		}
 
 		if (currentTime < startTime || currentTime > endTime)
 			return false;
