@@ -351,7 +351,17 @@ public abstract class BaseAttackInfo
                         }
                         else
                         {
-                            sortedTargets = GetTargetByCoin(BattleLogic.Instance._enemyActors, count);
+                            var possibleTargets = GetTargetByCoin(BattleLogic.Instance._enemyActors, count);
+
+                            for (int i = 0; i < possibleTargets.Count; i++)
+                            {
+                                if (sortedTargets.Count >= count)
+                                    break;
+
+                                BaseActorObject possibleTarget = possibleTargets[i];
+                                if (!sortedTargets.Contains(possibleTarget))
+                                    sortedTargets.Add(possibleTarget);
+                            }
                         }
                     }
                     else
