@@ -108,7 +108,7 @@ public class BattleActUINew : BaseMenuUI
 				var pacts = DataController.Instance.GetActInfos(ActType.Pvp);
 				for(int i = 0; i < pacts.Count; ++i)
 				{
-					acts.Add(pacts[0]);
+					acts.Add(pacts[i]);
 				}
 				break;
 		case ContentsCategory.DailyDungeon:
