@@ -151,6 +151,7 @@ public class MonsterDetailLogic : BaseMenuLogic
 			SetMenu(0);
 
 			if(buyCallBack == null) {
+				CallBackBuy = null;
 				firstButton.SetActive(true);
 				firstButton.transform.localPosition = new Vector3(0f, -550f, -100f);
 				buyButton.gameObject.SetActive(false);
