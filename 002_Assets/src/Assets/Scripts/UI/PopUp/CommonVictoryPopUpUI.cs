@@ -592,7 +592,7 @@ public class CommonVictoryPopUpUI : BasePopUpUI
         featButton.SetActive(true);
         starRoot.GetComponent<UIPlayTween>().Play(888, true);
         gradePopUp.grades = JsonDataExtension.ToInt(result ["stage_grade"]);
-        gradePopUp.maximumTurnForGrade = DataController.Instance.GetActInfo(actId).Stages[stageIndex].MaximumTurnForGrade;
+        gradePopUp.maximumTurnForGrade = DataController.Instance.GetActInfo(result ["stage_rewards"] ["act_id"].ToString ()).Stages[JsonDataExtension.ToInt(result ["stage_rewards"] ["stage_id"]) % 100 - 1].MaximumTurnForGrade;
 
         PopUpLogic.Instance.FirstButtonInfo.OnClickAction = OnClickBackToMenu;
     }
