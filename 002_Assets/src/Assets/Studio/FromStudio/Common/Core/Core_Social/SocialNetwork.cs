@@ -293,9 +293,13 @@ public class SocialNetwork
 
                                 TimeSpan _ts = _dt - DataController.Instance.ServerNow;
 
-                                if (_ts.Hours >= 0)
+                                if (_ts > TimeSpan.Zero)
                                 {
                                     subMenu._canReset = false;
+                                }
+                                else
+                                {
+                                    subMenu._canReset = true;
                                 }
                             }
 
