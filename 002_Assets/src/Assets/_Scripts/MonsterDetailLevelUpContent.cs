@@ -127,7 +127,7 @@ public class MonsterDetailLevelUpContent : BaseMenuUI
 
         goToLevelUpButton.GetComponent<UISprite>().color = CheckHowToLevelUp2(monsterIndex) ? UnityEngine.Color.white : new UnityEngine.Color(0.23529412f, 0.23529412f, 0.23529412f);
         goToLevelUpButton.GetComponent<UISprite>().transform.FindChild("Label").GetComponent<UILabel>().color = goToLevelUpButton.GetComponent<UISprite>().color;
-        goToTranscendence.GetComponent<UISprite>().color = CheckHowToLevelUp2(monsterIndex) ? UnityEngine.Color.white : new UnityEngine.Color(0.23529412f, 0.23529412f, 0.23529412f);
+        goToTranscendence.GetComponent<UISprite>().color = (!string.IsNullOrEmpty(MonsterDetailLogic.MonsterId) && DataController.Instance.Player.Monsters[MonsterDetailLogic.MonsterId].GetWhichReinforceTypeIsPossible() != ReinforceType.None) ? UnityEngine.Color.white : new UnityEngine.Color(0.23529412f, 0.23529412f, 0.23529412f);
         goToTranscendence.GetComponent<UISprite>().transform.FindChild("Label").GetComponent<UILabel>().color = goToTranscendence.GetComponent<UISprite>().color;
     }
 
