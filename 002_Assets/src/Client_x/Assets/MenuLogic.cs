@@ -758,7 +758,8 @@ public class MenuLogic : BaseScene
                 {
                     BattleMenuLogic.ActId = actId;
 
-                    if (DataController.Instance.GetActInfo(actId).Stages[stageIndex + 1].StageStatus != Status.Closed &&
+                    if (stageIndex + 1 < DataController.Instance.GetActInfo(actId).Stages.Count &&
+                        DataController.Instance.GetActInfo(actId).Stages[stageIndex + 1].StageStatus != Status.Closed &&
                         DataController.Instance.Player.TeamLevel >= DataController.Instance.GetActInfo(actId).Stages[stageIndex + 1].LevelRequirement)
                     {
                         BattleMenuLogic.StageIndex = stageIndex + 1;
