@@ -47,6 +47,7 @@ public class EditGuildInfoPopUpUI : BasePopUpUI
         guildMaster.text = string.Format("{0} : {1}", LangaugeController.Instance.GetText("GuildMaster"), guildInfo.GuildMaster.NickName);
         guildMemberCount.text = string.Format("{0} : {1}/{2}", LangaugeController.Instance.GetText("GuildMemberCount") ,guildInfo.CurrentMemberCount, guildInfo.MaxMember);
         conceptValue = guildInfo.ConceptValue;
+        SetAdmissionSystem(guildInfo.IsFreeToJoin);
         guildIntroduction.value = guildInfo.GuildNotice;
 
         for (int i = 0; i < concepts.Length; i++)
