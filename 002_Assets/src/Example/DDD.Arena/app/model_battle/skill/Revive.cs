@@ -6,6 +6,7 @@ using System.Collections.Generic;
 public class Revive : BaseSkill
 {
     int _howManyTarget = 0;
+    BaseActorObject _revivedTarget = null;
 
     public int HowManyTarget
     {
@@ -58,6 +59,7 @@ public class Revive : BaseSkill
         float delay = 0;
         foreach (var target in filteredTargets)
         {
+            _revivedTarget = target;
             if (BattleLogic.Instance.CurrentPlayType == PlayType.AutoForPvp)
             {
                 var tempTargets = target.ActorType == ActorType.Player ? BattleLogic.Instance._playerActors : BattleLogic.Instance._enemyActors;
@@ -153,7 +155,7 @@ public class Revive : BaseSkill
         foreach (var t in targets)
         {
             var haveEnhanceSkill = false;
-            t.Buffs.Where(l => l.SkillInfo.IsLeaderSkill && l.Caster == Caster).ToList().ForEach(obj =>
+            t.Buffs.Where(l => l.SkillInfo.IsLeaderSkill && l.Caster == _revivedTarget).ToList().ForEach(obj =>
                 {
                     haveEnhanceSkill = haveEnhanceSkill || obj.skillType == SkillType.Enhance || obj.skillType == SkillType.SacrificedEnhance;
                     if (obj.OnBuffBegin != null) obj.OnBuffBegin(obj);
