@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using LitJson;
 using UniLinq;
 using System;
+using System.Globalization;
 
 //==============================================
 // 유저 정보를 위한 클래스
@@ -237,7 +238,7 @@ public class PlayerInfo
         _id = initData["id"].ToString();                           // 유저 고유 번호
         _nickname = initData["nickname"].ToString();           // 유저 닉네임
         Experience = initData["experience"].ToInt();
-        ExpPercentage = float.Parse(initData["team_level_percent"].ToString());   // 유저 경험치 퍼센트
+        ExpPercentage = float.Parse(initData["team_level_percent"].ToString(), CultureInfo.InvariantCulture);   // 유저 경험치 퍼센트
         _teamLevel = initData["team_level"].ToInt();  // 유저 랭크
         _gold = int.Parse(initData["gold"].ToString());             // 유저 골드
         _soulStone = int.Parse(initData["soul_stone"].ToString());     // 소울 스톤
