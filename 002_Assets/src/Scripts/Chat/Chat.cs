@@ -370,7 +370,7 @@ public class Chat : BasePopUpUI
     public void MoveMessage(int currentIndex, string messageType, string nickName, string msg, string charIndex, string userId, bool isMe)
     {
         Debug.Log("chatCount : " + ChatController.Instance.baiscChatCount);
-        for (int i = 0; i < ChatController.Instance.baiscChatCount; i++)
+        for (int i = ChatController.Instance.baiscChatCount - 1; i >= 0; i--)
         {
             bool isEmpty = _basicChatItems[i].IsEmpty;
             string tempMessageType = _basicChatItems[i].copyMessageType;
