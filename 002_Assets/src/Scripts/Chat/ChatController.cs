@@ -194,7 +194,7 @@ public class ChatController : MonoBehaviour
                         string tempChannel = JSONObject.GetChannel(dataDatas["roomName"]);
                         Chat chat = DataController.Instance.chat;
 
-                        if (_currentChannel.Equals(tempChannel))
+                        if (_currentChannel.Equals(tempChannel + "채널") || _currentChannel.Equals(tempChannel + " Ch"))
                         {
                             if (isReconnectChatServer)
                             {
