@@ -113,6 +113,7 @@ public class GachaLogic : MonoBehaviour
 	{
 		if (targetList.Count == 0)
 		{
+			callAfterGachaAnimation = null;
 			StartCoroutine(EndGacha());
 			yield break;
 		}
