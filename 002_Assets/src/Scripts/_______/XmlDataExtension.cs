@@ -48,7 +48,7 @@ public static class XmlDataExtension
 
 	public static float GetFloat(this XElement e, string name)
    {
-		return float.Parse(e.Attribute(name).Value);
+		return float.Parse(e.Attribute(name).Value, System.Globalization.CultureInfo.InvariantCulture);
    }
 
 	public static bool GetBool(this XElement e, string name)
