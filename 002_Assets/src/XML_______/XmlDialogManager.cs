@@ -742,6 +742,11 @@ public class XmlDialogManager : MonoBehaviour
     public void Skip()
     {
         Hide();
-        CutInDialogController.Instance.OnDialogEnd();
+        if (CutInDialogController.Instance.OnDialogEnd != null)
+        {
+            var callBack = CutInDialogController.Instance.OnDialogEnd;
+            CutInDialogController.Instance.OnDialogEnd = null;
+            callBack();
+        }
     }
 }
