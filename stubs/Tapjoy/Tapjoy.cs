@@ -38,6 +38,11 @@ namespace TapjoyUnity
 			this.name = name;
 		}
 
+		public delegate void OnContentReadyHandler(TJPlacement placement);
+
+		// Raised when a requested placement's content has arrived; none ever arrives here.
+		public static event OnContentReadyHandler OnContentReady;
+
 		public static TJPlacement CreatePlacement(string name)
 		{
 			return new TJPlacement(name);

@@ -8,12 +8,15 @@ public class TapjoyPlacement : MonoBehaviour
 {
     public static TapjoyPlacement instance;
 
+    private TJPlacement pendingPlacement;
+
     void Awake()
     {
         if (instance == null)
         {
             instance = this;
             DontDestroyOnLoad(gameObject);
+            TJPlacement.OnContentReady += HandleContentReady;
         }
         else if (instance != this)
         {
@@ -25,6 +28,7 @@ public class TapjoyPlacement : MonoBehaviour
     {
         if (instance != null && instance.Equals(this))
         {
+            TJPlacement.OnContentReady -= HandleContentReady;
             instance = null;
         }
     }
@@ -32,10 +36,21 @@ public class TapjoyPlacement : MonoBehaviour
     public void ShowPlaceMent(string placementName)
     {
         TJPlacement placement = TJPlacement.CreatePlacement(placementName);
+        pendingPlacement = placement;
         placement.RequestContent();
 
-        if (placement.IsContentReady())
+        if (placement.IsContentReady() && pendingPlacement == placement)
         {
+            pendingPlacement = null;
+            placement.ShowContent();
+        }
+    }
+
+    private void HandleContentReady(TJPlacement placement)
+    {
+        if (placement != null && placement == pendingPlacement)
+        {
+            pendingPlacement = null;
             placement.ShowContent();
         }
     }
