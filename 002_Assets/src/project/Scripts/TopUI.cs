@@ -143,7 +143,7 @@ public class TopUI : MonoBehaviour
             if (regenTime <= TimeSpan.Zero)
             {
                 int current = DataController.Instance.Player.CurrentStamina;
-                DataController.Instance.Player.CurrentStamina = Mathf.Clamp(current + (1 + Convert.ToInt32(Math.Abs(regenTime.TotalSeconds) / STAMINA_REGEN_TIME.TotalSeconds)), current, DataController.Instance.Player.MaxStamina);
+                DataController.Instance.Player.CurrentStamina = Mathf.Clamp(current + (1 + (int)Math.Floor(Math.Abs(regenTime.TotalSeconds) / STAMINA_REGEN_TIME.TotalSeconds)), current, DataController.Instance.Player.MaxStamina);
                 DataController.Instance.Player.StaminaBaseTime = DataController.Instance.ServerNow;
             }
             staminaRegenTime.text = string.Format("{0:D2}:{1:D2}", regenTime.Minutes, regenTime.Seconds);
@@ -218,7 +218,7 @@ public class TopUI : MonoBehaviour
             if (regenTime <= TimeSpan.Zero)
             {
                 int current = DataController.Instance.Player.CurrentStamina;
-                DataController.Instance.Player.CurrentStamina = Mathf.Clamp(current + (1 + Convert.ToInt32(Math.Abs(regenTime.TotalSeconds) / STAMINA_REGEN_TIME.TotalSeconds)), current, DataController.Instance.Player.MaxStamina);
+                DataController.Instance.Player.CurrentStamina = Mathf.Clamp(current + (1 + (int)Math.Floor(Math.Abs(regenTime.TotalSeconds) / STAMINA_REGEN_TIME.TotalSeconds)), current, DataController.Instance.Player.MaxStamina);
                 DataController.Instance.Player.StaminaBaseTime = DataController.Instance.ServerNow;
             }
             staminaRegenTime.text = string.Format("{0:D2}:{1:D2}", regenTime.Minutes, regenTime.Seconds);
