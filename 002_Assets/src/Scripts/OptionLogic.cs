@@ -172,6 +172,7 @@ public class OptionLogic : BasePopUpUI {
 			SocialNetwork.SendToServerAccountLogOut(2, DataController.Instance.Player.Id);
 		}else {
 			PlayGameServices.authenticate();
+			GPGManager.authenticationSucceededEvent -= GoogleAuthSucceed;
 			GPGManager.authenticationSucceededEvent += GoogleAuthSucceed;
 		}
 
@@ -210,6 +211,9 @@ public class OptionLogic : BasePopUpUI {
 
 
 	void CallBackFaceBookLogin(FBResult result) {
+		if(!FB.IsLoggedIn || string.IsNullOrEmpty(FB.UserId)) {
+			return;
+		}
 		SocialNetwork.SendToServerAccountLogin(FB.UserId,	1,	string.Empty, 
 		                                       SetIcon);
 	}
