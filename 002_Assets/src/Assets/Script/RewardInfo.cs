@@ -80,7 +80,7 @@ public class RewardInfo
                 break;
             case RewardType.Experience:
                 DataController.Instance.Player.Experience = reward["experience"].ToInt();
-                DataController.Instance.Player.ExpPercentage = float.Parse(reward["team_level_percent"].ToString());
+                DataController.Instance.Player.ExpPercentage = float.Parse(reward["team_level_percent"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
                 DataController.Instance.Player.TeamLevel = reward["team_level"].ToInt();
                 break;
             case RewardType.SoulStone:

@@ -61,7 +61,7 @@ public class EventInfo {
 	{
 		_openAt = DateTime.Parse(initData["schedule_from"].ToString());
 		_closeAt = DateTime.Parse(initData["schedule_to"].ToString());
-		_eventValue1 = Single.Parse(initData["event_value"].ToString());
+		_eventValue1 = Single.Parse(initData["event_value"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
 		_eventValue2 = initData["event_value2"].ToString();
 		_eventCategory = (EventCategory)Int32.Parse(initData["value_id"].ToString());
 		_remainTime = TimeSpan.Zero;

@@ -3321,7 +3321,7 @@ public class BattleLogic : BaseScene
 
 							DataController.Instance.Player.ExpPercentage =
 								float.Parse(
-									result["contents"]["stage_rewards"]["team_level_percent"].ToString());
+									result["contents"]["stage_rewards"]["team_level_percent"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
 
 							DataController.Instance.Player.TeamLevel =
 								result["contents"]["stage_rewards"]["team_level"].ToInt();

@@ -39,7 +39,7 @@ public static class JsonDataExtension
     public static float ToFloat(this JsonData jsonData)
     {
         float value = 0f; ;
-        bool up = float.TryParse(jsonData.ToString(), out value);
+        bool up = float.TryParse(jsonData.ToString(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value);
 
         return value;
     }

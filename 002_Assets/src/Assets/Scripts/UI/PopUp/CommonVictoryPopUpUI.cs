@@ -216,7 +216,7 @@ public class CommonVictoryPopUpUI : BasePopUpUI
         DataController.Instance.Player.Gold += getGold;
 
         DataController.Instance.Player.Experience = JsonDataExtension.ToInt(result ["stage_rewards"] ["team_experience"]);
-        DataController.Instance.Player.ExpPercentage = float.Parse (result ["stage_rewards"] ["team_level_percent"].ToString ());
+        DataController.Instance.Player.ExpPercentage = float.Parse (result ["stage_rewards"] ["team_level_percent"].ToString (), System.Globalization.CultureInfo.InvariantCulture);
         DataController.Instance.Player.TeamLevel = JsonDataExtension.ToInt(result ["stage_rewards"] ["team_level"]);
 
 		RewardInfo.GetStageClearRewards (result ["stage_rewards"] ["rounds"]);
