@@ -84,6 +84,12 @@ public class BattleTests : GameTest
 		Do("click Battle/PopUp/StageClearPopUp(Clone)/Next", "wait 10");
 		Assert.Equal(Scene.Menu, SceneController.Instance.CurrentScene);
 		Assert.Null(BattleLogic.Instance);
+		me.Stage("2000202");   // the last stage of the last normal act: Next has no act to go on to
+		Enter("1000200", "2000202");
+		Do("key V", "wait 10");
+		for (int i = 0; i < 20 && PlayerHost.FindObject("Battle/PopUp/StageClearPopUp(Clone)/Next") == null; i++) Do("click Battle/PopUp/StageClearPopUp(Clone)/Touch");
+		Do("click Battle/PopUp/StageClearPopUp(Clone)/Next", "wait 10");
+		Assert.Equal((int)PopUpMenu.StageList, PopUp);   // the act's stage list
 	}
 
 	[Fact] // 2
@@ -278,6 +284,8 @@ public class BattleTests : GameTest
 		for (int i = 0; i < 15 && BattleLogic.Instance != null; i++) Do("wait 1");
 		Assert.Null(me.BattleStageId);
 		Assert.Equal(Scene.Menu, SceneController.Instance.CurrentScene);
+		Do("send TutorialController EnterTutorialBattle 2", "wait 10");   // the third tutorial stage is the one marked visited
+		Assert.Equal(Status.Visited, DataController.Instance.GetActInfo("1000000").Stages[2].StageStatus);
 	}
 
 	[Fact] // 7, 8

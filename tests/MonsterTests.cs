@@ -222,6 +222,8 @@ public class MonsterTests : MenuJobTests
 		Assert.Equal(55000 - 1000, DataController.Instance.Player.Gold);
 		MenuLogic.Instance.SetMenu(MainMenu.Inventory, (int)InventoryMenu.FormationBox);
 		Do("wait 2", "click Inventory/FormationBox/Bottom/Right", "wait 2");   // FormationBox -> SellFormation
+		Do("tap Inventory/FormationBox/Formation/List/item1", "click Inventory/FormationBox/Bottom/Left");   // Left drops the choice
+		Assert.Equal("0/10", Label("Inventory/FormationBox/Bottom/SellFormation/howManyFormationSelected"));
 		Do("tap Inventory/FormationBox/Formation/List/item1", "click Inventory/FormationBox/Bottom/Right", "wait 3");
 		Assert.Single(me.Formations);
 		Assert.Equal(55000 - 1000 + 1000, me.Gold);
