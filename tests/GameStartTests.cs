@@ -1,6 +1,8 @@
 // The game's start (issue 5), each job from scene 0 through the game's own classes: the player (PlayerHost) runs
 // Scenes.txt, the game-server stand-in runs in-process; every test is a fresh device (its own prefs folder).
 using System;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using GameServerStandIn;
 using UnityEngine;
@@ -31,6 +33,35 @@ public class GameStartTests : GameTest
 		Assert.Equal(Enumerable.Range(0, 6).Select(i => GameServer.Data.Version(i)), Enumerable.Range(0, 6).Select(i => S2PlayerPrefs.GetInt("data_" + i, 0)));
 		Assert.Equal(GameServer.Data.Tables[0]["character"].Count(), DataController.Instance.Monsters.Count);
 		Assert.Equal("Tester", DataController.Instance.Player.Nickname);
+	}
+
+	[Fact]
+	public void UnderACommaDecimalCultureTheStartStillReadsTheServersDecimals()
+	{
+		GameServer.State.Seed(SystemInfo.deviceUniqueIdentifier, "Tester", true).TeamExperience = 335;   // team level 3, "42.5" percent
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("fr-FR");   // the player runs the game on the test's thread
+		try
+		{
+			Assert.DoesNotContain("UI/Loading/Status", Boot(Banner));
+			Assert.Equal(42.5f, DataController.Instance.Player.ExpPercentage);
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
+	}
+
+	[Fact]
+	public void ACorruptDataFileShowsTheNetworkErrorAndRestartDownloadsItAgain()
+	{
+		GameServer.State.Seed(SystemInfo.deviceUniqueIdentifier, "Tester", true);
+		Boot();
+		PlayerHost.Reset();   // the app is closed; one stored data file is damaged, its version key kept
+		File.WriteAllText(FileController.GetPathDependOnPlatform("data_2"), "junk");
+		string screen = Boot();
+		Assert.Contains("NormalMessagePopUp(Clone)/Content  UILabel.text=\"" + Text("NetworkBadContent") + "\"", screen);
+		Do("click UI/PopUp/NormalMessagePopUp(Clone)/Buttons/First");   // Restart
+		Until(Ready);
+		Assert.Equal(GameServer.Data.Version(2), S2PlayerPrefs.GetInt("data_2", 0));
+		Assert.Equal(GameServer.Data.Tables[0]["character"].Count(), DataController.Instance.Monsters.Count);
 	}
 
 	[Fact]
