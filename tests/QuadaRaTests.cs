@@ -144,6 +144,10 @@ public class QuadaRaTests : IDisposable
         string inner = Gui(() => { }, "click <", "click inner");
         Assert.Contains("Box: [Instance] inner", inner);
         Assert.Matches(@"Button#\d+: score\nLabel: 3", inner);
+        Gui(() => { }, "click X");
+        MInstanceWindow window = MInstanceWindow.ShowWindow(MInstanceItem.CreateWithInstance(new List<object> { null, 5 }));
+        Assert.Matches(@"Button#\d+: \[0\]\nLabel: null\nButton#\d+: \[1\]\nLabel: 5", Gui(() => { }));
+        Assert.False(MInstanceItem.CreateWithMemberInfo(typeof(Component).GetProperty("gameObject"), window, null).isDestroyed);   // a MonoBehaviour's member
     }
 
     [Fact] // 7
@@ -172,6 +176,10 @@ public class QuadaRaTests : IDisposable
         picker.ChangeColorAction += picked.Add;
         Gui(picker.OnGUI, "touch 60 " + (Screen.height - 20), "touch");   // the GUI point 60,20
         Assert.Equal(new[] { new Color(0.5f, 1, 1) }, picked);
+        typeof(MColorPicker).GetField("saturationSlider", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(picker, -0.25f);
+        picked.Clear();
+        Gui(() => { }, "touch 60 " + (Screen.height - 20), "touch");   // the slider at -0.25 darkens the pick once
+        Assert.Equal(new[] { new Color(0.25f, 0.75f, 0.75f) }, picked);
         Assert.Equal(new Color(0, 1, 0), MUtilColor.ToColor(new MHsvColor(120, 1, 1)));
     }
 

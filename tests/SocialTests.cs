@@ -111,6 +111,20 @@ public class SocialTests : GameTest
 		Assert.DoesNotContain(knights, GameServer.State.Guilds.Values);
 	}
 
+	[Fact] // 4
+	public void SavingOnlyANewConceptKeepsAGuildThatAsksToJoinAsking()
+	{
+		me.Gold += 100000;
+		GuildIntro("Found");
+		Do("type " + P + "GuildFoundPopUp(Clone)/GuildName Knights", "click " + P + "GuildFoundPopUp(Clone)/CheckJoin", "click " + P + "GuildFoundPopUp(Clone)/Create", "wait 3",
+			"click " + P + "GuildFoundPopUp(Clone)/Cancel");
+		Guild knights = ServerGuild("Knights");
+		Assert.False(knights.IsDirect);
+		Do("click Guild/Main/Info", "click " + P + "GuildInfoEditPopUp(Clone)/Options/Concepts/2", "click " + P + "GuildInfoEditPopUp(Clone)/Save");
+		Assert.Equal(2, knights.Concept);
+		Assert.False(knights.IsDirect);   // the popup starts from the stored admission
+	}
+
 	[Fact] // 5
 	public void FollowsFollowersSearchAndTheirRefusals()
 	{
