@@ -1,4 +1,4 @@
-// The battle's jobs (issue 12), each from the game's start through the game's own classes: the engine stand-in's
+// The battle's jobs, each from the game's start through the game's own classes: the engine stand-in's
 // player (PlayerHost) runs the scene file, the game-server stand-in runs in-process.
 using System;
 using System.Collections;
@@ -63,7 +63,7 @@ public class BattleTests : GameTest
 		}
 	}
 
-	[Fact] // 1
+	[Fact]
 	public void StageBattleIsWonByTapsAndTheVictoryGivesTheRewards()
 	{
 		Enter("1000100", "2000101");
@@ -92,7 +92,7 @@ public class BattleTests : GameTest
 		Assert.Equal((int)PopUpMenu.StageList, PopUp);   // the act's stage list
 	}
 
-	[Fact] // 2
+	[Fact]
 	public void SwipeUpCastsTheActiveSkillWhenItsCooldownIsOverAndRestartsIt()
 	{
 		Enter("1000100", "2000101");
@@ -107,7 +107,7 @@ public class BattleTests : GameTest
 		Assert.Equal(breath.SkillInfo.GetCooltime(breath.Level), breath.ElapsedTurn);
 	}
 
-	[Fact] // 2
+	[Fact]
 	public void EachSkillFamilyDoesWhatItsClassComputes()
 	{
 		Enter("1000100", "2000101");
@@ -145,7 +145,7 @@ public class BattleTests : GameTest
 		Assert.IsType<Nothing>(make(900000000));
 	}
 
-	[Fact] // 3
+	[Fact]
 	public void DefendSkipsTheTurnDetailsShowOnLongPressAndAutoIsLockedBelowLevelFive()
 	{
 		Enter("1000100", "2000101");
@@ -162,7 +162,7 @@ public class BattleTests : GameTest
 		Assert.Equal(2, B.TotalTurnCount);   // everyone defended: the enemies' turn came and went
 	}
 
-	[Fact] // 3
+	[Fact]
 	public void AutoButtonPlaysTheBattleFromTeamLevelFive()
 	{
 		PlayerHost.Reset();
@@ -176,7 +176,7 @@ public class BattleTests : GameTest
 		Assert.Equal((int)PopUpMenu.StageClear, PopUp);
 	}
 
-	[Fact] // 5
+	[Fact]
 	public void DefeatOffersContinueForTenSoulStonesOrGivingUp()
 	{
 		Enter("1000100", "2000101");
@@ -195,7 +195,7 @@ public class BattleTests : GameTest
 		Assert.Equal(Scene.Menu, SceneController.Instance.CurrentScene);
 	}
 
-	[Fact] // 6
+	[Fact]
 	public void PauseStopsTimeAndAbandonLeavesForTheMenu()
 	{
 		Enter("1000100", "2000101");
@@ -208,7 +208,7 @@ public class BattleTests : GameTest
 		Assert.Equal(Scene.Menu, SceneController.Instance.CurrentScene);
 	}
 
-	[Fact] // 4
+	[Fact]
 	public void TouchAttackMiniGameHitsTheTappedEnemyForFiveSecondsThenTheCooldownRestarts()
 	{
 		Enter("1000100", "2000101");
@@ -227,7 +227,7 @@ public class BattleTests : GameTest
 		Assert.Equal(touch.SkillInfo.GetCooltime(touch.Level), touch.ElapsedTurn + (B.TotalTurnCount > 7 ? 1 : 0));
 	}
 
-	[Fact] // 4
+	[Fact]
 	public void DiceAttackRollsAndHitsTheEnemies()
 	{
 		Enter("1000100", "2000101");
@@ -240,7 +240,7 @@ public class BattleTests : GameTest
 		Assert.False(dice.OnMiniGame);
 	}
 
-	[Fact] // 2
+	[Fact]
 	public void RelationSkillOfTheStarterDeckFiresWhenItsPointsAreFull()
 	{
 		Enter("1000100", "2000101");
@@ -253,7 +253,7 @@ public class BattleTests : GameTest
 		Assert.True(Enemy(0).CurrentHp < Enemy(0).MaxHp);
 	}
 
-	[Fact] // 6
+	[Fact]
 	public void GoAndStopCostsBattlePointsGoesOnByItselfAfterFiveSecondsStopTakesTheRewards()
 	{
 		Enter("1040100", "2040101");
@@ -274,7 +274,7 @@ public class BattleTests : GameTest
 		Assert.Equal(me.Gold, DataController.Instance.Player.Gold);
 	}
 
-	[Fact] // 7
+	[Fact]
 	public void TutorialBattleEndsWithStageLoseAndTheMenu()
 	{
 		Do("send TutorialController EnterTutorialBattle 1", "wait 10");
@@ -288,7 +288,7 @@ public class BattleTests : GameTest
 		Assert.Equal(Status.Visited, DataController.Instance.GetActInfo("1000000").Stages[2].StageStatus);
 	}
 
-	[Fact] // 7, 8
+	[Fact]
 	public void PvpBattlePlaysItselfToItsResultFromTheDeveloperPanel()
 	{
 		EnterPvp(100000);
@@ -300,7 +300,7 @@ public class BattleTests : GameTest
 		Assert.Equal(me.PvpPoint, DataController.Instance.Player.PvpPoint);
 	}
 
-	[Fact] // issue 16
+	[Fact]
 	public void PvpDefeatSendsTheResultAndLeaveGoesBackToThePvpMenu()
 	{
 		EnterPvp(3200);
@@ -315,7 +315,7 @@ public class BattleTests : GameTest
 		Assert.Equal(MainMenu.Pvp, MenuLogic.Instance.CurrentMain);
 	}
 
-	[Fact] // issue 16
+	[Fact]
 	public void PvpVictoryShowsBothDecksSwapsTheRanksAndConfirmGoesBackToThePvpMenu()
 	{
 		PlayerHost.Reset();
@@ -340,7 +340,7 @@ public class BattleTests : GameTest
 		Assert.Equal("+3", Label("MenuBase/PopUp/PVPRecordPopUp(Clone)/List/item0/Variation"));
 	}
 
-	[Fact] // issues 17.5, 18.1
+	[Fact]
 	public void ANewPlayersFirstTutorialBattleTalksGuidesTheTouchAndGoesOnToTheStory()
 	{
 		PlayerHost.Reset();
@@ -356,7 +356,7 @@ public class BattleTests : GameTest
 		Until(() => DataController.Instance.CurrentBattleInfo.StageId == "2000002");   // STAGE_LOSE, the story 165, the next tutorial battle
 	}
 
-	[Fact] // 8
+	[Fact]
 	public void DeveloperHotkeysDefendAndWin()
 	{
 		Enter("1000100", "2000101");

@@ -1,4 +1,4 @@
-// The chat (issue 10), each job from scene 0 through the game's own classes: the player (PlayerHost) runs Scenes.txt,
+// The chat, each job from scene 0 through the game's own classes: the player (PlayerHost) runs Scenes.txt,
 // the game-server stand-in and the chat-server stand-in beside it run in-process. "Other" is a second chat client
 // (the replacement's line protocol over TCP) standing for another player in the same room or guild.
 using System;

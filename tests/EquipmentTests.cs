@@ -1,4 +1,4 @@
-// Equipment and inventory jobs (issue 8), each from the game's start (MenuJobTests in MonsterTests.cs) through the
+// Equipment and inventory jobs, each from the game's start (MenuJobTests in MonsterTests.cs) through the
 // game's own classes; the starter account has equipment 1 (Sword, weapon), 2 (Armour), 3 (Shoe, rating 2), unworn,
 // and pieces of equipment 1 (12) and 2 (6).
 using System.Linq;

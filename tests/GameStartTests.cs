@@ -1,4 +1,4 @@
-// The game's start (issue 5), each job from scene 0 through the game's own classes: the player (PlayerHost) runs
+// The game's start, each job from scene 0 through the game's own classes: the player (PlayerHost) runs
 // Scenes.txt, the game-server stand-in runs in-process; every test is a fresh device (its own prefs folder).
 using System;
 using System.Globalization;

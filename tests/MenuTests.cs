@@ -1,4 +1,4 @@
-// Menus, options, language, account links, story dialogs and the daily refresh (issue 13), from scene 0 through the
+// Menus, options, language, account links, story dialogs and the daily refresh, from scene 0 through the
 // game's own classes: the player (PlayerHost) runs Scenes.txt, the game-server stand-in runs in-process.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Monster management's jobs (issue 6), each from the game's start (a known device past the tutorial, MenuHome) through
+// Monster management's jobs, each from the game's start (a known device past the tutorial, MenuHome) through
 // the game's own classes: the player (PlayerHost) runs the scene file, the game-server stand-in runs in-process.
 using System;
 using System.Linq;

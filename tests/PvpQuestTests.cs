@@ -1,4 +1,4 @@
-// PvP, ranking, quests, attendance and stage selection (issue 11), each from the game's start (a known device at team
+// PvP, ranking, quests, attendance and stage selection, each from the game's start (a known device at team
 // level 10, at MenuHome) through the game's own classes; then the server's refusals that these jobs rest on.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// QuadaRa's jobs (issue 3), each through QuadaRa's own classes, on the engine stand-in (IMGUI driven by PlayerHost).
+// QuadaRa's jobs, each through QuadaRa's own classes, on the engine stand-in (IMGUI driven by PlayerHost).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,7 +40,7 @@ public class QuadaRaTests : IDisposable
         return PlayerHost.Show();
     }
 
-    [Fact] // 1
+    [Fact]
     public void UnityLogsBecomeLogDataWithLevelAndFramesInEveryWriter()
     {
         QuadaRa.Debug.loggerList.Add(new MLogger(new MLogGUIWriter(), new MLogPopupWriter()));
@@ -52,7 +52,7 @@ public class QuadaRaTests : IDisposable
         Assert.Contains("Box: [ERROR] broken", Gui(() => { }));
     }
 
-    [Fact] // 2
+    [Fact]
     public void ViewerFiltersByLevelAndShowsTheSelectedEntrysFramesAndSource()
     {
         QuadaRa.Debug.loggerList.Add(new MLogger(new MLogGUIWriter()));
@@ -90,7 +90,7 @@ public class QuadaRaTests : IDisposable
         Assert.Equal("plain: error", new MUnityLogData("plain: error", "", LogType.Error).message);
     }
 
-    [Fact] // 3
+    [Fact]
     public void LogDataExportsAsJsonAndXmlAndKeepsItsContext()
     {
         var go = new GameObject("ctx");
@@ -103,7 +103,7 @@ public class QuadaRaTests : IDisposable
         Assert.Contains("\"processorCount\":\"" + SystemInfo.processorCount + "\"", MLogSystemInfoData.ToJSON());
     }
 
-    [Fact] // 4
+    [Fact]
     public void WatchRowsReadTheirValueEachPassAndXRemovesOne()
     {
         var holder = new Holder();
@@ -119,7 +119,7 @@ public class QuadaRaTests : IDisposable
         Assert.Contains("[Instance] UnityEngine.SystemInfo", Gui(() => { }, "click Button#1"));
     }
 
-    [Fact] // 5
+    [Fact]
     public void ClassFinderFindsAStaticClassAndOpensItInTheInspector()
     {
         MStaticWatchWindow.Show();
@@ -130,7 +130,7 @@ public class QuadaRaTests : IDisposable
         Assert.DoesNotContain("Class finder", shown);
     }
 
-    [Fact] // 6
+    [Fact]
     public void InspectorFiltersListsElementsOpensMembersAndEditsAValue()
     {
         var holder = new Holder { inner = new Holder { score = 3 } };
@@ -150,7 +150,7 @@ public class QuadaRaTests : IDisposable
         Assert.False(MInstanceItem.CreateWithMemberInfo(typeof(Component).GetProperty("gameObject"), window, null).isDestroyed);   // a MonoBehaviour's member
     }
 
-    [Fact] // 7
+    [Fact]
     public void CommandInvokesAMethodOfAnyVisibility()
     {
         var holder = new Holder();
@@ -167,7 +167,7 @@ public class QuadaRaTests : IDisposable
         Assert.DoesNotContain("Invoke", shown);
     }
 
-    [Fact] // 8
+    [Fact]
     public void ColorPickerGivesTheHueUnderTheTouchOnce()
     {
         var picker = new MColorPicker();
@@ -183,7 +183,7 @@ public class QuadaRaTests : IDisposable
         Assert.Equal(new Color(0, 1, 0), MUtilColor.ToColor(new MHsvColor(120, 1, 1)));
     }
 
-    [Fact] // 9
+    [Fact]
     public void PopupListSelectsAnItemAndClipingViewDrawsItsRows()
     {
         var popup = new MGUIPopupList { list = new[] { "A", "B", "C" } };
@@ -198,7 +198,7 @@ public class QuadaRaTests : IDisposable
         Assert.True(cliping.isDrag);   // the touch dragged 20 points
     }
 
-    [Fact] // 10
+    [Fact]
     public void SocketWriterSendsLengthPrefixedLogData()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);

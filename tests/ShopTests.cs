@@ -1,4 +1,4 @@
-// Gacha, shop, stores, VIP and paid products (issue 7), from scene 0 through the game's own classes: the player
+// Gacha, shop, stores, VIP and paid products, from scene 0 through the game's own classes: the player
 // (PlayerHost) runs Scenes.txt, the game-server stand-in runs in-process.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Guild, follow and mail (issue 9), each from the game's start (a known device, at MenuHome) through the game's own
+// Guild, follow and mail, each from the game's start (a known device, at MenuHome) through the game's own
 // classes: the player (PlayerHost) runs Scenes.txt, the game-server stand-in runs in-process.
 using System;
 using System.Collections.Generic;
@@ -33,7 +33,7 @@ public class SocialTests : GameTest
 		Do("type " + P + "GuildFoundPopUp(Clone)/GuildName Knights", "click " + P + "GuildFoundPopUp(Clone)/Create", "wait 3", "click " + P + "GuildFoundPopUp(Clone)/Cancel");
 	}
 
-	[Fact] // 1
+	[Fact]
 	public void FoundingAGuildPaysItsCostSetsThePlayersGuildAndOpensTheGuildMenuButNotWithAnEmptyName()
 	{
 		me.Gold += 100000;
@@ -54,7 +54,7 @@ public class SocialTests : GameTest
 		Assert.Equal("Tester", Text("Guild/Main/Members/item0/nickName"));   // GUILD_GET_MEMBER_LIST
 	}
 
-	[Fact] // 2
+	[Fact]
 	public void AGuildThatLetsAnyoneInIsJoinedFromTheRecommendedListAnotherIsAskedByName()
 	{
 		GuildIntro("Search");
@@ -74,7 +74,7 @@ public class SocialTests : GameTest
 		Assert.Contains(me.Id, ServerGuild("Wolves").Requests);
 	}
 
-	[Fact] // 3
+	[Fact]
 	public void TheMasterAcceptsRefusesPromotesExpelsAndHandsTheGuildOver()
 	{
 		CreateKnights();
@@ -92,7 +92,7 @@ public class SocialTests : GameTest
 		Assert.Equal(new[] { "Tester", "Pell" }, Player.MyGuild.GuildMembers.Values.Select(m => m.NickName));
 	}
 
-	[Fact] // 4
+	[Fact]
 	public void TheMasterEditsTheNoticeAndTheOptionsThenLeavesTheGuildWhichCloses()
 	{
 		CreateKnights();
@@ -111,7 +111,7 @@ public class SocialTests : GameTest
 		Assert.DoesNotContain(knights, GameServer.State.Guilds.Values);
 	}
 
-	[Fact] // 4
+	[Fact]
 	public void SavingOnlyANewConceptKeepsAGuildThatAsksToJoinAsking()
 	{
 		me.Gold += 100000;
@@ -125,7 +125,7 @@ public class SocialTests : GameTest
 		Assert.False(knights.IsDirect);   // the popup starts from the stored admission
 	}
 
-	[Fact] // 5
+	[Fact]
 	public void FollowsFollowersSearchAndTheirRefusals()
 	{
 		Do("send MenuBase OnClickMenu MenuHome/HomeMain/Friend");   // MenuLogic.OnClickMenu: Friend is the home menu's
@@ -150,7 +150,7 @@ public class SocialTests : GameTest
 		Assert.Equal(LangaugeController.Instance.GetText("FollowContent8"), Text(P + "NormalMessagePopUp(Clone)/Content"));
 	}
 
-	[Fact] // 5
+	[Fact]
 	public void TheStrangerWhoHelpedInABattleIsFollowedFromPopUp16()
 	{
 		Do("click MenuBase/Bottom/Battle", "wait 3");
@@ -169,7 +169,7 @@ public class SocialTests : GameTest
 		Assert.Equal(Owner.Friend, Player.Follows[rival.Id].FriendType);
 	}
 
-	[Fact] // issue 23
+	[Fact]
 	public void AfterTheFollowListAStagesHelperListShowsItsBarsAndTheBattleStartsWithAHelper()
 	{
 		Do("click MenuHome/HomeMain/Friend", "click " + Follow + "Close");   // the players of social.json are made
@@ -184,7 +184,7 @@ public class SocialTests : GameTest
 		Assert.True(me.HelperFightTimes.ContainsKey(helper.Id));   // STAGE_ENTER's friend_id
 	}
 
-	[Fact] // 6
+	[Fact]
 	public void MailRewardsReachThePlayerAndAMailWithoutRewardsIsDeleted()
 	{
 		Do("click MenuHome/HomeMain/Mail");
