@@ -31,11 +31,11 @@ public class DamageLabelTest : MonoBehaviour
         UILabel uiLabel = target.GetComponent<UILabel>();
         uiLabel.text = string.Empty;
 
-        yield return StartCoroutine("TESTEST");
+        yield return StartCoroutine("ShowRandomDamages");
 
-        Vector3 wqeqwe = gameObject.transform.FindChild("Child").transform.localPosition;
-        wqeqwe.y += 40;
-        gameObject.transform.FindChild("Child").transform.localPosition = wqeqwe;
+        Vector3 childPosition = gameObject.transform.FindChild("Child").transform.localPosition;
+        childPosition.y += 40;
+        gameObject.transform.FindChild("Child").transform.localPosition = childPosition;
 
         uiLabel.text = damage.ToString();
         uiLabel.color = color;
@@ -87,7 +87,7 @@ public class DamageLabelTest : MonoBehaviour
 
 
 
-    private IEnumerator TESTEST()
+    private IEnumerator ShowRandomDamages()
     {
         int test = UnityEngine.Random.Range(2, 8);
 
