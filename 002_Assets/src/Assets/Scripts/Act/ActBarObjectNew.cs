@@ -20,8 +20,8 @@ public class ActBarObjectNew : MonoBehaviour
 	public UILabel scheduleInfo;
 	public UISprite scheduleInfoBase;
 
-	private int _cachedScheduleTime_0;
-	private int _cachedScheduleTime_1;
+	private int _cachedSecondsToOpen;
+	private int _cachedSecondsToClose;
 	private float _baseTime;
 	private int _elaspedTime;
 
@@ -40,15 +40,15 @@ public class ActBarObjectNew : MonoBehaviour
         set { _baseTime = value; }
     }
 
-	public int CachedScheduleTime_0
+	public int CachedSecondsToOpen
 	{
-		get{return _cachedScheduleTime_0;}
-		set{_cachedScheduleTime_0 = value; }
+		get{return _cachedSecondsToOpen;}
+		set{_cachedSecondsToOpen = value; }
     }
-    public int CachedScheduleTime_1
+    public int CachedSecondsToClose
     {
-        get{ return _cachedScheduleTime_1; }
-        set{ _cachedScheduleTime_1 = value; }
+        get{ return _cachedSecondsToClose; }
+        set{ _cachedSecondsToClose = value; }
     }
 	void Update()
 	{
@@ -66,7 +66,7 @@ public class ActBarObjectNew : MonoBehaviour
 			return;
 		}
  
-		if (CachedScheduleTime_0 < 0)
+		if (CachedSecondsToOpen < 0)
 		{
 			return;
 		}
@@ -84,9 +84,9 @@ public class ActBarObjectNew : MonoBehaviour
 
         ElaspedTime ++;
 
-		if(CachedScheduleTime_0 == 0)
+		if(CachedSecondsToOpen == 0)
 		{
-			TimeSpan time = TimeSpan.FromSeconds(CachedScheduleTime_1 - ElaspedTime);
+			TimeSpan time = TimeSpan.FromSeconds(CachedSecondsToClose - ElaspedTime);
             if (time.Days > 0)
             {
                 scheduleInfo.text = string.Format("{0}{1} {2:D2}:{3:D2}:{4:D2}", time.Days, LangaugeController.Instance.GetText("Day"), time.Hours, time.Minutes, time.Seconds);
@@ -99,13 +99,13 @@ public class ActBarObjectNew : MonoBehaviour
 		}
 		else
 		{
-			if (CachedScheduleTime_0 - ElaspedTime <= 0)
+			if (CachedSecondsToOpen - ElaspedTime <= 0)
 			{
 				ElaspedTime = 0;
 				SetActInfo(Id);
 				return;
 			}
-			TimeSpan time = TimeSpan.FromSeconds(CachedScheduleTime_0 - ElaspedTime);
+			TimeSpan time = TimeSpan.FromSeconds(CachedSecondsToOpen - ElaspedTime);
             if (time.Days > 0)
             {
 				scheduleInfo.text = string.Format("{0}{1} {2:D2}:{3:D2}:{4:D2}", time.Days,  LangaugeController.Instance.GetText("Day"), time.Hours, time.Minutes, time.Seconds);
@@ -247,12 +247,12 @@ public class ActBarObjectNew : MonoBehaviour
                 case ActType.Advent:
                     {
                         OneSecondCheck = 1f;
-						CachedScheduleTime_0 = DataController.Instance.Player.GetLeftSecondsToNextActOpen(actId.ToInt());
-						if(CachedScheduleTime_0 < 0)
+						CachedSecondsToOpen = DataController.Instance.Player.GetLeftSecondsToNextActOpen(actId.ToInt());
+						if(CachedSecondsToOpen < 0)
 						{
 							scheduleInfoBase.gameObject.SetActive(false);
 						}
-						else if(CachedScheduleTime_0 == 0)
+						else if(CachedSecondsToOpen == 0)
 						{
 							scheduleInfo.text = string.Empty;
 							scheduleInfo.color = Color.black;
@@ -269,9 +269,9 @@ public class ActBarObjectNew : MonoBehaviour
 
 						if(DataController.Instance.Player.IsActOpen(actId.ToInt()))
 						{
-							if(CachedScheduleTime_0 == 0)
+							if(CachedSecondsToOpen == 0)
 							{
-								CachedScheduleTime_1 = DataController.Instance.Player.GetLeftSecondsToActClose(actId.ToInt());
+								CachedSecondsToClose = DataController.Instance.Player.GetLeftSecondsToActClose(actId.ToInt());
 							}
                             SetActIcon(_actInfo, true);
 						}
@@ -291,12 +291,12 @@ public class ActBarObjectNew : MonoBehaviour
                 case ActType.STAGE_BOSS:
                     {
                         OneSecondCheck = 1f;
-						CachedScheduleTime_0 = DataController.Instance.Player.GetLeftSecondsToNextActOpen(actId.ToInt());
-                        if (CachedScheduleTime_0 < 0)
+						CachedSecondsToOpen = DataController.Instance.Player.GetLeftSecondsToNextActOpen(actId.ToInt());
+                        if (CachedSecondsToOpen < 0)
                         {
                             scheduleInfoBase.gameObject.SetActive(false);
                         }
-                        else if (CachedScheduleTime_0 == 0)
+                        else if (CachedSecondsToOpen == 0)
                         {
                             scheduleInfo.text = string.Empty;
                             scheduleInfo.color = Color.black;
@@ -351,9 +351,9 @@ public class ActBarObjectNew : MonoBehaviour
             return;
         }
 
-        if (CachedScheduleTime_0 == 0)
+        if (CachedSecondsToOpen == 0)
         {
-            CachedScheduleTime_1 = DataController.Instance.Player.GetLeftSecondsToActClose(actInfo.Id.ToInt());
+            CachedSecondsToClose = DataController.Instance.Player.GetLeftSecondsToActClose(actInfo.Id.ToInt());
         }
 
         if (actInfo.LevelRequirement > DataController.Instance.Player.TeamLevel)
@@ -393,7 +393,7 @@ public class ActBarObjectNew : MonoBehaviour
                 break;
         }
 
-        if (CachedScheduleTime_0 == 0)
+        if (CachedSecondsToOpen == 0)
         {
             if (!DataController.Instance.Player.StageRestrictInfos.ContainsKey(_actInfo.Id.ToInt()))
             {
@@ -449,7 +449,7 @@ public class ActBarObjectNew : MonoBehaviour
                 }
             }
         }
-        else if (CachedScheduleTime_0 > 0)
+        else if (CachedSecondsToOpen > 0)
         {
             Debug.LogWarning(actInfo.Id + ":WaitForTheOpen");
             scheduleInfoBase.gameObject.SetActive(false);
@@ -537,7 +537,7 @@ public class ActBarObjectNew : MonoBehaviour
             case ActType.STAGE_SEED:
             case ActType.STAGE_BOSS:
                 {
-                    if (CachedScheduleTime_0 == 0)
+                    if (CachedSecondsToOpen == 0)
                     {
                         StageRestrictInfo stageRestrictInfo = null;
                         if (!DataController.Instance.Player.StageRestrictInfos.ContainsKey(_actInfo.Id.ToInt()))
