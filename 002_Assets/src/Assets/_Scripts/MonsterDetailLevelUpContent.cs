@@ -19,7 +19,7 @@ public class MonsterDetailLevelUpContent : BaseMenuUI
         goToLevelUpButton.functionName = "OnClickGoToLevelUp";
     }
 
-    bool CheckHowToLevelUp1(int monsterIndex)
+    bool HasMonsterOfIndex(int monsterIndex)
     {
         if (monsterIndex == -1)
         {
@@ -34,7 +34,7 @@ public class MonsterDetailLevelUpContent : BaseMenuUI
         return true;
     }
 
-    bool CheckHowToLevelUp2(int monsterIndex)
+    bool CanLevelUp(int monsterIndex)
     {
         if (monsterIndex == -1)
         {
@@ -61,7 +61,7 @@ public class MonsterDetailLevelUpContent : BaseMenuUI
 
     void OnClickGoToLevelUp()
     {
-        if (!CheckHowToLevelUp2(monsterIndex))
+        if (!CanLevelUp(monsterIndex))
         {
             return;
         }
@@ -125,7 +125,7 @@ public class MonsterDetailLevelUpContent : BaseMenuUI
             expGauge.fillAmount = monsterInfo.ExpProgress;
         }
 
-        goToLevelUpButton.GetComponent<UISprite>().color = CheckHowToLevelUp2(monsterIndex) ? UnityEngine.Color.white : new UnityEngine.Color(0.23529412f, 0.23529412f, 0.23529412f);
+        goToLevelUpButton.GetComponent<UISprite>().color = CanLevelUp(monsterIndex) ? UnityEngine.Color.white : new UnityEngine.Color(0.23529412f, 0.23529412f, 0.23529412f);
         goToLevelUpButton.GetComponent<UISprite>().transform.FindChild("Label").GetComponent<UILabel>().color = goToLevelUpButton.GetComponent<UISprite>().color;
         goToTranscendence.GetComponent<UISprite>().color = (!string.IsNullOrEmpty(MonsterDetailLogic.MonsterId) && DataController.Instance.Player.Monsters[MonsterDetailLogic.MonsterId].GetWhichReinforceTypeIsPossible() != ReinforceType.None) ? UnityEngine.Color.white : new UnityEngine.Color(0.23529412f, 0.23529412f, 0.23529412f);
         goToTranscendence.GetComponent<UISprite>().transform.FindChild("Label").GetComponent<UILabel>().color = goToTranscendence.GetComponent<UISprite>().color;
