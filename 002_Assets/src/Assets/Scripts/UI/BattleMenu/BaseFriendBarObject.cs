@@ -7,7 +7,7 @@ public class BaseFriendBarObject : MonoBehaviour
     public UILabel level;
     public UILabel recentLogin;
 
-    protected FollowInfo tempTemp = null;
+    protected FollowInfo currentFriend = null;
 
     public virtual void Awake()
     {
@@ -17,7 +17,7 @@ public class BaseFriendBarObject : MonoBehaviour
 
     public virtual void SetFriend(FollowInfo friendInfo)
     {
-        tempTemp = friendInfo;
+        currentFriend = friendInfo;
         leaderMonster.SetThumb(friendInfo.LeaderMonster);
         nickname.text = friendInfo.NickName;
         level.text = friendInfo.TeamLevel.ToString();
@@ -31,11 +31,11 @@ public class BaseFriendBarObject : MonoBehaviour
 
     public virtual void OnClickThumb()
     {
-        if (tempTemp == null)
+        if (currentFriend == null)
         {
             return;
         }
-        MonsterDetailLogic.FriendMonsterInfo = tempTemp.LeaderMonster;
+        MonsterDetailLogic.FriendMonsterInfo = currentFriend.LeaderMonster;
         MonsterDetailLogic.Instance.OpenMonsterDetail(0, null);
     }
 

@@ -42,7 +42,7 @@ public class BattleHelperBarObject : BaseFriendBarObject
         if (helperInfo == null)
             return;
 
-        tempTemp = helperInfo;
+        currentFriend = helperInfo;
         _helperInfo = helperInfo;
         level.text = helperInfo.TeamLevel.ToString();
         leaderMonster.SetThumb(helperInfo);
