@@ -102,10 +102,12 @@ public class GameStartTests : GameTest
 		Assert.Single(GameServer.State.ById);
 	}
 
-	[Fact]
-	public void AKnownDeviceTapsToStartAndReachesTheHomeMenuWithItsTopUI()
+	[Theory, InlineData(true), InlineData(false)]
+	public void AKnownDeviceTapsToStartAndReachesTheHomeMenuWithItsTopUI(bool banners)
 	{
 		Account a = GameServer.State.Seed(SystemInfo.deviceUniqueIdentifier, "Tester", true);
+		if (!banners)
+			GameServer.Data.Server["banner_schedules"] = new Newtonsoft.Json.Linq.JArray();   // no top or left banner today
 		Boot(Banner, Tap);
 		Until(() => HomeMenuLogic.Instance != null && MenuLogic.Instance.CurrentMain == MainMenu.Home);
 		string screen = PlayerHost.Show();

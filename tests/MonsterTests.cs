@@ -75,7 +75,8 @@ public class MonsterTests : MenuJobTests
 		Tap("3");
 		Do("tap Monster/Evolution/Ingredients/0", "wait 2");
 		Tap("6");
-		Do("click Inventory/MonsterBox/Bottom/Right", "wait 2", "click Monster/Evolution/EvolveButton", "wait 20");
+		Do("click Inventory/MonsterBox/Bottom/Right", "wait 2", "click Monster/Evolution/EvolveButton", "wait 2", "click EvolveRoot(Clone)/Screen", "wait 20");
+		Assert.False(DataController.Instance.OnWait);   // the tap on the effect waits until it ends
 		Assert.Equal(2, me.FindMonster("3").Index);
 		Assert.Equal(0, me.FindMonster("3").ReinforcedLevel);
 		Assert.Equal(54000, me.Gold);
@@ -205,10 +206,14 @@ public class MonsterTests : MenuJobTests
 	{
 		const string popup = "MenuBase/PopUp/ChangeAttackOrderPopUp(Clone)/";
 		Start();
+		int leader = me.Decks[0].LeaderPosition;
 		Do("click Monster/Main/Deck", "wait 2", "click Monster/Deck/AttackOrder", "tap " + popup + "Slots/0", "tap " + popup + "Slots/2", "click " + popup + "OK", "wait 1");
 		Assert.Equal("3", Label("Monster/Deck/Decks/Deck_0/Monsters/0/attackOrder"));
+		// the deck's own slot and formation, tapped while choosing, swap the order too
+		Do("click Monster/Deck/AttackOrder", "tap Monster/Deck/Decks/Deck_0/Slots/1", "tap Monster/Deck/Decks/Deck_0/Slots/0/Formation", "click " + popup + "OK", "wait 1");
 		Do("click MenuBase/Bottom/Home", "wait 4");          // CHARACTER_SET_DECK after leaving the screen
-		Assert.Equal("210345", me.Decks[0].AttackOrder);
+		Assert.Equal("120345", me.Decks[0].AttackOrder);
+		Assert.Equal(leader, me.Decks[0].LeaderPosition);
 	}
 
 	[Fact]

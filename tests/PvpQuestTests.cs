@@ -153,6 +153,18 @@ public class PvpQuestTests : GameTest
 	}
 
 	[Fact]
+	public void TheTechnicalActsOpenEvenWithoutAnAct()
+	{
+		me.TeamExperience = (int)((JArray)GameServer.Data.Server["team_level_exp"])[12];   // team level 13
+		Home();
+		Do("click MenuBase/Bottom/Battle", "wait 3");
+		BattleMenuLogic.Instance.SelectActType(ContentsCategory.Technical);   // what the contents-open popup (team level 13) does
+		Do("wait 2");
+		Assert.True(Shown("Battle/Act"));
+		Assert.False(Shown("Battle/Act/Acts/0"));
+	}
+
+	[Fact]
 	public void TooLittleStaminaIsRefusedBeforeAnyRequest()
 	{
 		me.Stamina = 2;

@@ -48,10 +48,10 @@ public class HomeMenuLogic : BaseMenuLogic
             case HomeMenu.HomeMain:
                 var rand = new System.Random();
                 _topBannerIndex = DataController.Instance.Banners.IndexOf(DataController.Instance.Banners.Where(l => l.BannerPosition == BannerInfo.Position.Top && l.OnBanner)
-                                                                           .OrderBy(l => rand.Next()).ToList()[0]);
+                                                                           .OrderBy(l => rand.Next()).FirstOrDefault());
 
                 _leftBannerIndex = DataController.Instance.Banners.IndexOf(DataController.Instance.Banners.Where(l => l.BannerPosition == BannerInfo.Position.Left && l.OnBanner)
-                                                                            .OrderBy(l => rand.Next()).ToList()[0]);
+                                                                            .OrderBy(l => rand.Next()).FirstOrDefault());
                 break;
         }
         base.SetMenu(subMenu);

@@ -299,9 +299,9 @@ public class MonsterEvolveLogic : MonoBehaviour
 			}
 		}));
 		MenuLogic.Instance.SetMenu(MainMenu.Inventory, 8);
+		DataController.Instance.OnWait = false;
 		gameObject.SetActive(false);
 		yield return null;
-		DataController.Instance.OnWait = false;
 	}
 	
 	bool _onWait;

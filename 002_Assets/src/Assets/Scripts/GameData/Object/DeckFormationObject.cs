@@ -39,7 +39,7 @@ public class DeckFormationObject : BaseFormationObject
                 MonsterMenuLogic.Instance.CurrentSubPanel.UpdateUI();
                 break;
             case DeckSelectType.SetAttackOrder:
-                currentDeck.SetLeader(gameObject.transform.parent.name.ToInt());
+                PopUpLogic.Instance.GetSubMenu(PopUpMenu.ChangeAttackOrder).GetComponent<ChangeAttackOrderPopUpUI>().SelectSlot(gameObject.transform.parent.name.ToInt());
                 MonsterMenuLogic.Instance.CurrentSubPanel.UpdateUI();
                 break;
         }

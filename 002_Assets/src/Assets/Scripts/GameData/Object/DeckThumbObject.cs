@@ -77,7 +77,7 @@ public class DeckThumbObject : BaseThumbObject
                 MonsterMenuLogic.Instance.CurrentSubPanel.UpdateUI();
                 break;
             case DeckSelectType.SetAttackOrder:
-                currentDeck.SetLeader(this.gameObject.name.ToInt());
+                PopUpLogic.Instance.GetSubMenu(PopUpMenu.ChangeAttackOrder).GetComponent<ChangeAttackOrderPopUpUI>().SelectSlot(this.gameObject.name.ToInt());
                 MonsterMenuLogic.Instance.CurrentSubPanel.UpdateUI();
                 break;
         }

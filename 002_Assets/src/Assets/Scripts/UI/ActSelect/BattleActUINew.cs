@@ -100,7 +100,7 @@ public class BattleActUINew : BaseMenuUI
 				acts = DataController.Instance.GetActInfos(ActType.Technical).ToList();
 				if(acts.Count == 0)
 				{
-					acts.Add(DataController.Instance.GetActInfos(ActType.Technical).First());
+					acts.AddRange(DataController.Instance.GetActInfos(ActType.Technical).Take(1));
 				}
 				break;
 		case ContentsCategory.Pvp:
